@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class AmmoNumber : HUDNumber{
+	
+	public AmmoType ammoType;
+	
+	protected override void StartAfterInit ()
+	{
+		base.StartAfterInit ();
+		StartCoroutine(Test());
+	}
+	
+	/// <summary>
+	/// Polls every frame and sums ammo of the given type across all player storages.
+	/// </summary>
+	IEnumerator Test(){
+		// The storage list is built once, so storages added or gaining this ammo type later are
+		// not counted.
+		IEnumerable<AmmoStorage> storages = GetStorages(ammoType);
+		while (true){
+			int ammo = 0;
+			foreach(AmmoStorage ams in storages){
+				ammo += ams.GetAmmo(ammoType);
+			}
+			UpdateNumber(ammo);
+			yield return null;
+		}
+	}
+	
+	IEnumerable<AmmoStorage> GetStorages(AmmoType ammo){
+		// Walks backwards so RemoveAt does not shift entries still to be checked.
+		List<AmmoStorage> storages = Hierarchy.GetComponentsWithTag<AmmoStorage>("PlayerCharacter");
+		for (int i = storages.Count-1; i >= 0; i--){
+			AmmoStorage ams = storages[i];
+			if (!ams.HasAmmo(ammo)){
+				storages.RemoveAt(i);	
+			}
+		}
+		return storages;
+	}
+	
+	
+}

@@ -1,0 +1,3 @@
+public interface AnimationInfo {
+	BlendInfo GetBlendInfo(string control_param);
+}

@@ -1,0 +1,5 @@
+public struct BlendInfo {
+	public int weight;
+	public float time;
+	public int index;
+}

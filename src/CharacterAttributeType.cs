@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public enum CharacterAttributeType {
+	SPEED, STRENGTH
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CleanUpOnBecameInvisible : MonoBehaviour
+{
+    public CleanUpAfterDeath cleaner;
+
+    void OnBecameInvisible()
+    {
+        cleaner.CleanUp();
+    }
+}

@@ -1,0 +1,7 @@
+public enum CombatFaction {
+	goodGuys,
+	badGuys,
+	goodGuysInAir,
+	badGuysInAir,
+	none
+}

@@ -1,0 +1,7 @@
+public enum CombatantType {
+	Player,
+	Aragos,
+	Makhai,
+	Chimera,
+	Cyclops
+}

@@ -1,0 +1,5 @@
+public enum DamageResult {
+	Success,
+	Blocked,
+	Ignored
+}

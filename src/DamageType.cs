@@ -1,0 +1,6 @@
+public enum DamageType {
+	melee,
+	ballistic,
+	environmental,
+	electrical
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum EasingType {
+	none,
+	easeIn,
+	easeOut,
+	easeInOut,
+	easeInOutMild
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum FaderMode {
+	GUI_FADER,
+	MESH_FADER
+}

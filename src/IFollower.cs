@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IFollower {
+    void Follow(Transform t);
+    void StopFollowing();
+    void PerformUpdate();
+}

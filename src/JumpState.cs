@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum JumpState {
+    IDLE,
+    PREJUMP,
+    IN_AIR,
+    LAND
+}

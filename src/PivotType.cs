@@ -1,0 +1,5 @@
+public enum PivotType {
+    none,
+    fixedAlign,
+    freeAlign
+}

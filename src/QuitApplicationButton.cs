@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class QuitApplicationButton : HUDTilingButton
+{
+	protected override void OnClick()
+	{
+		Application.Quit();
+	}
+}

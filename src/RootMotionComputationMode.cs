@@ -1,0 +1,5 @@
+public enum RootMotionComputationMode {
+   ZTranslation,
+   XZTranslation,
+   TranslationAndRotation
+}

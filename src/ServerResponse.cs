@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum ServerResponse {
+	NONE,
+	PENDING,
+	SUCCESS,
+	NO_SESSION,
+	ERROR
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/* 
+ * Special head chomp attack for the dragon.
+ */
+public class SpecialAttackDescription : AmmoBasedWeaponDescription {	
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum StyleType {
+	image,
+	button,
+	toggle,
+	textField,
+	textArea,
+	box,
+	label,
+	identifier
+}

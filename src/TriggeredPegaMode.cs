@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class TriggeredPegaMode : TriggeredEvent
+{
+	public TogglePegasusMode togglePega;
+	
+	public override void Trigger()
+	{
+		// Flips between ground and pegasus mode on each trigger.
+		if (togglePega.GetMode()==PegasusMode.Ground)
+			togglePega.DoSwithToPega();
+		else
+			togglePega.DoSwithToGround();
+		
+	}
+}

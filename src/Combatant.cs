@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum CombatFaction {
-	goodGuys,
-	badGuys,
-	transient
-}
 
 public class Combatant : MonoBehaviour {
 

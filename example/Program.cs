@@ -1,0 +1,100 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Example
+{
+	/// <summary>The program's start: sets the engine stand-in up, registers the scenes, loads scene 0 and runs typed commands.</summary>
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			string prefs = Environment.GetEnvironmentVariable("GAME_PREFS_FILE") ?? Path.Combine(Directory.GetCurrentDirectory(), "game.prefs");
+			Host.Start(prefs);
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				if (!Host.Run(line))
+					break;
+			}
+			return 0;
+		}
+	}
+
+	/// <summary>The host's part: engine settings, the scene table and the typed commands.</summary>
+	public static class Host
+	{
+		public const float FrameStep = 1f / 30f;
+
+		/// <summary>Resets the engine and registers the scenes; loads scene 0 unless told not to.</summary>
+		public static void Start(string prefsFile, bool load = true)
+		{
+			EngineHost.Reset(FrameStep);
+			EngineHost.UsePrefsFile(prefsFile);
+			EngineHost.Configure(RuntimePlatform.WindowsWebPlayer, "", WebFolder());
+			Scenes.Register();
+			if (load)
+				EngineHost.LoadFirst();
+		}
+
+		/// <summary>The repository's web/ folder, which the game reads as its page folder.</summary>
+		public static string WebFolder()
+		{
+			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string web = Path.Combine(dir.FullName, "web");
+				if (File.Exists(Path.Combine(dir.FullName, "Game.sln")) && Directory.Exists(web))
+					return web;
+			}
+			return Path.Combine(Directory.GetCurrentDirectory(), "web");
+		}
+
+		/// <summary>Runs one typed command; false on quit.</summary>
+		public static bool Run(string line)
+		{
+			string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0)
+				return true;
+			switch (w[0])
+			{
+				case "wait":
+					EngineHost.Step(w.Length > 1 ? int.Parse(w[1]) : 1);
+					break;
+				case "hold":
+					int frames;
+					bool counted = w.Length > 2 && int.TryParse(w[w.Length - 1], out frames);
+					string[] names = w.Skip(1).Take(w.Length - (counted ? 2 : 1)).ToArray();
+					EngineHost.Hold(names);
+					EngineHost.Step(counted ? int.Parse(w[w.Length - 1]) : 1);
+					EngineHost.Release(names);
+					break;
+				case "press":
+					EngineHost.Hold(w.Skip(1).ToArray());
+					EngineHost.Step();
+					EngineHost.Release(w.Skip(1).ToArray());
+					break;
+				case "click":
+					EngineHost.Click(Number(w[1]), Number(w[2]));
+					break;
+				case "screen":
+					Console.WriteLine("[screen] level " + Application.loadedLevel + " '" + Application.loadedLevelName + "', frame " + Time.frameCount);
+					foreach (string item in EngineHost.DescribeScreen())
+						Console.WriteLine("[screen] " + item);
+					break;
+				case "quit":
+					return false;
+				default:
+					Console.WriteLine("unknown command: " + line + " (wait N, hold NAME... N, press NAME, click X Y, screen, quit)");
+					break;
+			}
+			return !EngineHost.quitRequested;
+		}
+
+		static float Number(string s)
+		{
+			return float.Parse(s, CultureInfo.InvariantCulture);
+		}
+	}
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J24: save data kept in the hashed store.</summary>
+	public class SaveDataTests : GameTest
+	{
+		readonly string file = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid() + ".prefs");
+
+		[Fact]
+		public void ValuesSurviveARestart()
+		{
+			Restart(file);
+			EncryptedPrefs.Set("_score_Andromeda", 120);
+			EncryptedPrefs.Set("_lastchar_", "Andromeda");
+
+			Restart(file);
+			Assert.Equal(120, EncryptedPrefs.GetInt("_score_Andromeda"));
+			Assert.Equal("Andromeda", EncryptedPrefs.Get("_lastchar_"));
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void AStoreEditedByHandIsDiscarded()
+		{
+			Restart(file);
+			EncryptedPrefs.Set("_score_Perseus", 10);
+			File.WriteAllText(file, File.ReadAllText(file).Replace("_score_Perseus|10|", "_score_Perseus|999|"));
+
+			Restart(file);
+			Assert.Throws<KeyNotFoundException>(() => EncryptedPrefs.GetInt("_score_Perseus"));
+			Assert.Equal(0, EncryptedPrefs.GetInt("_score_Perseus", 0));
+			File.Delete(file);
+		}
+	}
+}

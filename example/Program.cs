@@ -2,7 +2,9 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using GameServer;
 using UnityEngine;
+using WebPage;
 
 namespace Example
 {
@@ -28,12 +30,26 @@ namespace Example
 	{
 		public const float FrameStep = 1f / 30f;
 
-		/// <summary>Resets the engine and registers the scenes; loads scene 0 unless told not to.</summary>
-		public static void Start(string prefsFile, bool load = true)
+		/// <summary>The game server stand-in, started once per run on a loopback port (GAME_SERVER_PORT, else a free one).</summary>
+		public static Server server;
+
+		/// <summary>The page stand-in; its init variables come from GAME_PAGE_PARAMS (default "language=us").</summary>
+		public static Page page;
+
+		/// <summary>Resets the engine, points the player at the game server's page and registers the scenes; loads scene 0 unless told not to.</summary>
+		public static void Start(string prefsFile, bool load = true, string pageParameters = null)
 		{
 			EngineHost.Reset(FrameStep);
 			EngineHost.UsePrefsFile(prefsFile);
-			EngineHost.Configure(RuntimePlatform.WindowsWebPlayer, "", WebFolder());
+			if (server == null)
+			{
+				int port;
+				int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port);
+				server = new Server(WebFolder(), port);
+			}
+			page = new Page { parameters = pageParameters ?? Environment.GetEnvironmentVariable("GAME_PAGE_PARAMS") ?? "language=us" };
+			page.Attach();
+			EngineHost.Configure(RuntimePlatform.WindowsWebPlayer, server.baseAddress + "game.unity3d", WebFolder());
 			Scenes.Register();
 			if (load)
 				EngineHost.LoadFirst();

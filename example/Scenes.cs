@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Example
@@ -10,9 +11,14 @@ namespace Example
 			EngineHost.RegisterScene(0, "Loader", BuildLoader);
 		}
 
-		/// <summary>Scene 0, where the game starts.</summary>
+		/// <summary>Scene 0, where the game starts: the initializers read the page parameters, the texts and the images.</summary>
 		static void BuildLoader()
 		{
+			var init = new GameObject("LevelInitialization");
+			Localization localization = init.AddComponent<Localization>();
+			ExternalImages images = init.AddComponent<ExternalImages>();
+			images.imagesToLoad.Add(new ExternalImages.Image { identifier = "logo", fileName = "logo.png" });
+			init.AddComponent<LevelInitialization>().initializers = new List<Initializer> { localization, images };
 		}
 	}
 }

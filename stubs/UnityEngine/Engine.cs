@@ -53,6 +53,7 @@ namespace UnityEngine
 			scenes.Clear();
 			suspendAwake = 0;
 			pendingLevel = null;
+			WWW.Reset();
 			onReset?.Invoke();
 		}
 
@@ -379,8 +380,12 @@ namespace UnityEngine
 			object w = c.waitingFor;
 			if (w is WaitForSeconds)
 				return Time.time >= c.waitUntil;
-			if (w is Coroutine || w is WaitForEndOfFrame || w is WaitForFixedUpdate)
+			if (w is Coroutine co)
+				return co.done;
+			if (w is WaitForEndOfFrame || w is WaitForFixedUpdate)
 				return false;
+			if (w is WWW www)
+				return www.isDone;
 			return !(w is YieldInstruction y) || y.ready;
 		}
 
@@ -435,6 +440,7 @@ namespace UnityEngine
 			}
 			Broadcast("Update");
 			RunInvokes();
+			WWW.Settle();
 			RunCoroutines(DueInUpdate);
 			afterCoroutines?.Invoke();
 			Broadcast("LateUpdate");

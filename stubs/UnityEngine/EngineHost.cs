@@ -41,6 +41,7 @@ namespace UnityEngine
 			Debug.lines.Clear();
 			openedURLs.Clear();
 			played.Clear();
+			pageMessages.Clear();
 			quitRequested = false;
 			externalCall = null;
 			externalEval = null;
@@ -90,7 +91,31 @@ namespace UnityEngine
 		public static void Step(int frames = 1)
 		{
 			for (int i = 0; i < frames; i++)
+			{
+				DeliverPageMessages();
 				Engine.Frame();
+			}
+		}
+
+		static readonly Queue<(string objectName, string method, string value)> pageMessages = new Queue<(string, string, string)>();
+
+		/// <summary>The page's SendMessage(objectName, method, value) into the player; it arrives before the next frame.</summary>
+		public static void SendMessageFromPage(string objectName, string method, string value)
+		{
+			pageMessages.Enqueue((objectName, method, value));
+		}
+
+		static void DeliverPageMessages()
+		{
+			while (pageMessages.Count > 0)
+			{
+				var m = pageMessages.Dequeue();
+				GameObject target = GameObject.Find(m.objectName);
+				if (target == null)
+					Debug.LogError("SendMessage: object " + m.objectName + " not found!");
+				else
+					target.SendMessage(m.method, m.value);
+			}
 		}
 
 		/// <summary>Holds keys (KeyCode names), buttons (their input names) or axes ("Name=value") until released.</summary>

@@ -13,11 +13,11 @@ namespace Game.Tests
 		[Fact]
 		public void ValuesSurviveARestart()
 		{
-			Restart(file);
+			NewRun(file);
 			EncryptedPrefs.Set("_score_Andromeda", 120);
 			EncryptedPrefs.Set("_lastchar_", "Andromeda");
 
-			Restart(file);
+			NewRun(file);
 			Assert.Equal(120, EncryptedPrefs.GetInt("_score_Andromeda"));
 			Assert.Equal("Andromeda", EncryptedPrefs.Get("_lastchar_"));
 			File.Delete(file);
@@ -26,11 +26,11 @@ namespace Game.Tests
 		[Fact]
 		public void AStoreEditedByHandIsDiscarded()
 		{
-			Restart(file);
+			NewRun(file);
 			EncryptedPrefs.Set("_score_Perseus", 10);
 			File.WriteAllText(file, File.ReadAllText(file).Replace("_score_Perseus|10|", "_score_Perseus|999|"));
 
-			Restart(file);
+			NewRun(file);
 			Assert.Throws<KeyNotFoundException>(() => EncryptedPrefs.GetInt("_score_Perseus"));
 			Assert.Equal(0, EncryptedPrefs.GetInt("_score_Perseus", 0));
 			File.Delete(file);

@@ -1,4 +1,6 @@
+using System;
 using System.Reflection;
+using System.Reflection.Emit;
 using Xunit;
 
 // Engine state is static: tests run one at a time.
@@ -6,19 +8,38 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Puts the engine back to its start before each test, as a new run of the example would.</summary>
+	/// <summary>Each test starts as a new run of the example would: engine reset and the game's static state as at load.</summary>
 	public abstract class GameTest
 	{
 		protected GameTest()
 		{
-			Example.Host.Start(null, load: false);
+			NewRun(null);
 		}
 
-		/// <summary>A new run of the program: the engine starts again and static game state is gone.</summary>
-		protected static void Restart(string prefsFile)
+		/// <summary>A new run of the program with this prefs file and page parameters; scene 0 is not loaded yet.</summary>
+		protected static void NewRun(string prefsFile, string pageParameters = null)
 		{
-			Example.Host.Start(prefsFile, load: false);
-			typeof(EncryptedPrefs).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			Example.Host.Start(prefsFile, false, pageParameters);
+			foreach (Type type in typeof(EncryptedPrefs).Assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters)
+					continue;
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						f.SetValue(null, null);
+				if (type.TypeInitializer != null)
+					RunStaticInitializer(type.TypeInitializer);
+			}
+		}
+
+		/// <summary>Runs a type's static initializer again, as a new process would have it.</summary>
+		static void RunStaticInitializer(ConstructorInfo initializer)
+		{
+			var method = new DynamicMethod("rerun", null, Type.EmptyTypes, initializer.DeclaringType.Module, true);
+			ILGenerator il = method.GetILGenerator();
+			il.Emit(OpCodes.Call, initializer);
+			il.Emit(OpCodes.Ret);
+			method.Invoke(null, null);
 		}
 	}
 }

@@ -1,0 +1,40 @@
+// Stand-in for the web page that embeds the game's player: answers the player's calls into the page's JavaScript.
+using System;
+using UnityEngine;
+
+namespace WebPage
+{
+	/// <summary>The page the web player runs in: its init variables and its analytics tracker.</summary>
+	public sealed class Page
+	{
+		/// <summary>The page's init variables, as the query it sends to the player ("language=us&amp;...").</summary>
+		public string parameters = "language=us";
+
+		/// <summary>Puts this page behind Application.ExternalCall and ExternalEval.</summary>
+		public void Attach()
+		{
+			EngineHost.externalCall = Call;
+			EngineHost.externalEval = Eval;
+		}
+
+		void Call(string function, object[] args)
+		{
+			switch (function)
+			{
+				case "sendInitVariables":
+					// sendInitVariables(objectName, methodName): the page answers through the player's SendMessage.
+					Console.WriteLine("[page] sendInitVariables -> " + args[0] + "." + args[1] + "(\"" + parameters + "\")");
+					EngineHost.SendMessageFromPage((string)args[0], (string)args[1], parameters);
+					break;
+				default:
+					Console.WriteLine("[page] unknown call " + function + "(" + string.Join(", ", args) + ")");
+					break;
+			}
+		}
+
+		void Eval(string script)
+		{
+			Console.WriteLine("[page] eval " + script);
+		}
+	}
+}

@@ -24,7 +24,7 @@ public class CharacterHitResponse : CharacterScript
 	/// </summary>
 	private void GetHit(DamageInfo info)
 	{
-		if(info.damageResult == DamageResult.Damaged)
+		if(info.damageResult == DamageResult.Success)
 		{
 			StopCoroutine("_GetHit");
 			StartCoroutine("_GetHit", info);

@@ -57,8 +57,8 @@ public class CombatDamageCollider : MonoBehaviour {
 		if(!disableColliderOnDeath)
 			return;
 
-		// With disableColliderOnDeath set, the collider is active only while the status is Normal.
-		if(newStatus == CharacterGameStatus.Normal) {
+		// With disableColliderOnDeath set, the collider is enabled only while the status is active.
+		if(newStatus == CharacterGameStatus.active) {
 			if(attachedCollider != null) {
 				attachedCollider.enabled = true;
 			}

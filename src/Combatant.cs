@@ -187,11 +187,11 @@ public class Combatant : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Normal status joins the registration; any other status leaves it.
+	/// Active status joins the registration; any other status leaves it.
 	/// </summary>
 	public void OnStatusChanged(CharacterGameStatus newStatus)
 	{
-		if(newStatus == CharacterGameStatus.Normal) {
+		if(newStatus == CharacterGameStatus.active) {
             registration.Register(this);
         }
 		else {

@@ -1,5 +1,6 @@
 public enum DamageResult {
 	Success,
 	Blocked,
-	Ignored
+	Ignored,
+	Ineffective
 }

@@ -210,18 +210,18 @@ public class Scoring : MonoBehaviour
 			return;
 		}	
 
-		if(damageInfo.damageResult == DamageResult.HURT)
+		if(damageInfo.damageResult == DamageResult.Success)
 		{
 			Combatant damager = damageInfo.damager;
 			Combatant victim = damageInfo.victim;
 
 			// The player-victim check comes first, so a player hurt by a player counts as a player
 			// hit.
-			if(victim != null && victim.combatantType == CombatantType.PLAYER)
+			if(victim != null && victim.combatantType == CombatantType.Player)
 			{
 				CheckPlayerHit(damageInfo);
 			}
-			else if(damager.combatantType == CombatantType.PLAYER)
+			else if(damager.combatantType == CombatantType.Player)
 			{
 				CheckOpponentHit(damageInfo);
 			}
@@ -306,7 +306,7 @@ public class Scoring : MonoBehaviour
 			return;
 		}
 
-		if(killer.combatantType != CombatantType.PLAYER)
+		if(killer.combatantType != CombatantType.Player)
 		{
 			return;
 		}

@@ -9,7 +9,7 @@ public class TriggeredEventNotification : TriggeredEvent {
 		get {
 			// The object cast makes ?? test for a real null, so a cached but destroyed component
 			// is not looked up again.
-			return _notifications = (object)_notifications ?? Hierarchy.GetComponentWithTag<HUDNotifications>() as HUDNotifications;
+			return _notifications = ((object)_notifications ?? Hierarchy.GetComponentWithTag<HUDNotifications>()) as HUDNotifications;
 		}
 	}
 	

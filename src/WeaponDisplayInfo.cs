@@ -106,7 +106,7 @@ public class WeaponDisplayInfo : MonoBehaviour {
 
 	CharacterCombatController combatController {
 		get {
-			return _combatController = (object)_combatController ?? Hierarchy.GetComponentInParents<CharacterCombatController> (transform) as CharacterCombatController;
+			return _combatController = ((object)_combatController ?? Hierarchy.GetComponentInParents<CharacterCombatController> (transform)) as CharacterCombatController;
 		}
 	}
 	

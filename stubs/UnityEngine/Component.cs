@@ -37,6 +37,16 @@ namespace UnityEngine
 			get { return owner.GetComponent<AudioSource>(); }
 		}
 
+		public Collider collider
+		{
+			get { return owner.GetComponent<Collider>(); }
+		}
+
+		public Animation animation
+		{
+			get { return owner.GetComponent<Animation>(); }
+		}
+
 		public bool CompareTag(string tag) { return owner.CompareTag(tag); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
@@ -58,6 +68,16 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { owner.SendMessageUpwards(methodName, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, parameter, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
+
+		public Camera camera
+		{
+			get { return owner.GetComponent<Camera>(); }
+		}
+
+		public Renderer renderer
+		{
+			get { return owner.GetComponent<Renderer>(); }
+		}
 	}
 
 	/// <summary>A component that can be switched on and off; OnEnable and OnDisable follow the switch.</summary>

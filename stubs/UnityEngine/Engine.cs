@@ -37,6 +37,9 @@ namespace UnityEngine
 		/// <summary>Phases that later parts of the stand-in hook into (physics, animation, rendering, GUI).</summary>
 		internal static Action afterFixedUpdate, afterCoroutines, beforeGUI, afterGUI, onReset;
 
+		/// <summary>Around each behaviour's OnGUI, so the GUI knows whose drawing it records.</summary>
+		internal static Action<Behaviour> beforeOnGUI, afterOnGUI;
+
 		internal static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -445,7 +448,14 @@ namespace UnityEngine
 			afterCoroutines?.Invoke();
 			Broadcast("LateUpdate");
 			beforeGUI?.Invoke();
-			Broadcast("OnGUI");
+			foreach (Behaviour b in Receivers("OnGUI"))
+			{
+				if (!b.isActiveAndEnabled)
+					continue;
+				beforeOnGUI?.Invoke(b);
+				Invoke(b, "OnGUI", null);
+				afterOnGUI?.Invoke(b);
+			}
 			afterGUI?.Invoke();
 			RunCoroutines(c => c.waitingFor is WaitForEndOfFrame);
 			foreach (PendingDestroy d in toDestroy.ToArray())

@@ -52,6 +52,11 @@ namespace UnityEngine
 			get { return this; }
 		}
 
+		public Animation animation
+		{
+			get { return GetComponent<Animation>(); }
+		}
+
 		public string tag
 		{
 			get { return _tag; }
@@ -288,6 +293,11 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.objects.Where(go => !go.destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
+		}
+
+		public Renderer renderer
+		{
+			get { return GetComponent<Renderer>(); }
 		}
 	}
 }

@@ -220,7 +220,7 @@ namespace UnityEngine
 					break;
 				foreach (FieldInfo f in type.GetFields(InstanceFields))
 				{
-					if (f.IsInitOnly || f.IsLiteral)
+					if (f.IsLiteral || (f.IsInitOnly && !allFields))
 						continue;
 					if (!allFields && !IsSerialized(f))
 						continue;
@@ -272,6 +272,22 @@ namespace UnityEngine
 				var copy = (IList)Activator.CreateInstance(type);
 				foreach (object item in (IList)value)
 					copy.Add(CloneValue(item, map, engineType, depth + 1));
+				return copy;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+			{
+				var copy = (IDictionary)Activator.CreateInstance(type);
+				foreach (DictionaryEntry e in (IDictionary)value)
+					copy.Add(e.Key, CloneValue(e.Value, map, engineType, depth + 1));
+				return copy;
+			}
+			if (type.Assembly == typeof(Object).Assembly && !typeof(Delegate).IsAssignableFrom(type))
+			{
+				// The engine's own state holders (such as animation states) are copied whole.
+				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(InstanceFields))
+						f.SetValue(copy, CloneValue(f.GetValue(value), map, engineType, depth + 1));
 				return copy;
 			}
 			if (type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null && type.Namespace == null)

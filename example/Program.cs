@@ -30,6 +30,9 @@ namespace Example
 	{
 		public const float FrameStep = 1f / 30f;
 
+		/// <summary>Real seconds each level takes to stream in.</summary>
+		public const float StreamingSeconds = 2f;
+
 		/// <summary>The game server stand-in, started once per run on a loopback port (GAME_SERVER_PORT, else a free one).</summary>
 		public static Server server;
 
@@ -41,11 +44,17 @@ namespace Example
 		{
 			EngineHost.Reset(FrameStep);
 			EngineHost.UsePrefsFile(prefsFile);
+			// As in the web player, the next level streams in while the loader's bar fills.
+			EngineHost.streamingSeconds = StreamingSeconds;
 			if (server == null)
 			{
 				int port;
 				int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port);
-				server = new Server(WebFolder(), port);
+				string data = Path.Combine(WebFolder(), "..", "stubs", "GameServer");
+				string scores = Environment.GetEnvironmentVariable("GAME_SCORES_FILE") ?? Path.Combine(Directory.GetCurrentDirectory(), "game-scores.json");
+				if (!File.Exists(scores))
+					File.Copy(Path.Combine(data, "scores.json"), scores);
+				server = new Server(WebFolder(), Path.Combine(data, "users.json"), scores, port);
 			}
 			page = new Page { parameters = pageParameters ?? Environment.GetEnvironmentVariable("GAME_PAGE_PARAMS") ?? "language=us" };
 			page.Attach();

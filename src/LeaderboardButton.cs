@@ -9,7 +9,7 @@ public class LeaderboardButton : HUDButton {
 		leaderboard.onScoresLoaded.Subscribe(OnScoresLoaded);
 	}
 	protected override void OnClick() {
-		if (mode == CycleMode.next) {
+		if (mode == CycleMode.Next) {
 			leaderboard.GetNextScores();
 		} else {
 			leaderboard.GetPrevScores();
@@ -19,6 +19,6 @@ public class LeaderboardButton : HUDButton {
 		allowSelect = false;
 	}
 	void OnScoresLoaded() {
-		allowSelect = mode == CycleMode.next ? leaderboard.hasNext : leaderboard.hasPrev;
+		allowSelect = mode == CycleMode.Next ? leaderboard.hasNext : leaderboard.hasPrev;
 	}
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 
 public static class PlayerSaveData {
 	
-	private const string PERSEUS = "PERSEUS";
-	private const string ANDROMEDA = "ANDROMEDA";
+	private const string PERSEUS = "Perseus";
+	private const string ANDROMEDA = "Andromeda";
 	
 	private const string DEFAULT_CHAR = PERSEUS;
 	

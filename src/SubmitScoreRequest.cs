@@ -60,7 +60,7 @@ public class SubmitScoreRequest : WWWRequest<ServerResponse>
 			Debug.LogError( string.Format("[FB] - Submitting score failed: {0}", message) );
 		}
 		
-		return hasParsedCorrectly ? ServerResponse.Completed : ServerResponse.Failed;
+		return hasParsedCorrectly ? ServerResponse.SUCCESS : ServerResponse.ERROR;
 
 	}
 

@@ -141,6 +141,12 @@ namespace UnityEngine
 		{
 			return textures;
 		}
+
+		/// <summary>Every float property set here, for the host's description of the screen.</summary>
+		internal IEnumerable<KeyValuePair<string, float>> Floats()
+		{
+			return floats;
+		}
 	}
 
 	/// <summary>A shader known by name; every shader is supported here.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the web page that embeds the game's player: answers the player's calls into the page's JavaScript.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace WebPage
@@ -32,9 +33,22 @@ namespace WebPage
 			}
 		}
 
+		/// <summary>What the page's analytics tracker received, in order (the arguments of googleTracker.push).</summary>
+		public readonly List<string> tracked = new List<string>();
+
 		void Eval(string script)
 		{
-			Console.WriteLine("[page] eval " + script);
+			const string push = "googleTracker.push(";
+			int start = script.IndexOf(push, StringComparison.Ordinal);
+			int end = script.LastIndexOf(");", StringComparison.Ordinal);
+			if (start >= 0 && end > start)
+			{
+				string args = script.Substring(start + push.Length, end - start - push.Length);
+				tracked.Add(args);
+				Console.WriteLine("[page] googleTracker.push " + args);
+			}
+			else
+				Console.WriteLine("[page] eval " + script);
 		}
 	}
 }

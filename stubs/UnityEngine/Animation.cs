@@ -496,7 +496,6 @@ namespace UnityEngine
 		internal static void Install()
 		{
 			Engine.afterCoroutines += AdvanceAll;
-			Engine.onReset += AnimationEvents.Reset;
 		}
 
 		/// <summary>Advances every enabled Animation on an active object by the frame's scaled time.</summary>
@@ -517,13 +516,6 @@ namespace UnityEngine
 	/// <summary>Finds which of a clip's events a state's time passed and sends them to the animated object.</summary>
 	internal static class AnimationEvents
 	{
-		static readonly Dictionary<(Type, string), MethodInfo> receivers = new Dictionary<(Type, string), MethodInfo>();
-
-		internal static void Reset()
-		{
-			receivers.Clear();
-		}
-
 		/// <summary>
 		/// Fires the events whose times the state passed going from one time to the other: forward, times in [from, to)
 		/// (for a Once clip that ends this frame, [from, length]); backward, times in (to, from]. Loop repeats the clip every
@@ -618,7 +610,7 @@ namespace UnityEngine
 			{
 				if (!(c is MonoBehaviour mb) || c.destroyed)
 					continue;
-				MethodInfo m = Receiver(c.GetType(), e.functionName);
+				MethodInfo m = Engine.FindMethod(c.GetType(), e.functionName);
 				if (m == null)
 					continue;
 				received = true;
@@ -660,22 +652,6 @@ namespace UnityEngine
 			if (typeof(Object).IsAssignableFrom(type))
 				return type.IsInstanceOfType(e.objectReferenceParameter) ? e.objectReferenceParameter : null;
 			return type.IsValueType ? Activator.CreateInstance(type) : null;
-		}
-
-		/// <summary>The method SendMessage would call: the nearest class declaring it, the parameterless overload first.</summary>
-		static MethodInfo Receiver(Type type, string name)
-		{
-			MethodInfo m;
-			if (receivers.TryGetValue((type, name), out m))
-				return m;
-			for (Type t = type; m == null && t != null && t != typeof(Component); t = t.BaseType)
-			{
-				MethodInfo[] found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition).ToArray();
-				m = found.FirstOrDefault(x => x.GetParameters().Length == 0) ?? found.FirstOrDefault();
-			}
-			receivers[(type, name)] = m;
-			return m;
 		}
 	}
 }

@@ -73,7 +73,8 @@ namespace UnityEngine
 
 		// ---------------- messages ----------------
 
-		static MethodInfo FindMethod(Type type, string name)
+		/// <summary>The method SendMessage would call: the nearest class declaring it, the parameterless overload first.</summary>
+		internal static MethodInfo FindMethod(Type type, string name)
 		{
 			MethodInfo m;
 			if (methodCache.TryGetValue((type, name), out m))

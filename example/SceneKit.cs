@@ -53,5 +53,62 @@ namespace Example
 			cam.gameObject.AddComponent<HUDIconLayer>();
 			return cam;
 		}
+
+		/// <summary>A HUD button sized round its translated text (elements ID_BUTTON and ID_TEXT), with placeholder art named after it.</summary>
+		public static T Tiling<T>(string name, GameObject hud, string layer, string id, string text, Font font) where T : HUDTilingButton
+		{
+			T b = Hud<T>(name, hud);
+			b.layer = layer;
+			b.selectKey = new KeyCode[0];
+			b.elemBackground = id + "_BUTTON";
+			b.elemText = id + "_TEXT";
+			b.text = text;
+			b.font = font;
+			b.quality = 32;
+			string art = name.ToLowerInvariant();
+			b.leftTexture = Art(art + " left", 16, 64);
+			b.rightTexture = Art(art + " right", 16, 64);
+			b.normalBackground = Art(art, 128, 64);
+			b.leftTextureHover = Art(art + " left hover", 16, 64);
+			b.rightTextureHover = Art(art + " right hover", 16, 64);
+			b.hoverBackground = Art(art + " hover", 128, 64);
+			return b;
+		}
+
+		/// <summary>A HUD button drawn as one picture (and its hover picture) on its element.</summary>
+		public static T Icon<T>(string name, GameObject hud, string layer, string element, string art) where T : HUDButton
+		{
+			T b = Hud<T>(name, hud);
+			b.layer = layer;
+			b.selectKey = new KeyCode[0];
+			b.elemBackground = element;
+			b.normalBackground = Art(art, 64, 64);
+			b.hoverBackground = Art(art + " hover", 64, 64);
+			return b;
+		}
+
+		/// <summary>A translated text on its element.</summary>
+		public static T Text<T>(string name, GameObject hud, string layer, string element, string text, Font font, int quality) where T : HUDText
+		{
+			T t = Hud<T>(name, hud);
+			t.layer = layer;
+			t.element2D = element;
+			t.startText = text;
+			t.font = font;
+			t.quality = quality;
+			return t;
+		}
+
+		/// <summary>A progress bar on its element, empty until its owner fills it.</summary>
+		public static T Bar<T>(string name, GameObject hud, string layer, string element, string art) where T : HUDBar
+		{
+			T bar = Hud<T>(name, hud);
+			bar.layer = layer;
+			bar.element2D = element;
+			bar.foreground = Art(art, 256, 16);
+			bar.mask = Art(art + " mask", 256, 16);
+			bar.startProgress = 0;
+			return bar;
+		}
 	}
 }

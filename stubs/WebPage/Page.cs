@@ -40,7 +40,8 @@ namespace WebPage
 		{
 			const string push = "googleTracker.push(";
 			int start = script.IndexOf(push, StringComparison.Ordinal);
-			int end = script.LastIndexOf(");", StringComparison.Ordinal);
+			// The pushed array ends at the last "])" (the script goes on with "; })();").
+			int end = script.LastIndexOf("])", StringComparison.Ordinal) + 1;
 			if (start >= 0 && end > start)
 			{
 				string args = script.Substring(start + push.Length, end - start - push.Length);

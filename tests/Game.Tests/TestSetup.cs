@@ -11,6 +11,15 @@ namespace Game.Tests
 	/// <summary>Each test starts as a new run of the example would: engine reset and the game's static state as at load.</summary>
 	public abstract class GameTest
 	{
+		/// <summary>The game server (made once per process) keeps its scores in a fresh copy of the seed file, not a developer's.</summary>
+		static GameTest()
+		{
+			string scores = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-scores-" + Guid.NewGuid().ToString("N") + ".json");
+			System.IO.File.Copy(System.IO.Path.Combine(Example.Host.WebFolder(), "..", "stubs", "GameServer", "scores.json"), scores);
+			Environment.SetEnvironmentVariable("GAME_SCORES_FILE", scores);
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => System.IO.File.Delete(scores);
+		}
+
 		protected GameTest()
 		{
 			NewRun(null);

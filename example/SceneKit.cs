@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Example
@@ -85,6 +86,16 @@ namespace Example
 			b.normalBackground = Art(art, 64, 64);
 			b.hoverBackground = Art(art + " hover", 64, 64);
 			return b;
+		}
+
+		/// <summary>The HUD's shared parts: the text generator, the button manager (Return and Space click) and the HUD layers with one layer.</summary>
+		public static HUDLayers HudBase(string layer)
+		{
+			Add<TextGenerator>("TextGenerator", "TextGenerator");
+			Add<ButtonManager>("ButtonManager", "ButtonManager").selectKeys = new List<KeyCode> { KeyCode.Return, KeyCode.Space };
+			HUDLayers layers = Add<HUDLayers>("HUD", "HUD");
+			layers.hudlayers = new[] { new HUDLayers.HUDLayer { id = layer } };
+			return layers;
 		}
 
 		/// <summary>A translated text on its element.</summary>

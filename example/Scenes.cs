@@ -36,42 +36,16 @@ namespace Example
 			Element(master, "LOADER_LABEL", 280, 410, 400, 24);
 			Element(master, "PLAY_BUTTON", 400, 450, 160, 48);
 			Element(master, "PLAY_TEXT", 420, 458, 120, 32);
-			Add<TextGenerator>("TextGenerator", "TextGenerator");
-			Add<ButtonManager>("ButtonManager", "ButtonManager").selectKeys = new List<KeyCode> { KeyCode.Return, KeyCode.Space };
-			HUDLayers layers = Add<HUDLayers>("HUD", "HUD");
-			layers.hudlayers = new[] { new HUDLayers.HUDLayer { id = "loader" } };
+			HUDLayers layers = HudBase("loader");
 
 			var font = new Font("Arial");
-			LoadSceneButton play = Hud<LoadSceneButton>("Play Button", layers.gameObject);
-			play.layer = "loader";
+			LoadSceneButton play = Tiling<LoadSceneButton>("Play Button", layers.gameObject, "loader", "PLAY", "_play", font);
 			play.startAlpha = 0;
 			play.defaultAllowSelect = false;
-			play.selectKey = new KeyCode[0];
-			play.elemBackground = "PLAY_BUTTON";
-			play.elemText = "PLAY_TEXT";
-			play.text = "_play";
-			play.font = font;
-			play.quality = 32;
-			play.leftTexture = Art("play button left", 16, 64);
-			play.rightTexture = Art("play button right", 16, 64);
-			play.normalBackground = Art("play button", 128, 64);
-			play.leftTextureHover = Art("play button left hover", 16, 64);
-			play.rightTextureHover = Art("play button right hover", 16, 64);
-			play.hoverBackground = Art("play button hover", 128, 64);
 
-			HUDText label = Hud<HUDText>("Loading Label", layers.gameObject);
-			label.layer = "loader";
-			label.element2D = "LOADER_LABEL";
-			label.font = font;
-			label.quality = 24;
-			label.startText = "_loading";
+			HUDText label = Text<HUDText>("Loading Label", layers.gameObject, "loader", "LOADER_LABEL", "_loading", font, 24);
 
-			LoadingBar bar = Hud<LoadingBar>("Loading Bar", layers.gameObject);
-			bar.layer = "loader";
-			bar.element2D = "LOADER_BAR";
-			bar.foreground = Art("loading bar", 256, 16);
-			bar.mask = Art("loading bar mask", 256, 16);
-			bar.startProgress = 0;
+			LoadingBar bar = Bar<LoadingBar>("Loading Bar", layers.gameObject, "loader", "LOADER_BAR", "loading bar");
 			bar.Label = label;
 			bar.textElement = "LOADER_LABEL";
 			bar.loadedText = "_loaded";
@@ -122,10 +96,7 @@ namespace Example
 			Element(master, "PLAY_TEXT", 240, 518, 120, 32);
 			Element(master, "QUIT_BUTTON", 20, 540, 120, 40);
 			Element(master, "QUIT_TEXT", 35, 546, 90, 28);
-			Add<TextGenerator>("TextGenerator", "TextGenerator");
-			Add<ButtonManager>("ButtonManager", "ButtonManager").selectKeys = new List<KeyCode> { KeyCode.Return, KeyCode.Space };
-			HUDLayers layers = Add<HUDLayers>("HUD", "HUD");
-			layers.hudlayers = new[] { new HUDLayers.HUDLayer { id = Layer } };
+			HUDLayers layers = HudBase(Layer);
 			GameObject hud = layers.gameObject;
 			var font = new Font("Arial");
 

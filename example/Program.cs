@@ -39,8 +39,11 @@ namespace Example
 		/// <summary>The page stand-in; its init variables come from GAME_PAGE_PARAMS (default "language=us").</summary>
 		public static Page page;
 
-		/// <summary>Resets the engine, points the player at the game server's page and registers the scenes; loads scene 0 unless told not to.</summary>
-		public static void Start(string prefsFile, bool load = true, string pageParameters = null)
+		/// <summary>
+		/// Resets the engine, points the player at the game server's page (or, standalone, at web/ as its data folder
+		/// with no page) and registers the scenes; loads scene 0 unless told not to. GAME_STANDALONE=1 runs standalone.
+		/// </summary>
+		public static void Start(string prefsFile, bool load = true, string pageParameters = null, bool? standalone = null)
 		{
 			EngineHost.Reset(FrameStep);
 			EngineHost.UsePrefsFile(prefsFile);
@@ -57,8 +60,13 @@ namespace Example
 				server = new Server(WebFolder(), Path.Combine(data, "users.json"), scores, port);
 			}
 			page = new Page { parameters = pageParameters ?? Environment.GetEnvironmentVariable("GAME_PAGE_PARAMS") ?? "language=us" };
-			page.Attach();
-			EngineHost.Configure(RuntimePlatform.WindowsWebPlayer, server.baseAddress + "game.unity3d", WebFolder());
+			if (standalone ?? Environment.GetEnvironmentVariable("GAME_STANDALONE") == "1")
+				EngineHost.Configure(RuntimePlatform.WindowsPlayer, "", WebFolder());
+			else
+			{
+				page.Attach();
+				EngineHost.Configure(RuntimePlatform.WindowsWebPlayer, server.baseAddress + "game.unity3d", WebFolder());
+			}
 			Scenes.Register();
 			if (load)
 				EngineHost.LoadFirst();

@@ -116,5 +116,20 @@ namespace Game.Tests
 			Press("F");
 			Assert.False(Screen.fullScreen);
 		}
+	
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void QuitButtonAndEscapeEndOnlyAStandaloneBuild(bool standalone)
+		{
+			Example.Host.Start(null, false, null, standalone);
+			LoadMenu();
+			Assert.Equal(standalone, Named<QuitApplicationButton>("Quit Button").allowSelect);
+			Press("Escape");
+			Assert.Equal(standalone, EngineHost.quitRequested);
+			EngineHost.quitRequested = false;
+			Click("QUIT_BUTTON");
+			Assert.Equal(standalone, EngineHost.quitRequested);
+		}
 	}
 }

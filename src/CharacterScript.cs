@@ -42,7 +42,7 @@ public abstract class CharacterScript : MonoBehaviour {
     {
         // Dereferences character, so a script with no Character in its hierarchy throws while
         // drawing gizmos.
-        if (character.debugLevel != DebugLevel.none)
+        if (character.debugLevel != Character.DebugLevel.NONE)
         {            
             DrawGizmos();
         }

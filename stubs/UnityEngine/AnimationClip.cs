@@ -68,6 +68,9 @@ namespace UnityEngine
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 
+		/// <summary>The root's velocity while the clip plays, in the animated object's local space (the stand-in has no curves; the host sets it).</summary>
+		public Vector3 averageSpeed { get; set; }
+
 		/// <summary>A copy of the clip's events, sorted by time; setting replaces them all.</summary>
 		public AnimationEvent[] events
 		{

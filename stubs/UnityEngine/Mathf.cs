@@ -62,6 +62,11 @@ namespace UnityEngine
 			return a > b ? a : b;
 		}
 
+		public static int Min(int a, int b)
+		{
+			return a < b ? a : b;
+		}
+
 		public static int Max(int a, int b)
 		{
 			return a > b ? a : b;

@@ -113,7 +113,7 @@ namespace Example
 					break;
 				case "screen":
 					Console.WriteLine("[screen] level " + Application.loadedLevel + " '" + Application.loadedLevelName + "', frame " + Time.frameCount);
-					foreach (string item in EngineHost.DescribeScreen())
+					foreach (string item in EngineHost.DescribeScreen().Concat(Application.loadedLevel == 2 ? Level.Describe() : new string[0]))
 						Console.WriteLine("[screen] " + item);
 					break;
 				case "quit":

@@ -13,7 +13,7 @@ namespace Example
 			EngineHost.SetExecutionOrder(typeof(GameEvents), -100);
 			EngineHost.RegisterScene(0, "Loader", BuildLoader);
 			EngineHost.RegisterScene(1, "Menu", BuildMenu);
-			EngineHost.RegisterScene(2, "Level", BuildLevel);
+			EngineHost.RegisterScene(2, "Level", Level.Build);
 		}
 
 		/// <summary>
@@ -145,12 +145,14 @@ namespace Example
 			CharacterSelection selection = Add<CharacterSelection>("CharacterSelection", "CharacterSelection");
 			selection.cameraAnimation = moves;
 			selection.quitButton = quit;
-			selection.characters = new[]
-			{
-				Hero(CharacterId.Perseus, 0.8f, 0.5f),
-				Hero(CharacterId.Andromeda, 0.5f, 0.8f)
-			};
+			selection.characters = Heroes;
 			Leaderboard.Build(master.gameObject, hud);
+		}
+
+		/// <summary>The heroes, as the menu offers them and the level's prefabs are built from them.</summary>
+		public static CharacterSelectionInfo[] Heroes
+		{
+			get { return new[] { Hero(CharacterId.Perseus, 0.8f, 0.5f), Hero(CharacterId.Andromeda, 0.5f, 0.8f) }; }
 		}
 
 		/// <summary>A hero of the menu: its name as a translation key, its attributes and the camera moves that show it.</summary>
@@ -160,15 +162,6 @@ namespace Example
 			info.attributes.Add(new CharacterAttribute { type = CharacterAttributeType.STRENGTH, value = strength });
 			info.attributes.Add(new CharacterAttribute { type = CharacterAttributeType.SPEED, value = speed });
 			return info;
-		}
-
-		/// <summary>Scene 2, the level: a placeholder until the level is built; it reports the chosen hero to the page.</summary>
-		static void BuildLevel()
-		{
-			Add<GameEvents>("GameEvents");
-			Add<FadeIn>("FadeIn").mode = FaderMode.MESH_FADER;
-			Add<Camera>("Main Camera", "MainCamera");
-			Add<AnalyticsSelectedCharacterEvent>("Analytics");
 		}
 	}
 }

@@ -81,6 +81,14 @@ namespace UnityEngine
 			Engine.scenes.Add((index, name, build));
 		}
 
+		/// <summary>Makes the object a prefab asset: it stays inactive (no messages, not found), and Instantiate gives active copies.</summary>
+		public static GameObject Prefab(GameObject go)
+		{
+			go.SetActive(false);
+			go.isPrefab = true;
+			return go;
+		}
+
 		/// <summary>Loads the first scene of the build list, as the player does at start.</summary>
 		public static void LoadFirst()
 		{

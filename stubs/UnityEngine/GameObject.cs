@@ -17,6 +17,8 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool selfActive = true;
 		internal bool keepOnLoad;
+		/// <summary>A prefab asset: inactive in the scene, its copies come out active (EngineHost.Prefab).</summary>
+		internal bool isPrefab;
 		string _tag = "Untagged";
 
 		public GameObject() : this("New Game Object")

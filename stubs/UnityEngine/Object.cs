@@ -165,6 +165,8 @@ namespace UnityEngine
 					if (pair.Key is Component)
 						CopyFields(pair.Key, pair.Value, map, pair.Key.GetType().Assembly == typeof(Object).Assembly);
 				clone.name = source.name + "(Clone)";
+				if (source.isPrefab)
+					clone.selfActive = true;
 				clone.keepOnLoad = false;
 				if (position.HasValue)
 					clone.transform.position = position.Value;
@@ -290,9 +292,10 @@ namespace UnityEngine
 						f.SetValue(copy, CloneValue(f.GetValue(value), map, engineType, depth + 1));
 				return copy;
 			}
-			if (type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null && type.Namespace == null)
+			if (type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.Namespace == null)
 			{
-				object copy = Activator.CreateInstance(type);
+				// As Unity's serializer: the default constructor where there is one, else none.
+				object copy = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(InstanceFields))
 						if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsNotSerialized)

@@ -1,0 +1,179 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using static Example.SceneKit;
+
+namespace Example
+{
+	/// <summary>
+	/// Scene 2, the level: the ground, the control axis, a small navigation mesh, the playable area, the scene's
+	/// registries, the layered camera, the HUD base and the player spawner with both heroes' prefabs.
+	/// </summary>
+	public static class Level
+	{
+		/// <summary>The Unity layers the level uses: the ground the heroes walk on, and the heroes.</summary>
+		public const int GroundLayer = 9, PlayerLayer = 10;
+
+		/// <summary>Where the hero starts, facing along the ActionAxis (+z).</summary>
+		public static readonly Vector3 SpawnPoint = new Vector3(0, 0, -6);
+
+		public static void Build()
+		{
+			Add<GameEvents>("GameEvents");
+			Add<FadeIn>("FadeIn").mode = FaderMode.MESH_FADER;
+			Add<AnalyticsSelectedCharacterEvent>("Analytics");
+
+			var ground = new GameObject("Ground") { layer = GroundLayer };
+			BoxCollider box = ground.AddComponent<BoxCollider>();
+			box.size = new Vector3(60, 1, 60);
+			box.center = new Vector3(0, -0.5f, 0);
+			Add<ActionAxis>("ActionAxis", "ActionAxis");
+			NavigationMesh();
+			PlayableAreaManager areas = Add<PlayableAreaManager>("Playable Area", "PlayableArea");
+			areas.gameObject.AddComponent<PlayableArea>().safeRadius = 12;
+			Add<CombatantRegistration>("CombatantRegistration", "CombatantRegistration");
+			Add<CutsceneManager>("CutsceneManager", "CutsceneManager");
+			Add<CharacterLevelMonitor>("CharacterLevelMonitor", "CharacterLevelMonitor");
+			FlockCreator flock = Add<FlockCreator>("Flock");
+
+			// The camera system: the main camera below it, the game camera as the main script of its layers.
+			CameraControl cameras = Add<CameraControl>("Camera System", "CameraSystem");
+			var main = new GameObject("Main Camera") { tag = "MainCamera" };
+			main.transform.parent = cameras.transform;
+			cameras.mainCamera = main.AddComponent<Camera>();
+			cameras.mainCamera.cullingMask = ~(1 << HudLayer);
+			GameCam game = cameras.gameObject.AddComponent<GameCam>();
+			game.surfaceLayers = 1 << GroundLayer;
+			cameras.mainScript = game;
+
+			HudCamera();
+			Add<Master2D>("Master2D", "Master2D");
+			HudBase("level");
+
+			PlayerSpawner spawner = Add<PlayerSpawner>("PlayerSpawner", "PlayerSpawner");
+			spawner.spawnPoint = new GameObject("Spawn Point").transform;
+			spawner.spawnPoint.position = SpawnPoint;
+			spawner.addToFlock = flock;
+			spawner.prefabs = Scenes.Heroes.Select(h => new CharacterPrefabLink { character = h.id, prefab = Hero(h) }).ToList();
+		}
+
+		/// <summary>A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).</summary>
+		static void NavigationMesh()
+		{
+			var mesh = new GameObject("NavigationMesh").AddComponent<NavigationMesh>();
+			for (int i = 0; i < 16; i++)
+			{
+				float x = -10 + (i % 4) * 5, z = -10 + (i / 4) * 5;
+				var polygon = new GameObject("Polygon " + i);
+				polygon.transform.parent = mesh.transform;
+				foreach (Vector3 corner in new[] { new Vector3(x, 0, z), new Vector3(x + 5, 0, z), new Vector3(x + 5, 0, z + 5), new Vector3(x, 0, z + 5) })
+				{
+					var c = new GameObject("Corner");
+					c.transform.parent = polygon.transform;
+					c.transform.position = corner;
+				}
+				polygon.AddComponent<NavigationPolygon>();
+			}
+		}
+
+		/// <summary>
+		/// A hero's prefab from its selection data: a faster hero runs faster (the running clip's root motion).
+		/// The model child holds the animations, the limbs are empty bones, the sword is the weapon set.
+		/// </summary>
+		static GameObject Hero(CharacterSelectionInfo info)
+		{
+			var root = new GameObject(info.id.ToString()) { tag = Character.PLAYERCHARACTER_TAG, layer = PlayerLayer };
+			EngineHost.Prefab(root);
+			CharacterController controller = root.AddComponent<CharacterController>();
+			controller.height = 2;
+			controller.radius = 0.4f;
+			controller.center = new Vector3(0, 1, 0);
+			root.AddComponent<Character>().debugLevel = Character.DebugLevel.ERRORS;
+			root.AddComponent<CharacterGroundedChecker>().keepGroundedFor = 0.1f;
+			root.AddComponent<LimbLookup>();
+			CharacterEvents events = root.AddComponent<CharacterEvents>();
+			root.AddComponent<CharacterStatus>().characterEvents = events;
+			Combatant combatant = root.AddComponent<Combatant>();
+			combatant.faction = CombatFaction.goodGuys;
+			combatant.combatantType = CombatantType.Player;
+			combatant.characterEvents = events;
+			root.AddComponent<NavigationEntity>();
+			root.AddComponent<PlayableAreaMember>();
+			CharacterInputPlayer input = root.AddComponent<CharacterInputPlayer>();
+			input.characterEvents = events;
+			CharacterMovementRMC movement = root.AddComponent<CharacterMovementRMC>();
+			movement.characterInput = input;
+			movement.combatant = combatant;
+
+			var model = Child(root, "Model");
+			foreach (string bone in new[] { "Torso", "weapon_right", "back" })
+				Child(model, bone);
+			Animation anim = model.AddComponent<Animation>();
+			float speed = info.attributes.Single(a => a.type == CharacterAttributeType.SPEED).value;
+			Clip(anim, "IdleFriendly", 2f, WrapMode.Loop, 0);
+			Clip(anim, "IdleHostile", 2f, WrapMode.Loop, 0);
+			Clip(anim, "Running", 0.8f, WrapMode.Loop, 1).averageSpeed = new Vector3(0, 0, 4 + 4 * speed);
+			Clip(anim, "Jump pre", 0.3f, WrapMode.ClampForever, 2);
+			Clip(anim, "Defend", 0.5f, WrapMode.ClampForever, 2);
+			AnimationProperties properties = model.AddComponent<AnimationProperties>();
+			properties._anim = anim;
+			properties.propertyList = AnimationEntry.GetList(properties);
+			model.AddComponent<CharacterAnimationSets>().animations = new CharacterAnimationSets.AnimationEntry[0];
+			model.AddComponent<RMCComputer>();
+
+			PlayerTargeting targeting = root.AddComponent<PlayerTargeting>();
+			targeting.obstacleLayers = 1 << GroundLayer;
+			var sword = Child(root, "Sword").AddComponent<SwordDescription>();
+			sword.weaponIdentifier = "_sword";
+			sword.targeting = targeting;
+			sword.targetingPreset = new TargetingPreset(0, 3, 0.5f);
+			sword.selectedParentNode = "weapon_right";
+			sword.deselectedParentNode = "back";
+			sword.root = Child(sword.gameObject, "Sword Model").transform;
+			CharacterCombatController combat = root.AddComponent<CharacterCombatController>();
+			combat.combatant = combatant;
+			combat.meleeTargeting = targeting;
+			combat.weapons = new WeaponDescription[] { sword };
+			return root;
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			var go = new GameObject(name) { layer = parent.layer };
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+			return go;
+		}
+
+		/// <summary>A placeholder clip of that length on its layer.</summary>
+		static AnimationClip Clip(Animation anim, string name, float length, WrapMode wrap, int layer)
+		{
+			var clip = new AnimationClip { name = name, length = length, wrapMode = wrap };
+			anim.AddClip(clip, name);
+			anim[name].layer = layer;
+			return clip;
+		}
+
+		/// <summary>For `screen` in a level: the main camera, then each combatant with its place, ground, animation and health.</summary>
+		public static IEnumerable<string> Describe()
+		{
+			Camera main = Camera.main;
+			if (main != null)
+				yield return "main camera at " + V(main.transform.position) + " looking " + V(main.transform.forward);
+			foreach (Combatant c in Object.FindObjectsOfType<Combatant>().OrderBy(c => c.name))
+			{
+				Character character = c.GetComponent<Character>();
+				string grounded = character != null && character.ground != null ? (character.ground.isGrounded ? "grounded" : "in the air") : "";
+				Animation anim = c.GetComponentInChildren<Animation>();
+				AnimationState playing = anim == null ? null : anim.Cast<AnimationState>().Where(s => s.enabled && s.weight > 0).OrderByDescending(s => s.layer).ThenByDescending(s => s.weight).FirstOrDefault();
+				yield return "combatant '" + c.name + "' at " + V(c.position) + " " + grounded + ", playing '" + (playing == null ? "" : playing.name) + "', health " + c.health.ToString(CultureInfo.InvariantCulture);
+			}
+		}
+
+		static string V(Vector3 v)
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
+		}
+	}
+}

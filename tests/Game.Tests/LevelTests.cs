@@ -1,0 +1,80 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J5: the chosen hero spawns in the level, moves by input along the ActionAxis, jumps and lands; the camera follows; the area holds him.</summary>
+	public class LevelTests : GameTest
+	{
+		/// <summary>The level loaded after the menu with this hero chosen, run until the hero stands.</summary>
+		static Character LoadLevel(CharacterId hero)
+		{
+			EngineHost.LoadFirst();
+			Application.LoadLevel(1);
+			EngineHost.Step(20);
+			CharacterSelection.selectedCharacter = Example.Scenes.Heroes.Single(h => h.id == hero);
+			Application.LoadLevel(2);
+			EngineHost.Step(10);
+			return Object.FindObjectOfType<Character>();
+		}
+
+		static float HoldForward(float value, int frames)
+		{
+			Character hero = Object.FindObjectOfType<Character>();
+			float start = hero.transform.position.z;
+			EngineHost.Hold("Vertical=" + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			EngineHost.Step(frames);
+			EngineHost.Release("Vertical");
+			return hero.transform.position.z - start;
+		}
+
+		[Fact]
+		public void InputMovesTheHeroTheCameraFollowsAndTheAreaHoldsHim()
+		{
+			Character hero = LoadLevel(CharacterId.Perseus);
+			Assert.StartsWith("Perseus", hero.name);
+			Assert.Equal(Example.Level.SpawnPoint.z, hero.transform.position.z, 2);
+			float cameraZ = Camera.main.transform.position.z;
+
+			float walked = HoldForward(0.5f, 30);
+			Assert.True(walked > 1f, "walked " + walked);
+			Assert.True(hero.animations.IsPlaying("Running"));
+			Assert.True(Camera.main.transform.position.z > cameraZ + 1f);
+			Assert.True(HoldForward(1f, 30) > walked * 1.5f, "running is faster");
+
+			HoldForward(1f, 200);
+			Assert.InRange(hero.transform.position.FlattenY().magnitude, 13f, 14.01f);
+		}
+
+		[Fact]
+		public void EachHeroSpawnsFromHisOwnPrefabWithHisSpeed()
+		{
+			LoadLevel(CharacterId.Perseus);
+			float perseus = HoldForward(1f, 30);
+			NewRun(null);
+			Character andromeda = LoadLevel(CharacterId.Andromeda);
+			Assert.StartsWith("Andromeda", andromeda.name);
+			Assert.True(HoldForward(1f, 30) > perseus + 0.5f);
+		}
+
+		[Fact]
+		public void TheJumpLiftsTheHeroAndHeLandsGrounded()
+		{
+			Character hero = LoadLevel(CharacterId.Perseus);
+			Assert.True(hero.ground.isGrounded);
+			EngineHost.Hold("Jump");
+			EngineHost.Step();
+			EngineHost.Release("Jump");
+			EngineHost.Step(20);
+			Assert.True(hero.transform.position.y > 1f);
+			Assert.False(hero.ground.isGrounded);
+			Assert.True(hero.movement.isJumping);
+
+			EngineHost.Step(60);
+			Assert.True(hero.ground.isGrounded);
+			Assert.False(hero.movement.isJumping);
+			Assert.True(hero.transform.position.y < 0.2f);
+		}
+	}
+}

@@ -13,4 +13,13 @@ public static class Extensions
 		var debugHandler = Hierarchy.GetComponentInParents<DebugEnabler>(subject.transform);
 		return debugHandler != null && debugHandler.enableDebug;
 	}
+
+	/// <summary>
+	/// The colour with its alpha replaced.
+	/// </summary>
+	public static Color SetA(this Color color, float a)
+	{
+		color.a = a;
+		return color;
+	}
 }

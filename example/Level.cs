@@ -36,6 +36,7 @@ namespace Example
 			Add<CutsceneManager>("CutsceneManager", "CutsceneManager");
 			Add<CharacterLevelMonitor>("CharacterLevelMonitor", "CharacterLevelMonitor");
 			FlockCreator flock = Add<FlockCreator>("Flock");
+			Add<AI_MeleeCombatControl>("AI_MeleeCombatControl", "AI_MeleeCombatControl");
 
 			// The camera system: the main camera below it, the game camera as the main script of its layers.
 			CameraControl cameras = Add<CameraControl>("Camera System", "CameraSystem");
@@ -46,6 +47,7 @@ namespace Example
 			GameCam game = cameras.gameObject.AddComponent<GameCam>();
 			game.surfaceLayers = 1 << GroundLayer;
 			cameras.mainScript = game;
+			cameras.defaultAdditiveScript = cameras.gameObject.AddComponent<CameraShaker>();
 
 			HudCamera();
 			Add<Master2D>("Master2D", "Master2D");
@@ -56,6 +58,9 @@ namespace Example
 			spawner.spawnPoint.position = SpawnPoint;
 			spawner.addToFlock = flock;
 			spawner.prefabs = Scenes.Heroes.Select(h => new CharacterPrefabLink { character = h.id, prefab = Hero(h) }).ToList();
+
+			// The enemies stand in the level for now, ahead of the hero.
+			Object.Instantiate(Enemies.Cyclops(), new Vector3(0, 0, 6), Quaternion.Euler(0, 180, 0));
 		}
 
 		/// <summary>A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).</summary>
@@ -116,9 +121,17 @@ namespace Example
 			Clip(anim, "Running", 0.8f, WrapMode.Loop, 1).averageSpeed = new Vector3(0, 0, 4 + 4 * speed);
 			Clip(anim, "Jump pre", 0.3f, WrapMode.ClampForever, 2);
 			Clip(anim, "Defend", 0.5f, WrapMode.ClampForever, 2);
+			Clip(anim, "gethit", 0.5f, WrapMode.Once, 3);
+			string[] attacks = { "attack1", "attack2", "attack3" };
+			foreach (string attack in attacks)
+				Clip(anim, attack, 0.6f, WrapMode.Once, 2);
 			AnimationProperties properties = model.AddComponent<AnimationProperties>();
 			properties._anim = anim;
 			properties.propertyList = AnimationEntry.GetList(properties);
+			// The sword swings open the combo window in their second half.
+			foreach (AnimationEntry entry in properties.propertyList.Where(e => attacks.Contains(e.name)))
+				foreach (var (time, name) in new[] { (0.5f, "OpenComboWindow"), (0.95f, "CloseComboWindow") })
+					entry.events.Add(new AnimationEntry.EventTrigger { normalizedTime = time, name = "Forward", stringParameter = name });
 			model.AddComponent<CharacterAnimationSets>().animations = new CharacterAnimationSets.AnimationEntry[0];
 			model.AddComponent<RMCComputer>();
 
@@ -131,14 +144,52 @@ namespace Example
 			sword.selectedParentNode = "weapon_right";
 			sword.deselectedParentNode = "back";
 			sword.root = Child(sword.gameObject, "Sword Model").transform;
+			sword.attacks = new[] { new AttackDescription { button = "Fire1", animations = attacks } };
+			Weapon blade = sword.root.gameObject.AddComponent<Weapon>();
+			blade.owner = root;
+			blade.damage = 40;
+			blade.damageType = DamageType.melee;
+			AttackCollider(sword.root.gameObject, blade, events, anim, attacks);
 			CharacterCombatController combat = root.AddComponent<CharacterCombatController>();
 			combat.combatant = combatant;
 			combat.meleeTargeting = targeting;
 			combat.weapons = new WeaponDescription[] { sword };
+			CharacterCombatInput combatInput = root.AddComponent<CharacterCombatInput>();
+			combatInput.combat = combat;
+			combatInput.movementRMC = movement;
+			combatInput.characterInput = input;
+			root.AddComponent<CharacterHitResponse>().hitAnimations = new[] { "gethit" };
+			root.AddComponent<CharacterKnockBack>();
+			Find<AnimationEventsDistributor>(root).Add("OpenComboWindow", root);
+			Find<AnimationEventsDistributor>(root).Add("CloseComboWindow", root);
+
+			// The body's hit zone; a block turns away what comes from the front.
+			GameObject body = Child(root, "Body");
+			CapsuleCollider capsule = body.AddComponent<CapsuleCollider>();
+			capsule.center = new Vector3(0, 1, 0);
+			capsule.height = 2;
+			capsule.radius = 0.5f;
+			CombatDamageCollider hitZone = body.AddComponent<CombatDamageCollider>();
+			hitZone.characterEvents = events;
+			BlockingDamageModifier block = body.AddComponent<BlockingDamageModifier>();
+			block.combatController = combat;
+			block.multipliers = new[] { new DamageMultiplier { damageType = DamageType.melee, multiplier = 0 } };
+			hitZone.modifiers = new DamageModifier[] { block };
+
+			// The slots round the hero where the melee enemies take turns.
+			AttackerMeleePositioning slots = Child(root, "Melee Positions").AddComponent<AttackerMeleePositioning>();
+			slots.navigationEntity = root.GetComponent<NavigationEntity>();
+			slots.characterEvents = events;
+			slots.faction = CombatFaction.goodGuys;
 			return root;
 		}
 
-		static GameObject Child(GameObject parent, string name)
+		public static T Find<T>(GameObject root) where T : Component
+		{
+			return root.GetComponentsInChildren<T>(true)[0];
+		}
+
+		public static GameObject Child(GameObject parent, string name)
 		{
 			var go = new GameObject(name) { layer = parent.layer };
 			go.transform.parent = parent.transform;
@@ -146,8 +197,36 @@ namespace Example
 			return go;
 		}
 
+		/// <summary>
+		/// A weapon's attack collider, switched on and off by the attack clips' events (SetLethal at 30%, SetUnlethal at
+		/// 70%) through the animated object's event distributor.
+		/// </summary>
+		public static void AttackCollider(GameObject weapon, Weapon damage, CharacterEvents events, Animation anim, string[] clips)
+		{
+			var body = weapon.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			SphereColliderAdder adder = weapon.AddComponent<SphereColliderAdder>();
+			adder.isTrigger = true;
+			adder.center = new Vector3(0, 1, 1);
+			adder.radius = 0.9f;
+			CombatAttackCollider attack = weapon.AddComponent<CombatAttackCollider>();
+			attack.weapon = damage;
+			attack.characterEvents = events;
+			AnimationEventsDistributor distributor = anim.GetComponent<AnimationEventsDistributor>() ?? anim.gameObject.AddComponent<AnimationEventsDistributor>();
+			distributor.Add("SetLethal", weapon);
+			distributor.Add("SetUnlethal", weapon);
+			foreach (string clip in clips)
+			{
+				AnimationClip c = anim.GetClip(clip);
+				if (c == null)
+					continue;
+				c.AddEvent(new AnimationEvent { time = 0.3f * c.length, functionName = "Forward", stringParameter = "SetLethal" });
+				c.AddEvent(new AnimationEvent { time = 0.7f * c.length, functionName = "Forward", stringParameter = "SetUnlethal" });
+			}
+		}
+
 		/// <summary>A placeholder clip of that length on its layer.</summary>
-		static AnimationClip Clip(Animation anim, string name, float length, WrapMode wrap, int layer)
+		public static AnimationClip Clip(Animation anim, string name, float length, WrapMode wrap, int layer)
 		{
 			var clip = new AnimationClip { name = name, length = length, wrapMode = wrap };
 			anim.AddClip(clip, name);

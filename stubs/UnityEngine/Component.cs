@@ -78,6 +78,11 @@ namespace UnityEngine
 		{
 			get { return owner.GetComponent<Renderer>(); }
 		}
+
+		public ParticleEmitter particleEmitter
+		{
+			get { return owner.GetComponent<ParticleEmitter>(); }
+		}
 	}
 
 	/// <summary>A component that can be switched on and off; OnEnable and OnDisable follow the switch.</summary>

@@ -7,14 +7,17 @@ namespace Game.Tests
 	/// <summary>J5: the chosen hero spawns in the level, moves by input along the ActionAxis, jumps and lands; the camera follows; the area holds him.</summary>
 	public class LevelTests : GameTest
 	{
-		/// <summary>The level loaded after the menu with this hero chosen, run until the hero stands.</summary>
-		static Character LoadLevel(CharacterId hero)
+		/// <summary>The level loaded after the menu with this hero chosen, run until the hero stands; its enemies removed unless kept.</summary>
+		internal static Character LoadLevel(CharacterId hero, bool keepEnemies = false)
 		{
 			EngineHost.LoadFirst();
 			Application.LoadLevel(1);
 			EngineHost.Step(20);
 			CharacterSelection.selectedCharacter = Example.Scenes.Heroes.Single(h => h.id == hero);
 			Application.LoadLevel(2);
+			if (!keepEnemies)
+				foreach (AI_BehaviourPrioritizer brain in Object.FindObjectsOfType<AI_BehaviourPrioritizer>())
+					Object.Destroy(brain.combatant.gameObject);
 			EngineHost.Step(10);
 			return Object.FindObjectOfType<Character>();
 		}

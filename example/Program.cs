@@ -36,7 +36,10 @@ namespace Example
 		/// <summary>The game server stand-in, started once per run on a loopback port (GAME_SERVER_PORT, else a free one).</summary>
 		public static Server server;
 
-		/// <summary>The page stand-in; its init variables come from GAME_PAGE_PARAMS (default "language=us").</summary>
+		/// <summary>
+		/// The page stand-in; its init variables come from GAME_PAGE_PARAMS (default "language=us"), the test user its
+		/// Facebook login dialog logs in from GAME_FACEBOOK_USER (unset: cancelled), and GAME_FACEBOOK_FEED=fail refuses feed posts.
+		/// </summary>
 		public static Page page;
 
 		/// <summary>
@@ -49,17 +52,22 @@ namespace Example
 			EngineHost.UsePrefsFile(prefsFile);
 			// As in the web player, the next level streams in while the loader's bar fills.
 			EngineHost.streamingSeconds = StreamingSeconds;
+			string data = Path.Combine(WebFolder(), "..", "stubs", "GameServer");
 			if (server == null)
 			{
 				int port;
 				int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port);
-				string data = Path.Combine(WebFolder(), "..", "stubs", "GameServer");
 				string scores = Environment.GetEnvironmentVariable("GAME_SCORES_FILE") ?? Path.Combine(Directory.GetCurrentDirectory(), "game-scores.json");
 				if (!File.Exists(scores))
 					File.Copy(Path.Combine(data, "scores.json"), scores);
 				server = new Server(WebFolder(), Path.Combine(data, "users.json"), scores, port);
 			}
 			page = new Page { parameters = pageParameters ?? Environment.GetEnvironmentVariable("GAME_PAGE_PARAMS") ?? "language=us" };
+			page.facebook = new FacebookSdk(Path.Combine(data, "users.json"))
+			{
+				loginUser = Environment.GetEnvironmentVariable("GAME_FACEBOOK_USER"),
+				feedFails = Environment.GetEnvironmentVariable("GAME_FACEBOOK_FEED") == "fail"
+			};
 			if (standalone ?? Environment.GetEnvironmentVariable("GAME_STANDALONE") == "1")
 				EngineHost.Configure(RuntimePlatform.WindowsPlayer, "", WebFolder());
 			else

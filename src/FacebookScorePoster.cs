@@ -84,8 +84,8 @@ public class FacebookScorePoster : MonoBehaviour
 				
 				yield return post.Start();
 				
-				// Success is raised once the feed request finishes; its result is not checked.
-				GameEvents.OnGameStateEvent(GameEventType.FacebookSuccess);
+				// Success only when the feed answered with the new post's id.
+				GameEvents.OnGameStateEvent(IsSuccessfulPost(post.result) ? GameEventType.FacebookSuccess : GameEventType.FacebookFail);
 			}
 			else
 			{

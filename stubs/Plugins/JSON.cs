@@ -1,5 +1,6 @@
-// Stand-in for the third-party JSON parser the game bundled: JSON.JsonDecode on System.Text.Json.
+// Stand-in for the third-party JSON parser the game bundled: JSON.JsonDecode and JsonEncode on System.Text.Json.
 using System.Collections;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 /// <summary>
@@ -33,6 +34,17 @@ public static class JSON
 		{
 			return null;
 		}
+	}
+
+	// Only what JSON itself needs is escaped, as the bundled parser did (no \u0027 for an apostrophe).
+	static readonly JsonSerializerOptions encodeOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+	/// <summary>
+	/// The value as JSON text: dictionaries (Hashtable) as objects, lists as arrays.
+	/// </summary>
+	public static string JsonEncode(object json)
+	{
+		return JsonSerializer.Serialize(json, encodeOptions);
 	}
 
 	static object ToValue(JsonElement element)

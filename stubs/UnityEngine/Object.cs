@@ -21,6 +21,8 @@ namespace UnityEngine
 			set { _name = value; }
 		}
 
+		public HideFlags hideFlags { get; set; }
+
 		public int GetInstanceID()
 		{
 			return instanceId;

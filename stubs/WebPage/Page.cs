@@ -5,11 +5,14 @@ using UnityEngine;
 
 namespace WebPage
 {
-	/// <summary>The page the web player runs in: its init variables and its analytics tracker.</summary>
+	/// <summary>The page the web player runs in: its init variables, its analytics tracker and its Facebook SDK.</summary>
 	public sealed class Page
 	{
 		/// <summary>The page's init variables, as the query it sends to the player ("language=us&amp;...").</summary>
 		public string parameters = "language=us";
+
+		/// <summary>The page's Facebook SDK; null: the page has none and Facebook calls go unanswered.</summary>
+		public FacebookSdk facebook;
 
 		/// <summary>Puts this page behind Application.ExternalCall and ExternalEval.</summary>
 		public void Attach()
@@ -28,6 +31,8 @@ namespace WebPage
 					EngineHost.SendMessageFromPage((string)args[0], (string)args[1], parameters);
 					break;
 				default:
+					if (facebook != null && facebook.Answer(function, args))
+						break;
 					Console.WriteLine("[page] unknown call " + function + "(" + string.Join(", ", args) + ")");
 					break;
 			}

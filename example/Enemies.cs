@@ -15,7 +15,7 @@ namespace Example
 		/// <summary>A Cyclops: it walks in from its start point (4 s), roars (2 s), then fights; no hit or stun reactions.</summary>
 		public static GameObject Cyclops()
 		{
-			GameObject root = Enemy("Cyclops", 300, 25, new[] { "Cyclops-Attack" });
+			GameObject root = Enemy("Cyclops", 300, 25, new[] { "Cyclops-Walking", "Cyclops-Attack" });
 			GameObject brain = root.transform.Find("Brain").gameObject;
 			AI_Prioritizer_Cyclops prioritizer = brain.AddComponent<AI_Prioritizer_Cyclops>();
 			Melee(prioritizer, brain, out prioritizer.endGameBehaviour, out prioritizer.getDead, out prioritizer.attackMeleeTarget, out prioritizer.moveToAttackTarget,
@@ -36,6 +36,43 @@ namespace Example
 			return root;
 		}
 
+		/// <summary>
+		/// A Makhai: hidden until its spawn sequence is ready (at once without Kronos), then fights; hit and stun
+		/// reactions.
+		/// </summary>
+		public static GameObject Makhai()
+		{
+			GameObject root = Enemy("Makhai", 80, 10, new[] { "fall", "standup" });
+			GameObject brain = root.transform.Find("Brain").gameObject;
+			CharacterEvents events = root.GetComponent<CharacterEvents>();
+			Animation anim = Level.Find<Animation>(root);
+			AI_Prioritizer_Makhai prioritizer = brain.AddComponent<AI_Prioritizer_Makhai>();
+			Melee(prioritizer, brain, out prioritizer.endGameBehaviour, out prioritizer.getDead, out prioritizer.attackMeleeTarget, out prioritizer.moveToAttackTarget,
+				out prioritizer.moveToFreeMeleePosition, out prioritizer.waitAtFreeMeleePosition, out prioritizer.advanceToHangBackRange,
+				out prioritizer.waitAtHangBackRange, out prioritizer.fallBackToHangBackRange, out prioritizer.idleBehaviour);
+
+			prioritizer.getHit = brain.AddComponent<AI_B_Instinct_TEST_GetHit>();
+			prioritizer.getHit.characterEvents = events;
+			var hit = brain.AddComponent<AI_A_GetHit_Simple>();
+			hit.animation = anim;
+			prioritizer.getHit.getHitAction = hit;
+			prioritizer.getStunned = brain.AddComponent<AI_B_Instinct_GetStunned>();
+			prioritizer.getStunned.characterEvents = events;
+			AI_A_GetStunned stun = prioritizer.getStunned.getStunnedAction = brain.AddComponent<AI_A_GetStunned>();
+			stun.animation = anim;
+			stun.navigationEntity = root.GetComponent<NavigationEntity>();
+			stun.fallDownAnimation = "fall";
+			stun.standUpAnimation = "standup";
+			anim["fall"].wrapMode = anim["standup"].wrapMode = WrapMode.ClampForever;
+
+			prioritizer.waitForSpawn = brain.AddComponent<AI_B_WaitForSpawnSequence_Makhai>();
+			prioritizer.waitForSpawn.spawnSequence = brain.AddComponent<AI_A_SpawnSequence_Makhai>();
+			prioritizer.waitForSpawn.characterEvents = events;
+			prioritizer.waitForSpawn.damageCollider = Level.Find<CombatDamageCollider>(root);
+			prioritizer.waitForSpawn.shadowProjector = root.AddComponent<PlaneShadowProjector>();
+			return root;
+		}
+
 		/// <summary>The parts every melee enemy shares; the brain child is left for the prioritizer.</summary>
 		static GameObject Enemy(string kind, float health, float damage, string[] extraClips)
 		{
@@ -52,6 +89,7 @@ namespace Example
 			combatant.registerOnStart = true;
 			NavigationEntity entity = root.AddComponent<NavigationEntity>();
 			root.AddComponent<LimbLookup>();
+			root.AddComponent<CleanUpAfterDeath>().characterEvents = events;
 			root.AddComponent<AIMovementAnimation>().idleAnimation = "idle";
 			root.GetComponent<AIMovementAnimation>().walkAnimation = root.GetComponent<AIMovementAnimation>().runAnimation = "walk";
 
@@ -76,7 +114,7 @@ namespace Example
 			weapon.owner = root;
 			weapon.damage = damage;
 			weapon.damageType = DamageType.melee;
-			Level.AttackCollider(claws, weapon, events, anim, new[] { "attack1", "attack2", "Cyclops-Attack" });
+			Level.AttackCollider(claws, weapon, events, anim, new[] { "attack1", "attack2" });
 
 			GameObject brain = Level.Child(root, "Brain");
 			AI_A_TravelTransform travel = brain.AddComponent<AI_A_TravelTransform>();

@@ -15,6 +15,7 @@ namespace Game.Tests
 			EngineHost.Step(20);
 			CharacterSelection.selectedCharacter = Example.Scenes.Heroes.Single(h => h.id == hero);
 			Application.LoadLevel(2);
+			EngineHost.Step();
 			if (!keepEnemies)
 				foreach (AI_BehaviourPrioritizer brain in Object.FindObjectsOfType<AI_BehaviourPrioritizer>())
 					Object.Destroy(brain.combatant.gameObject);

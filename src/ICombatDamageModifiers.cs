@@ -7,11 +7,13 @@ public class BlockingDamageModifier : SimpleDamageModifier
 	public override DamageInfo Modify (DamageInfo info)
 	{
 		if(combatController.isBlocking) {
-			info = base.Modify(info);
-			
-			// While blocking, a blow from the front is Blocked and one from behind only
-			// Ineffective.
-			info.damageResult = CheckBlocked(info) ? DamageResult.Blocked : DamageResult.Ineffective;
+			// While blocking, a blow from the front is Blocked and scaled by the multipliers; one
+			// from behind is only Ineffective and lands in full.
+			bool blocked = CheckBlocked(info);
+			if(blocked) {
+				info = base.Modify(info);
+			}
+			info.damageResult = blocked ? DamageResult.Blocked : DamageResult.Ineffective;
 		}
 		return info;
 	}

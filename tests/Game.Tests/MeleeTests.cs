@@ -1,0 +1,105 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J9 and J6: melee enemies take turns at the slots round the hero and hurt him; his sword kills them; his block.</summary>
+	public class MeleeTests : GameTest
+	{
+		static Combatant[] Enemies(CombatantType type)
+		{
+			return Object.FindObjectsOfType<Combatant>().Where(c => c.combatantType == type).ToArray();
+		}
+
+		/// <summary>The level with its enemies, keeping only this many Makhai.</summary>
+		static Character LoadWithMakhai(int count)
+		{
+			Character hero = LevelTests.LoadLevel(CharacterId.Perseus, true);
+			foreach (Combatant c in Enemies(CombatantType.Cyclops).Concat(Enemies(CombatantType.Makhai).Skip(count)))
+				Object.Destroy(c.gameObject);
+			EngineHost.Step();
+			return hero;
+		}
+
+		static void Press(string button, int framesAfter)
+		{
+			EngineHost.Hold(button);
+			EngineHost.Step();
+			EngineHost.Release(button);
+			EngineHost.Step(framesAfter);
+		}
+
+		[Fact]
+		public void EnemiesWalkToSlotsRoundTheHeroAndHurtHim()
+		{
+			Character hero = LevelTests.LoadLevel(CharacterId.Perseus, true);
+			Assert.Equal(2, Enemies(CombatantType.Makhai).Length);
+			EngineHost.Step(200);
+			Assert.True(hero.combatant.health < 100);
+			Assert.Contains(Enemies(CombatantType.Makhai), m => (m.position - hero.transform.position).FlattenY().magnitude < 2.6f);
+			Assert.All(Enemies(CombatantType.Makhai), m => Assert.Equal(hero.combatant, m.currentAttackTarget));
+		}
+
+		[Fact]
+		public void OnlyOneEnemyAtATimeMayStrike()
+		{
+			Character hero = LoadWithMakhai(2);
+			AttackerMeleePositioning slots = hero.GetComponentInChildren<AttackerMeleePositioning>();
+			NavigationEntity[] makhai = Enemies(CombatantType.Makhai).Select(m => m.navigationEntity).ToArray();
+			var hadTurn = new bool[2];
+			for (int frame = 0; frame < 300; frame++)
+			{
+				EngineHost.Step();
+				bool[] allowed = makhai.Select(slots.AttackAllowedFor).ToArray();
+				Assert.False(allowed[0] && allowed[1]);
+				hadTurn[0] |= allowed[0];
+				hadTurn[1] |= allowed[1];
+			}
+			Assert.True(hadTurn[0] && hadTurn[1]);
+		}
+
+		[Fact]
+		public void ASecondPressInTheComboWindowChainsAndTwoCutsKillAMakhai()
+		{
+			Character hero = LoadWithMakhai(1);
+			Combatant makhai = Enemies(CombatantType.Makhai).Single();
+			for (int i = 0; i < 200 && (makhai.position - hero.transform.position).FlattenY().magnitude > 2.6f; i++)
+				EngineHost.Step();
+			hero.transform.forward = (makhai.position - hero.transform.position).FlattenY();
+
+			Press("Fire1", 12);
+			Assert.True(makhai.health < makhai.maxHealth);
+			Press("Fire1", 1);
+			Assert.Equal(1, hero.combat.linkedAttacks);
+			EngineHost.Step(20);
+			Assert.Equal(CharacterGameStatus.dead, makhai.gameStatus);
+			Assert.DoesNotContain(makhai, Object.FindObjectOfType<CombatantRegistration>().GetOpposingForce(CombatFaction.goodGuys));
+
+			EngineHost.Step(300);
+			Assert.True(makhai == null);
+		}
+
+		[Fact]
+		public void BlockStopsAHitFromTheFrontButNotFromBehind()
+		{
+			Character hero = LoadWithMakhai(1);
+			Combatant makhai = Enemies(CombatantType.Makhai).Single();
+			Weapon claws = makhai.GetComponentInChildren<Weapon>();
+			CombatDamageCollider body = hero.GetComponentInChildren<CombatDamageCollider>();
+			EngineHost.Hold("Block");
+			EngineHost.Step(10);
+			Assert.True(hero.combat.isBlocking);
+
+			makhai.transform.position = hero.transform.position + hero.transform.forward * 2;
+			Assert.Equal(DamageResult.Blocked, body.GetHit(claws.damageInfo).damageResult);
+			Assert.Equal(100, hero.combatant.health);
+
+			EngineHost.Step(10);
+			makhai.transform.position = hero.transform.position - hero.transform.forward * 2;
+			body.GetHit(claws.damageInfo);
+			Assert.Equal(100 - claws.damage, hero.combatant.health);
+			EngineHost.Release("Block");
+		}
+	}
+}

@@ -290,6 +290,12 @@ namespace UnityEngine
 				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
 
+		/// <summary>The legacy form: turns about a world axis through its own position, the angle in radians.</summary>
+		public void RotateAround(Vector3 axis, float angle)
+		{
+			Rotate(axis, angle * Mathf.Rad2Deg, Space.World);
+		}
+
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);

@@ -50,8 +50,9 @@ namespace Example
 			cameras.defaultAdditiveScript = cameras.gameObject.AddComponent<CameraShaker>();
 
 			HudCamera();
-			Add<Master2D>("Master2D", "Master2D");
-			HudBase("level");
+			Master2D master = Add<Master2D>("Master2D", "Master2D");
+			HUDLayers layers = HudBase("level");
+			Pause.Build(master, layers, cameras.mainCamera);
 
 			PlayerSpawner spawner = Add<PlayerSpawner>("PlayerSpawner", "PlayerSpawner");
 			spawner.spawnPoint = new GameObject("Spawn Point").transform;

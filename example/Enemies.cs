@@ -67,6 +67,7 @@ namespace Example
 
 			prioritizer.waitForSpawn = brain.AddComponent<AI_B_WaitForSpawnSequence_Makhai>();
 			prioritizer.waitForSpawn.spawnSequence = brain.AddComponent<AI_A_SpawnSequence_Makhai>();
+			((AI_A_SpawnSequence_Makhai)prioritizer.waitForSpawn.spawnSequence).fireballPrefab = Chimeras.Fireball();
 			prioritizer.waitForSpawn.characterEvents = events;
 			prioritizer.waitForSpawn.damageCollider = Level.Find<CombatDamageCollider>(root);
 			prioritizer.waitForSpawn.shadowProjector = root.AddComponent<PlaneShadowProjector>();
@@ -74,7 +75,7 @@ namespace Example
 		}
 
 		/// <summary>The parts every melee enemy shares; the brain child is left for the prioritizer.</summary>
-		static GameObject Enemy(string kind, float health, float damage, string[] extraClips)
+		internal static GameObject Enemy(string kind, float health, float damage, string[] extraClips)
 		{
 			var root = new GameObject(kind) { tag = kind, layer = EnemyLayer };
 			EngineHost.Prefab(root);
@@ -176,7 +177,7 @@ namespace Example
 			idle = endGame = brain.AddComponent<AI_B_Idle>();
 		}
 
-		static Transform Point(GameObject root, string name, Vector3 local)
+		internal static Transform Point(GameObject root, string name, Vector3 local)
 		{
 			Transform t = Level.Child(root, name).transform;
 			t.localPosition = local;

@@ -59,7 +59,9 @@ namespace Example
 			spawner.addToFlock = flock;
 			spawner.prefabs = Scenes.Heroes.Select(h => new CharacterPrefabLink { character = h.id, prefab = Hero(h) }).ToList();
 
-			// The enemies stand in the level for now, ahead of the hero.
+			// The enemies stand in the level for now, ahead of the hero; GAME_LEVEL_ENEMIES picks them (Chimeras.Build).
+			if (!Chimeras.Build())
+				return;
 			Object.Instantiate(Enemies.Cyclops(), new Vector3(0, 0, 6), Quaternion.Euler(0, 180, 0));
 			GameObject makhai = Enemies.Makhai();
 			Object.Instantiate(makhai, new Vector3(-5, 0, 4), Quaternion.Euler(0, 180, 0));
@@ -251,9 +253,11 @@ namespace Example
 				AnimationState playing = anim == null ? null : anim.Cast<AnimationState>().Where(s => s.enabled && s.weight > 0).OrderByDescending(s => s.layer).ThenByDescending(s => s.weight).FirstOrDefault();
 				yield return "combatant '" + c.name + "' at " + V(c.position) + " " + grounded + ", playing '" + (playing == null ? "" : playing.name) + "', health " + c.health.ToString(CultureInfo.InvariantCulture);
 			}
+			foreach (string line in Chimeras.Describe())
+				yield return line;
 		}
 
-		static string V(Vector3 v)
+		internal static string V(Vector3 v)
 		{
 			return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
 		}

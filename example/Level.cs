@@ -64,6 +64,7 @@ namespace Example
 			GameObject makhai = Enemies.Makhai();
 			Object.Instantiate(makhai, new Vector3(-5, 0, 4), Quaternion.Euler(0, 180, 0));
 			Object.Instantiate(makhai, new Vector3(5, 0, 4), Quaternion.Euler(0, 180, 0));
+			LevelHud.Build();
 		}
 
 		/// <summary>A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).</summary>
@@ -184,6 +185,7 @@ namespace Example
 			slots.navigationEntity = root.GetComponent<NavigationEntity>();
 			slots.characterEvents = events;
 			slots.faction = CombatFaction.goodGuys;
+			LevelHud.Hero(root, anim, events);
 			return root;
 		}
 
@@ -251,6 +253,8 @@ namespace Example
 				AnimationState playing = anim == null ? null : anim.Cast<AnimationState>().Where(s => s.enabled && s.weight > 0).OrderByDescending(s => s.layer).ThenByDescending(s => s.weight).FirstOrDefault();
 				yield return "combatant '" + c.name + "' at " + V(c.position) + " " + grounded + ", playing '" + (playing == null ? "" : playing.name) + "', health " + c.health.ToString(CultureInfo.InvariantCulture);
 			}
+			foreach (string line in LevelHud.Describe())
+				yield return line;
 		}
 
 		static string V(Vector3 v)

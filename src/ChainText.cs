@@ -17,10 +17,8 @@ public class ChainText : HUDText{
 	
 	public void OnScore(ScoreInfo scoreInfo){
 		if (scoreInfo.chainVal > 0){
-			// Stopping by name affects only coroutines started by name, so the one started below
-			// is not stopped by it.
 			StopCoroutine("ShowVal");
-			StartCoroutine(ShowVal(scoreInfo));
+			StartCoroutine("ShowVal", scoreInfo);
 		}
 	}
 	

@@ -19,7 +19,7 @@ public class ChainUpdateNumber : HUDNumber{
 	public void OnScore(ScoreInfo scoreInfo){
 		if (scoreInfo.chainVal > 0){
 			StopCoroutine("ShowVal");
-			StartCoroutine(ShowVal(scoreInfo));
+			StartCoroutine("ShowVal", scoreInfo);
 		}
 	}
 	

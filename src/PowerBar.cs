@@ -22,7 +22,7 @@ public class PowerBar : HUDBar {
 	{
 		base.Start();
 		// startingAmmo must have at least one entry; only entry 0 is tracked.
-		currentPower = ammoStorage.startingAmmo[0].ammo;
+		UpdatePowerProgress(ammoStorage.startingAmmo[0].ammo, ammoStorage.startingAmmo[0].maxAmmo);
 		StartCoroutine(UpdatePower());
 	}
 	

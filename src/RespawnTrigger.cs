@@ -32,8 +32,9 @@ public class RespawnTrigger : MonoBehaviour
 		{
 			return;
 		}
-		// Nothing ever sets triggered, so every entry by any collider reassigns the checkpoint.
+		// Any collider's entry counts; only the first one sets the checkpoint.
 		playerSpawner.spawnPoint = respawnPosition;
 		pickupManager.currentPickupRespawnGroup = pickupRespawnGroup;
+		triggered = true;
 	}
 }

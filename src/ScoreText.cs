@@ -17,7 +17,7 @@ public class ScoreText : HUDText{
 	
 	public void OnScore(ScoreInfo scoreInfo){
 		StopCoroutine("ShowVal");
-		StartCoroutine(ShowVal(scoreInfo));
+		StartCoroutine("ShowVal", scoreInfo);
 	}
 	
 	IEnumerator ShowVal(ScoreInfo scoreInfo){

@@ -17,7 +17,7 @@ public class ScoreUpdateNumber : HUDNumber{
 	
 	public void OnScore(ScoreInfo scoreInfo){
 		StopCoroutine("ShowVal");
-		StartCoroutine(ShowVal(scoreInfo));
+		StartCoroutine("ShowVal", scoreInfo);
 	}
 	
 	IEnumerator ShowVal(ScoreInfo scoreInfo){

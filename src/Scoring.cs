@@ -145,9 +145,8 @@ public class Scoring : MonoBehaviour
 	{
 		if(eventType == GameEventType.CompleteLevel)
 		{
-			// The level bonus is written to save data without raising an xp event, so locked
-			// weapons do not re-check until the next xp event.
-			totalXP += LEVEL_BONUS_XP;
+			AwardXP(LEVEL_BONUS_XP);
+			PlayerSaveData.totalPlayThroughsForCurrentCharacter++;
 		}
 
 		if(eventType == GameEventType.RespawnPlayer)

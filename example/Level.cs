@@ -60,6 +60,8 @@ namespace Example
 			spawner.addToFlock = flock;
 			spawner.prefabs = Scenes.Heroes.Select(h => new CharacterPrefabLink { character = h.id, prefab = Hero(h) }).ToList();
 
+			LevelHud.Build();
+
 			// The enemies stand in the level for now, ahead of the hero; GAME_LEVEL_ENEMIES picks them (Chimeras.Build).
 			if (!Chimeras.Build())
 				return;
@@ -187,6 +189,7 @@ namespace Example
 			slots.navigationEntity = root.GetComponent<NavigationEntity>();
 			slots.characterEvents = events;
 			slots.faction = CombatFaction.goodGuys;
+			LevelHud.Hero(root, anim, events);
 			return root;
 		}
 
@@ -254,7 +257,7 @@ namespace Example
 				AnimationState playing = anim == null ? null : anim.Cast<AnimationState>().Where(s => s.enabled && s.weight > 0).OrderByDescending(s => s.layer).ThenByDescending(s => s.weight).FirstOrDefault();
 				yield return "combatant '" + c.name + "' at " + V(c.position) + " " + grounded + ", playing '" + (playing == null ? "" : playing.name) + "', health " + c.health.ToString(CultureInfo.InvariantCulture);
 			}
-			foreach (string line in Chimeras.Describe())
+			foreach (string line in Chimeras.Describe().Concat(LevelHud.Describe()))
 				yield return line;
 		}
 

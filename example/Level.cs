@@ -58,12 +58,7 @@ namespace Example
 			spawner.spawnPoint.position = SpawnPoint;
 			spawner.addToFlock = flock;
 			spawner.prefabs = Scenes.Heroes.Select(h => new CharacterPrefabLink { character = h.id, prefab = Hero(h) }).ToList();
-
-			// The enemies stand in the level for now, ahead of the hero.
-			Object.Instantiate(Enemies.Cyclops(), new Vector3(0, 0, 6), Quaternion.Euler(0, 180, 0));
-			GameObject makhai = Enemies.Makhai();
-			Object.Instantiate(makhai, new Vector3(-5, 0, 4), Quaternion.Euler(0, 180, 0));
-			Object.Instantiate(makhai, new Vector3(5, 0, 4), Quaternion.Euler(0, 180, 0));
+			Waves.Build(flock);
 		}
 
 		/// <summary>A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).</summary>

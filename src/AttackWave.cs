@@ -88,6 +88,10 @@ public class AttackWave : MonoBehaviour
     {
         StopCoroutine("MonitorCombatants");
 
+        CheckCombatantStatus();
+        if (transferSurvivorsToWave != null)
+            transferSurvivorsToWave.TransferCombatants(new List<Combatant>(combatants));
+
         OnStateChanged(AttackWaveState.Completed);
     }
 

@@ -27,7 +27,7 @@ public abstract class AttackWaveEventPercentKilled : AttackWaveEvent
 	}
 	public float progress
 	{
-		get { return killRequirementMode == KillRequirementMode.CountTotalDamage ? damageProgress : killProgress; }
+		get { return killRequirementMode == KillRequirementMode.CountDamageEquivalent ? damageProgress : killProgress; }
 	}
 	
 	private float damageProgress
@@ -137,7 +137,7 @@ public abstract class AttackWaveEventPercentKilled : AttackWaveEvent
     public override void OnCombatantDeath(DamageInfo damageInfo)
     {
 		// Only count kills?
-		if (killRequirementMode == KillRequirementMode.CountTotalDamage)
+		if (killRequirementMode == KillRequirementMode.CountDamageEquivalent)
 			return;
 
 		if (activated == false)

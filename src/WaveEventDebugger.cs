@@ -10,7 +10,7 @@ public class WaveEventDebugger : MonoBehaviour
 	#region script
 	void Awake()
 	{
-
+		StartCoroutine(CheckInput());
 	}
 	
 	IEnumerator CheckInput()

@@ -7,7 +7,10 @@ namespace Game.Tests
 	/// <summary>J5: the chosen hero spawns in the level, moves by input along the ActionAxis, jumps and lands; the camera follows; the area holds him.</summary>
 	public class LevelTests : GameTest
 	{
-		/// <summary>The level loaded after the menu with this hero chosen, run until the hero stands; its enemies removed unless kept.</summary>
+		/// <summary>
+		/// The level loaded after the menu with this hero chosen, run until the hero stands; with enemies, on until the
+		/// first wave is in, else without the level's flow (no intro, waves or barrier).
+		/// </summary>
 		internal static Character LoadLevel(CharacterId hero, bool keepEnemies = false)
 		{
 			EngineHost.LoadFirst();
@@ -17,9 +20,10 @@ namespace Game.Tests
 			Application.LoadLevel(2);
 			EngineHost.Step();
 			if (!keepEnemies)
-				foreach (AI_BehaviourPrioritizer brain in Object.FindObjectsOfType<AI_BehaviourPrioritizer>())
-					Object.Destroy(brain.combatant.gameObject);
+				Object.DestroyImmediate(GameObject.Find("Level Flow"));
 			EngineHost.Step(10);
+			for (int i = 0; keepEnemies && i < 300 && Object.FindObjectsOfType<AI_BehaviourPrioritizer>().Length == 0; i++)
+				EngineHost.Step();
 			return Object.FindObjectOfType<Character>();
 		}
 

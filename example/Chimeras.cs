@@ -21,11 +21,10 @@ namespace Example
 		const int FireLayers = (1 << Level.GroundLayer) | (1 << Level.PlayerLayer) | (1 << TentLayer);
 
 		/// <summary>
-		/// The chimeras' scene services and props; then what GAME_LEVEL_ENEMIES lists (comma-separated, default
-		/// "melee"): "kronos" places Kronos, "chimeras" a ground chimera and two flying ones. True when "melee" is listed
-		/// (the Cyclops and the Makhai stand in the level).
+		/// The chimeras' scene services and props; then what GAME_LEVEL_ENEMIES lists (comma-separated): "kronos" places
+		/// Kronos (the waves' Makhai then wait for his fireballs), "chimeras" a ground chimera and two flying ones.
 		/// </summary>
-		public static bool Build()
+		public static void Build()
 		{
 			ChimeraControl control = Add<ChimeraControl>("ChimeraControl", "ChimeraControl");
 			control.minAttackerSwitchInterval = 3;
@@ -38,7 +37,7 @@ namespace Example
 			Tent("Tent East", new Vector3(16, 0, 12));
 			Tent("Tent North", new Vector3(0, 0, 26));
 
-			string[] listed = (Environment.GetEnvironmentVariable("GAME_LEVEL_ENEMIES") ?? "melee").Split(',');
+			string[] listed = (Environment.GetEnvironmentVariable("GAME_LEVEL_ENEMIES") ?? "").Split(',');
 			if (listed.Contains("kronos"))
 				PlaceKronos();
 			if (listed.Contains("chimeras"))
@@ -48,7 +47,6 @@ namespace Example
 				Object.Instantiate(flying, new Vector3(-12, 8, 20), Quaternion.Euler(0, 270, 0));
 				Object.Instantiate(flying, new Vector3(12, 8, 20), Quaternion.Euler(0, 90, 0));
 			}
-			return listed.Contains("melee");
 		}
 
 		/// <summary>

@@ -13,9 +13,14 @@ namespace Game.Tests
 		/// <summary>The level with this hero, its score and XP events recorded; only the enemies of that kind kept, if one is named.</summary>
 		Character Play(CharacterId hero, CombatantType? only = null)
 		{
-			Character c = LevelTests.LoadLevel(hero, true);
-			foreach (Combatant other in Object.FindObjectsOfType<Combatant>().Where(e => e.faction == CombatFaction.badGuys && only != null && e.combatantType != only))
-				Object.Destroy(other.gameObject);
+			Character c = LevelTests.LoadLevel(hero);
+			// The Cyclops ahead and two Makhai to the sides, without the waves.
+			if (only != CombatantType.Makhai)
+				Object.Instantiate(Example.Enemies.Cyclops(), new Vector3(0, 0, 6), Quaternion.Euler(0, 180, 0));
+			if (only != CombatantType.Cyclops)
+				foreach (float x in new[] { -5f, 5f })
+					Object.Instantiate(Example.Enemies.Makhai(), new Vector3(x, 0, 4), Quaternion.Euler(0, 180, 0));
+			EngineHost.Step();
 			GameEvents.scoreEvent.Subscribe(s => scores.Add(s.score + " x" + s.chainVal + " = " + s.totalScore));
 			GameEvents.xpEvent.Subscribe(x => xp.Add(x.xp + " = " + x.totalXP));
 			return c;

@@ -45,7 +45,10 @@ namespace UnityEngine
 			if (down)
 				held.Add(name);
 			else
+			{
 				held.Remove(name);
+				axes.Remove(name);
+			}
 		}
 
 		internal static void ReleaseAll()

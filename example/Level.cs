@@ -64,6 +64,7 @@ namespace Example
 			GameObject makhai = Enemies.Makhai();
 			Object.Instantiate(makhai, new Vector3(-5, 0, 4), Quaternion.Euler(0, 180, 0));
 			Object.Instantiate(makhai, new Vector3(5, 0, 4), Quaternion.Euler(0, 180, 0));
+			Pegasus.Build();
 		}
 
 		/// <summary>A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).</summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 public class CameraPanSequence : MonoBehaviour
 {
@@ -111,6 +112,10 @@ public class CameraPanSequence : MonoBehaviour
                 currentShot.OnSkip();
 
         }
+
+        // Every layer the shots used fades out, giving the camera back to the layers below.
+        foreach (int layer in shots.Select(s => s.layer).Distinct())
+            cameraControl.CrossFade(null, currentShot.cutDuration, layer);
 
         playing = false;
         // Completion events fire after the sequence has been removed from the cutscene manager.

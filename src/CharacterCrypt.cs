@@ -29,6 +29,7 @@ public class CharacterCrypt : MonoBehaviour {
 	} }
 	
 	void Start () {
+		previousPegaPosition = pegaTrans.position;
 		pegaTrans.position = playerPosition.position;
 	}
 	

@@ -7,7 +7,7 @@ public class TriggeredPegaMode : TriggeredEvent
 	public override void Trigger()
 	{
 		// Flips between ground and pegasus mode on each trigger.
-		if (togglePega.GetMode()==PegasusMode.Ground)
+		if (togglePega.GetMode()==TogglePegasusMode.GamePlayMode.groundMode)
 			togglePega.DoSwithToPega();
 		else
 			togglePega.DoSwithToGround();

@@ -166,9 +166,9 @@ namespace Example
 			pan.origin = rig.transform;
 			pan.destination = deathCam.highPosition;
 			pan._target = root.transform;
-			// On the game camera's layer, so the respawn's cut back to the game camera replaces it.
+			// Above the game camera's layer; the sequence gives it back when the shot ends.
 			CameraPanSequence sequence = rig.AddComponent<CameraPanSequence>();
-			sequence.shots = new List<CameraShot> { new CameraShot { cameraScript = pan, layer = 0, cutType = CameraCutType.crossfade, cutDuration = 0.5f, shotDuration = 2f, eventsOnSkip = new TriggeredEvent[0] } };
+			sequence.shots = new List<CameraShot> { new CameraShot { cameraScript = pan, cutType = CameraCutType.crossfade, cutDuration = 0.5f, shotDuration = 4f, eventsOnSkip = new TriggeredEvent[0] } };
 			CharacterPlayerDead dead = root.AddComponent<CharacterPlayerDead>();
 			dead.characterEvents = events;
 			dead.deathAnimations = new[] { "death" };

@@ -24,12 +24,12 @@ namespace Game.Tests
 			EngineHost.Step(10);
 			for (int i = 0; keepEnemies && i < 300 && Object.FindObjectsOfType<AI_BehaviourPrioritizer>().Length == 0; i++)
 				EngineHost.Step();
-			return Object.FindObjectOfType<Character>();
+			return Object.FindObjectOfType<PlayerSpawner>().activePlayer.GetComponent<Character>();
 		}
 
 		static float HoldForward(float value, int frames)
 		{
-			Character hero = Object.FindObjectOfType<Character>();
+			Character hero = Object.FindObjectOfType<PlayerSpawner>().activePlayer.GetComponent<Character>();
 			float start = hero.transform.position.z;
 			string axis = "Vertical=" + value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			EngineHost.Hold(axis);

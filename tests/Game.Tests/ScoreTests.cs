@@ -32,7 +32,7 @@ namespace Game.Tests
 			Combatant enemy = null;
 			for (int f = 0; f < frames && (enemy == null || enemy.health > 0); f++)
 			{
-				enemy = Object.FindObjectsOfType<Combatant>().Where(c => c.faction == CombatFaction.badGuys && c.health > 0)
+				enemy = Object.FindObjectsOfType<Combatant>().Where(c => c.brain != null && c.health > 0)
 					.OrderBy(c => (c.position - hero.transform.position).magnitude).FirstOrDefault() ?? enemy;
 				bool reach = (enemy.position - hero.transform.position).magnitude < 2.2f;
 				string input = reach ? "Fire1" : run ? "Vertical=1" : null;
@@ -141,7 +141,7 @@ namespace Game.Tests
 			var states = new List<GameEventType>();
 			GameEvents.gameStateEvent.Subscribe(states.Add);
 			StepUntil(() => states.Contains(GameEventType.PlayerDead), 2000);
-			EngineHost.Step(90);
+			StepUntil(() => Camera.main.transform.position.y > 4 && Camera.main.transform.forward.y < -0.8f, 150);
 			Vector3 camera = Camera.main.transform.position;
 			Assert.True(camera.y > 4 && Camera.main.transform.forward.y < -0.8f, "the death camera looks down on him from " + camera);
 
@@ -150,7 +150,7 @@ namespace Game.Tests
 			{
 				if (e == GameEventType.RespawnPlayer)
 				{
-					Character spawned = Object.FindObjectsOfType<Character>().Single(c => c != hero);
+					Character spawned = Object.FindObjectOfType<PlayerSpawner>().activePlayer.GetComponent<Character>();
 					respawn = spawned.transform.position.z + " " + spawned.GetComponent<CharacterStatus>().health + " " + GameObject.Find("Fader Quad").GetComponent<Renderer>().sharedMaterial.color.a;
 				}
 			});
@@ -174,7 +174,7 @@ namespace Game.Tests
 			Assert.True(hero.transform.position.z < Example.LevelHud.Checkpoint1.z + 1, "back at " + hero.transform.position);
 
 			float respawn = float.NaN;
-			GameEvents.gameStateEvent.Subscribe(e => respawn = e == GameEventType.RespawnPlayer ? Object.FindObjectsOfType<Character>().Single(c => c != hero).transform.position.z : respawn);
+			GameEvents.gameStateEvent.Subscribe(e => respawn = e == GameEventType.RespawnPlayer ? Object.FindObjectOfType<PlayerSpawner>().activePlayer.position.z : respawn);
 			StepUntil(() => !float.IsNaN(respawn), 2000);
 			Assert.Equal(Example.LevelHud.Checkpoint2.z, respawn, 1);
 		}

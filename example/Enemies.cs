@@ -101,6 +101,7 @@ namespace Example
 			body.AddComponent<CombatDamageCollider>().characterEvents = events;
 
 			GameObject model = Level.Child(root, "Model");
+			model.tag = "MaterialSwapRenderer"; // the player's target glows
 			model.AddComponent<MeshRenderer>();
 			Animation anim = model.AddComponent<Animation>();
 			foreach (string clip in new[] { "idle", "walk" })

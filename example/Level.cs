@@ -52,6 +52,7 @@ namespace Example
 			HudCamera();
 			Add<Master2D>("Master2D", "Master2D");
 			HudBase("level");
+			Ranged.Build();
 
 			PlayerSpawner spawner = Add<PlayerSpawner>("PlayerSpawner", "PlayerSpawner");
 			spawner.spawnPoint = new GameObject("Spawn Point").transform;
@@ -139,7 +140,7 @@ namespace Example
 			model.AddComponent<RMCComputer>();
 
 			PlayerTargeting targeting = root.AddComponent<PlayerTargeting>();
-			targeting.obstacleLayers = 1 << GroundLayer;
+			targeting.obstacleLayers = 1 << Ranged.WallLayer; // walls: the ground would cut every sight line, drawn from feet to feet
 			var sword = Child(root, "Sword").AddComponent<SwordDescription>();
 			sword.weaponIdentifier = "_sword";
 			sword.targeting = targeting;
@@ -161,6 +162,7 @@ namespace Example
 			combatInput.combat = combat;
 			combatInput.movementRMC = movement;
 			combatInput.characterInput = input;
+			Ranged.Arm(root);
 			root.AddComponent<CharacterHitResponse>().hitAnimations = new[] { "gethit" };
 			root.AddComponent<CharacterKnockBack>();
 			Find<AnimationEventsDistributor>(root).Add("OpenComboWindow", root);
@@ -243,6 +245,8 @@ namespace Example
 			Camera main = Camera.main;
 			if (main != null)
 				yield return "main camera at " + V(main.transform.position) + " looking " + V(main.transform.forward);
+			foreach (string line in Ranged.Describe())
+				yield return line;
 			foreach (Combatant c in Object.FindObjectsOfType<Combatant>().OrderBy(c => c.name))
 			{
 				Character character = c.GetComponent<Character>();

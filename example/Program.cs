@@ -44,7 +44,8 @@ namespace Example
 
 		/// <summary>
 		/// Resets the engine, points the player at the game server's page (or, standalone, at web/ as its data folder
-		/// with no page) and registers the scenes; loads scene 0 unless told not to. GAME_STANDALONE=1 runs standalone.
+		/// with no page) and registers the scenes; loads scene 0 unless told not to. GAME_STANDALONE=1 runs standalone;
+		/// GAME_PAGE_ADDRESS puts the page at another address, such as the developers' one.
 		/// </summary>
 		public static void Start(string prefsFile, bool load = true, string pageParameters = null, bool? standalone = null)
 		{
@@ -73,7 +74,7 @@ namespace Example
 			else
 			{
 				page.Attach();
-				EngineHost.Configure(RuntimePlatform.WindowsWebPlayer, server.baseAddress + "game.unity3d", WebFolder());
+				EngineHost.Configure(RuntimePlatform.WindowsWebPlayer, Environment.GetEnvironmentVariable("GAME_PAGE_ADDRESS") ?? server.baseAddress + "game.unity3d", WebFolder());
 			}
 			Scenes.Register();
 			if (load)

@@ -16,8 +16,8 @@ public class AmmoNumber : HUDNumber{
 	/// Polls every frame and sums ammo of the given type across all player storages.
 	/// </summary>
 	IEnumerator Test(){
-		// The storage list is built once, so storages added or gaining this ammo type later are
-		// not counted.
+		// The storage list is built once, so storages added later are not counted; a storage
+		// holding this ammo type counts even while it is empty.
 		IEnumerable<AmmoStorage> storages = GetStorages(ammoType);
 		while (true){
 			int ammo = 0;
@@ -34,7 +34,7 @@ public class AmmoNumber : HUDNumber{
 		List<AmmoStorage> storages = Hierarchy.GetComponentsWithTag<AmmoStorage>("PlayerCharacter");
 		for (int i = storages.Count-1; i >= 0; i--){
 			AmmoStorage ams = storages[i];
-			if (!ams.HasAmmo(ammo)){
+			if (ams.GetMax(ammo) <= 0){
 				storages.RemoveAt(i);	
 			}
 		}

@@ -11,9 +11,11 @@ public class AmmoPickup : TriggerAction {
 	}
 	
 	protected override void OnTrigger (Collider c) {
-		// There is no null check on the storage, unlike the mana pickup.
+		// A collider without a storage gets nothing, as with the mana pickup.
 		var storage = c.GetComponentInChildren<AmmoStorage>();
-		AddAmmo(storage);
+		if (storage != null) {
+			AddAmmo(storage);
+		}
 		// The pickup is consumed by any collider, even one that received nothing.
 		Destroy(gameObject);
 	}

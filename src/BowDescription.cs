@@ -50,9 +50,9 @@ public class BowDescription : ProjectileWeaponDescription
 		yield return StartCoroutine("WaitForRelease");
 
 		// Spreads the fan evenly: with 10 arrows over 40 degrees each step is 4 degrees, starting
-		// at -20, so angles run -20 to 16.
+		// at -18, so angles run -18 to 18 and a single arrow flies straight.
 		float angleStep = spreadAngle / Mathf.Max(projectiles.Count, 1);
-		float startAngle = -0.5f * spreadAngle;
+		float startAngle = -0.5f * spreadAngle + 0.5f * angleStep;
 		for(int i = 0; i < projectiles.Count; i++) {
 			// Without a target the arrows fly along the character's flattened forward, so they
 			// stay level before the aim-up offset.

@@ -157,13 +157,15 @@ public class HUDWeaponIcon : HUDElement, IResettable {
 	}
 	
 	/// <summary>
-	/// For weapons that are not mana weapons, bar_Ammo and bar_AmmoRq are never created, yet they
-	/// are used here when the weapon is unavailable.
+	/// For weapons that are not mana weapons, bar_Ammo and bar_AmmoRq are never created, so they
+	/// are only emptied when they exist.
 	/// </summary>
 	void AmmoUpdate(){
 		if (!weapon.weapon.availableForLevel){
-			bar_Ammo.UpdateProgress(0);	
-			bar_AmmoRq.UpdateProgress(0);	
+			if (bar_Ammo != null){
+				bar_Ammo.UpdateProgress(0);	
+				bar_AmmoRq.UpdateProgress(0);	
+			}
 			if (number_Ammo != null){
 				number_Ammo.UpdateNumber(0);	
 			}

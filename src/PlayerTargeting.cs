@@ -181,14 +181,14 @@ public class PlayerTargeting : CharacterScript
 	}
 	
 	/// <summary>
-	/// Any obstacle-layer hit at any distance, even beyond the target, counts as blocked because
-	/// the ray length is infinite.
+	/// Only an obstacle-layer hit between the character and the target counts as blocked; the ray
+	/// ends at the target.
 	/// </summary>
 	bool CanSeeTarget(Combatant c)
 	{
 		RaycastHit hit;
 		var towardTarget = c.cachedTransform.position - trans.position;
-		return !Physics.Raycast(trans.position, towardTarget, out hit, float.PositiveInfinity, (int)obstacleLayers);
+		return !Physics.Raycast(trans.position, towardTarget, out hit, towardTarget.magnitude, (int)obstacleLayers);
 	}
 	
 	void OnDrawGizmosSelected()

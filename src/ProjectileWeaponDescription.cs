@@ -80,7 +80,7 @@ public abstract class ProjectileWeaponDescription : AmmoBasedWeaponDescription {
     {
         if (targeting.currentTarget == null)
         {
-            targetTransform = null;
+            this.targetTransform = null;
             return;
         }
 

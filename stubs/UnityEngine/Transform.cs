@@ -297,6 +297,12 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 
+		/// <summary>The legacy form: turns in place about a world axis by an angle in radians.</summary>
+		public void RotateAround(Vector3 axis, float angle)
+		{
+			rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation;
+		}
+
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 dir = worldPosition - position;

@@ -203,13 +203,13 @@ namespace Example
 			return root;
 		}
 
-		/// <summary>An arrow that steers at its target and hurts what it meets on the enemies' layer.</summary>
+		/// <summary>An arrow that steers at its target and hurts what it meets on the enemies' and the tents' layers.</summary>
 		static GameObject Arrow()
 		{
 			var arrow = EngineHost.Prefab(new GameObject("Arrow"));
 			GuidedProjectile projectile = arrow.AddComponent<GuidedProjectile>();
 			projectile.effects = new EffectController[0];
-			projectile.linecastMask = 1 << Enemies.EnemyLayer;
+			projectile.linecastMask = (1 << Enemies.EnemyLayer) | (1 << Chimeras.TentLayer);
 			projectile.speed = 30;
 			projectile.damage = 25;
 			projectile.damageType = DamageType.ballistic;
@@ -219,7 +219,7 @@ namespace Example
 		/// <summary>A tent on the enemies' side: a fire target with health and a hit zone.</summary>
 		static void Tent(Vector3 place)
 		{
-			var tent = new GameObject("Tent") { layer = Enemies.EnemyLayer };
+			var tent = new GameObject("Tent") { layer = Chimeras.TentLayer };
 			tent.transform.position = place;
 			CharacterEvents events = tent.AddComponent<CharacterEvents>();
 			CharacterStatus status = tent.AddComponent<CharacterStatus>();

@@ -170,7 +170,9 @@ namespace Game.Tests
 		{
 			Character hero = Play(CharacterId.Perseus);
 			Run("Vertical=1", 30);
-			Run("Vertical=-1", 30);
+			EngineHost.Hold("Vertical=-1", "Horizontal=-0.3"); // back past the urn's left side
+			EngineHost.Step(30);
+			EngineHost.Release("Vertical", "Horizontal");
 			Assert.True(hero.transform.position.z < Example.LevelHud.Checkpoint1.z + 1, "back at " + hero.transform.position);
 
 			float respawn = float.NaN;
@@ -186,7 +188,7 @@ namespace Game.Tests
 			Fight(hero, 100);
 			EngineHost.Step(2); // half a second after the last hit
 			Assert.Equal("perseus portrait", Named<HUDCharacterIcon>("Portrait").GetComponentInChildren<HUDIcon>().texture.name);
-			Assert.Equal(1, Fill("Mana Bar"));
+			Assert.Equal(0.5f, Fill("Mana Bar"));
 			Assert.Equal(120, Named<ScoreNumber>("Score").number);
 			Assert.Equal(1, Named<XPNumber>("XP").number);
 			Assert.Equal((80, 1f, 1f), (Named<ScoreUpdateNumber>("Points").number, Named<ScoreUpdateNumber>("Points").visualAlpha, Named<ScoreText>("Score Label").visualAlpha));

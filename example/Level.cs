@@ -65,8 +65,7 @@ namespace Example
 
 			// The waves bring the enemies; GAME_LEVEL_ENEMIES adds Kronos or chimeras standing in the level.
 			Chimeras.Build();
-			Waves.Build(flock);
-			Pegasus.Build();
+			Waves.Build(flock, Pegasus.Build());
 		}
 
 		/// <summary>A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).</summary>

@@ -24,13 +24,14 @@ namespace Example
 		/// <summary>Where the flight starts, heading +z.</summary>
 		public static readonly Vector3 FlightStart = new Vector3(0, 0, -16);
 
-		/// <summary>Where the hero lands on foot, facing +z, 6 m before the final cutscene's zone (left of the start's line).</summary>
+		/// <summary>Where the hero lands on foot, facing +z; where the final cutscene puts him (left of the start's line).</summary>
 		public static readonly Vector3 Landing = new Vector3(-8, 0, 2), FinalZone = new Vector3(-8, 1, 8);
 
 		/// <summary>The fire targets the rider shoots at from the air.</summary>
 		public static readonly Vector3[] Tents = { new Vector3(-3, 0, -2), new Vector3(3, 0, 6) };
 
-		public static void Build()
+		/// <returns>The final cutscene and its pan, for the level's last phase to start.</returns>
+		public static TriggeredEvent[] Build()
 		{
 			CameraControl cameras = Object.FindObjectOfType<CameraControl>();
 			PlayerSpawner spawner = Object.FindObjectOfType<PlayerSpawner>();
@@ -82,7 +83,7 @@ namespace Example
 				Tent(place);
 			Zone("Ground Zone", new Vector3(20, 7, 5), new Vector3(4, 14, 50)).AddComponent<TriggeredEventsTrigger>().eventsToTrigger = new TriggeredEvent[] { pegaMode };
 
-			// The final cutscene, with its pan, when the hero reaches the level's end.
+			// The final cutscene, with its pan, which the level's last phase starts.
 			TriggeredFinalCutscene final = Add<TriggeredFinalCutscene>("Final Cutscene");
 			final.startPos = Point("Final Hero", FinalZone - Vector3.up, 90);
 			final.pegaStartPos = Point("Final Runner Start", new Vector3(-20, 0, 11), 90);
@@ -96,7 +97,7 @@ namespace Example
 				Shot(Spot("Final Shot 1", new Vector3(-2, 3, 3), final.startPos), CameraCutType.hardcut, 4.5f),
 				Shot(PanTo("Final Shot 2", new Vector3(-12, 3, 3), new Vector3(-4, 3, 4), final.pegaEndPos), CameraCutType.crossfade, 3),
 				Shot(Spot("Final Shot 3", new Vector3(0, 4, 7), pegasus.transform), CameraCutType.crossfade, 8));
-			Zone("Final Zone", FinalZone, new Vector3(6, 2, 2)).AddComponent<TriggeredEventsTrigger>().eventsToTrigger = new TriggeredEvent[] { final, finalPan };
+			return new TriggeredEvent[] { final, finalPan };
 		}
 
 		/// <summary>

@@ -11,14 +11,14 @@ namespace Example
 	/// The level's flow, under one root "Level Flow": an intro pan; attack phase 1 (Makhai that come back two at a time
 	/// once all are down, until 3 are killed), after which the barrier breaks and the polygon behind it opens; a zone
 	/// behind the barrier that starts attack phase 2 (Makhai and a Cyclops, done when the Makhai have taken two Makhai's
-	/// health in damage); then the level-complete phase. With GAME_WAVES=older the older WaveManager runs instead.
+	/// health in damage); then the level-complete phase, which plays the final cutscene. With GAME_WAVES=older the older WaveManager runs instead.
 	/// </summary>
 	public static class Waves
 	{
 		/// <summary>Where phase 2 starts: a zone across the level behind the barrier (z = 4).</summary>
 		public static readonly Vector3 ZoneCenter = new Vector3(0, 1.5f, 6.5f);
 
-		public static void Build(FlockCreator flock)
+		public static void Build(FlockCreator flock, TriggeredEvent[] finalCutscene)
 		{
 			var root = new GameObject("Level Flow");
 			FlowLog log = Part(root, "Flow Log").AddComponent<FlowLog>();
@@ -46,7 +46,8 @@ namespace Example
 			intro.eventsOnActivate = intro.eventsOnComplete = new TriggeredEvent[0];
 			AttackPhase attack1 = Phase<AttackPhase>(root, "Attack 1");
 			AttackPhase attack2 = Phase<AttackPhase>(root, "Attack 2");
-			LevelCompletePhase complete = Phase<LevelCompletePhase>(root, "Level Complete");
+			WaitForFinalCutscenePhase complete = Phase<WaitForFinalCutscenePhase>(root, "Level Complete");
+			complete.eventsOnActivate = finalCutscene;
 			intro.unlocks.Add(attack1);
 			attack2.unlocks.Add(complete);
 			Zone(root, "Start Zone", new Vector3(0, 1.5f, Level.SpawnPoint.z), new Vector3(3, 1, 3)).AddComponent<TriggerLevelPhase>().phasesToStart.Add(intro);

@@ -104,8 +104,10 @@ namespace Game.Tests
 			Character hero = LevelTests.LoadLevel(CharacterId.Perseus);
 			var events = new List<GameEventType>();
 			GameEvents.gameStateEvent.Subscribe(events.Add);
-			hero.transform.position = Pegasus.Landing;
-			Hold("Vertical=1", 30);
+			// As the level's last phase does.
+			Object.FindObjectOfType<TriggeredFinalCutscene>().Trigger();
+			GameObject.Find("Final Pan").GetComponent<TriggeredCameraPanSequence>().Trigger();
+			EngineHost.Step(30);
 			Assert.Equal(new[] { GameEventType.CompleteLevel }, events);
 			Assert.False(hero.GetComponent<CharacterInput>().inputEnabled);
 

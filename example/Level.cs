@@ -53,6 +53,7 @@ namespace Example
 			Master2D master = Add<Master2D>("Master2D", "Master2D");
 			HUDLayers layers = HudBase("level");
 			Pause.Build(master, layers, cameras.mainCamera);
+			Results.Build(master, layers);
 			Ranged.Build();
 
 			PlayerSpawner spawner = Add<PlayerSpawner>("PlayerSpawner", "PlayerSpawner");

@@ -81,6 +81,8 @@ namespace Example
 			// Two tents to shoot from the air, and the zone in the air to the right of the course that ends the flight.
 			foreach (Vector3 place in Tents)
 				Tent(place);
+			// Tents are the flight's targets: the hero on foot and his sword pass through them.
+			Physics.IgnoreLayerCollision(Level.PlayerLayer, Chimeras.TentLayer);
 			Zone("Ground Zone", new Vector3(20, 7, 5), new Vector3(4, 14, 50)).AddComponent<TriggeredEventsTrigger>().eventsToTrigger = new TriggeredEvent[] { pegaMode };
 
 			// The final cutscene, with its pan, which the level's last phase starts.

@@ -95,10 +95,27 @@ public class PauseScreen : MonoBehaviour {
 		vignetting.FadeStrength(info.targetAlpha, info.fadeDuration);
 
 		hudLayers.FadeLayer(targetLayer, info.targetAlpha, info.fadeDuration);
-		yield return hudLayers.FadeOtherLayers(targetLayer, info.startAlpha, info.fadeDuration);
+		if (shown) {
+			// The other layers' alphas are kept, so hiding gives each its own back: a layer that
+			// was hidden before the pause (such as the results) stays hidden.
+			otherAlphas.Clear();
+			foreach (HUDLayers.HUDLayer layer in hudLayers.hudlayers) {
+				if (layer.id != targetLayer) otherAlphas[layer.id] = hudLayers.GetAlpha(layer.id);
+			}
+			yield return hudLayers.FadeOtherLayers(targetLayer, info.startAlpha, info.fadeDuration);
+		}
+		else {
+			Coroutine fade = null;
+			foreach (var other in otherAlphas) {
+				fade = hudLayers.FadeLayer(other.Key, other.Value, info.fadeDuration);
+			}
+			yield return fade;
+		}
 		
 		_fading = false;
 	}
+	
+	private System.Collections.Generic.Dictionary<string, float> otherAlphas = new System.Collections.Generic.Dictionary<string, float>();
 	
 	private struct FadeLayersInfo {
 		public float startAlpha;

@@ -55,9 +55,9 @@ public class ResultScreen : MonoBehaviour {
 	}
 	
 	private void Update () {
-		// Holding U re-arms the flag every frame, so ShowResults restarts on every frame the key
-		// is held.
-		if (Input.GetKey(KeyCode.U)) debugResults = true;
+		// The debug key U works in the editor only (in play U toggles the cheats); holding it
+		// re-arms the flag every frame, so ShowResults restarts on every frame the key is held.
+		if (Application.isEditor && Input.GetKey(KeyCode.U)) debugResults = true;
 		if (debugResults) {
 			ShowResults();
 			Debug.LogWarning("Resultscreen Debug Active!!!!");

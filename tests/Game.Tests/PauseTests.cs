@@ -30,6 +30,8 @@ namespace Game.Tests
 			Click("RESUME_BUTTON");
 			EngineHost.Step(20);
 			Assert.Equal(1f, Time.timeScale);
+			HUDLayers layers = Object.FindObjectOfType<HUDLayers>();
+			Assert.Equal(new[] { 1f, 0f }, new[] { layers.GetAlpha("level"), layers.GetAlpha(Example.Results.Layer) });
 
 			EngineHost.Hold("Escape");
 			EngineHost.Step();

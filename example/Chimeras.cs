@@ -241,6 +241,7 @@ namespace Example
 			prioritizer.flyToFlyingPositionFiring = firing;
 			prioritizer.flyToFlyingPosition = circuit;
 			prioritizer.idleBehaviour = brain.AddComponent<AI_B_Idle>();
+			Effects.Enemy(root);
 			return root;
 		}
 

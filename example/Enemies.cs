@@ -129,6 +129,7 @@ namespace Example
 			brain.AddComponent<AI_A_FocusOn>().navigationEntity = entity;
 			brain.AddComponent<AI_A_Flocking>().navigationEntity = entity;
 			brain.AddComponent<AI_I_WeightedTargetFinding>();
+			Effects.Enemy(root);
 			return root;
 		}
 

@@ -67,6 +67,7 @@ namespace Example
 			Chimeras.Build();
 			Waves.Build(flock);
 			Pegasus.Build();
+			Effects.Build();
 		}
 
 		/// <summary>A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).</summary>
@@ -165,6 +166,7 @@ namespace Example
 			combatInput.movementRMC = movement;
 			combatInput.characterInput = input;
 			Ranged.Arm(root);
+			Effects.Hero(root);
 			root.AddComponent<CharacterHitResponse>().hitAnimations = new[] { "gethit" };
 			root.AddComponent<CharacterKnockBack>();
 			Find<AnimationEventsDistributor>(root).Add("OpenComboWindow", root);
@@ -258,7 +260,7 @@ namespace Example
 				AnimationState playing = anim == null ? null : anim.Cast<AnimationState>().Where(s => s.enabled && s.weight > 0).OrderByDescending(s => s.layer).ThenByDescending(s => s.weight).FirstOrDefault();
 				yield return "combatant '" + c.name + "' at " + V(c.position) + " " + grounded + ", playing '" + (playing == null ? "" : playing.name) + "', health " + c.health.ToString(CultureInfo.InvariantCulture);
 			}
-			foreach (string line in Chimeras.Describe().Concat(LevelHud.Describe()))
+			foreach (string line in Chimeras.Describe().Concat(LevelHud.Describe()).Concat(Effects.Describe()))
 				yield return line;
 		}
 

@@ -44,7 +44,8 @@ namespace Example
 
 		/// <summary>
 		/// Resets the engine, points the player at the game server's page (or, standalone, at web/ as its data folder
-		/// with no page) and registers the scenes; loads scene 0 unless told not to. GAME_STANDALONE=1 runs standalone;
+		/// with no page) and registers the scenes; loads scene 0 unless told not to. GAME_STANDALONE=1 runs standalone,
+		/// GAME_EDITOR=1 as in the editor (no page, the files read from web/);
 		/// GAME_PAGE_ADDRESS puts the page at another address, such as the developers' one.
 		/// </summary>
 		public static void Start(string prefsFile, bool load = true, string pageParameters = null, bool? standalone = null)
@@ -71,6 +72,8 @@ namespace Example
 			};
 			if (standalone ?? Environment.GetEnvironmentVariable("GAME_STANDALONE") == "1")
 				EngineHost.Configure(RuntimePlatform.WindowsPlayer, "", WebFolder());
+			else if (Environment.GetEnvironmentVariable("GAME_EDITOR") == "1")
+				EngineHost.Configure(RuntimePlatform.WindowsEditor, "", WebFolder());
 			else
 			{
 				page.Attach();

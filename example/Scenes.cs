@@ -97,6 +97,7 @@ namespace Example
 			Element(master, "QUIT_BUTTON", 20, 540, 120, 40);
 			Element(master, "QUIT_TEXT", 35, 546, 90, 28);
 			HUDLayers layers = HudBase(Layer);
+			Effects.Menu();
 			GameObject hud = layers.gameObject;
 			var font = new Font("Arial");
 

@@ -30,6 +30,7 @@ public class Blood : MonoBehaviour
 	
 	private void Start()
 	{
+		characterEvents.damageEvent.Subscribe(GetHit);
 	}
 	
 	public void GetHit(DamageInfo damageInfo)

@@ -57,16 +57,16 @@ public class LightningRod : MonoBehaviour {
 	    yield return new WaitForSeconds(lifeTime); //delay between attack and lightning
 		
 		
-		// The cast in the loop below assumes every child Renderer is a MeshRenderer; any other
-		// renderer type under this object throws an InvalidCastException.
+		// Only the mesh renderers are hidden; the others, such as the electricity's particles, stay.
 		Renderer[] renderers = GetComponentsInChildren<Renderer>();
-		foreach(MeshRenderer render in renderers) {
+		foreach(Renderer render in renderers) {
 			
-			render.enabled = false;
+			if(render is MeshRenderer) render.enabled = false;
 			
 		}
 		
 		camShake.Shake(.2f, 40, boltLifeTime);
+		DoSpawnBolts();
 		
 		yield return new WaitForSeconds(boltLifeTime); //delay between lightning and death
 	}
@@ -165,10 +165,8 @@ public class LightningRod : MonoBehaviour {
                 var cdc = victim.GetComponentInChildren<CombatDamageCollider>();
                 if(cdc != null) {
                     var toTarget = cdc.transform.position - caster.cachedTransform.position;
-                    // Uses squared distance over squared speed, so the delay grows with the square
-                    // of the distance: 40 units at travelSpeed 20 gives 1600/400 = 4 seconds, not
-                    // 2.
-                    var delay = toTarget.sqrMagnitude / (travelSpeed * travelSpeed);
+                    // The bolt's travel time: 10 units at travelSpeed 20 gives 0.5 seconds.
+                    var delay = toTarget.magnitude / travelSpeed;
 
                     var dinfo = damageInfo; //require allocator, local copy
                     // Started by name so the struct can be passed as the single object argument;

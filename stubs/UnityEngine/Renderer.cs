@@ -110,4 +110,9 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer
 	{
 	}
+
+	/// <summary>Draws the particles of the object's legacy ParticleEmitter.</summary>
+	public class ParticleRenderer : Renderer
+	{
+	}
 }

@@ -44,6 +44,7 @@ namespace Game.Tests
 		public void AFlyingChimeraOnItsCircuitSetsATentBurning()
 		{
 			LevelTests.LoadLevel(CharacterId.Perseus);
+			Random.InitState(1); // the circuit it picks, whatever the level drew before
 			var chimera = ((GameObject)Object.Instantiate(Chimeras.FlyingChimera(), new Vector3(12, 8, 20), Quaternion.Euler(0, 90, 0))).GetComponent<Combatant>();
 			FireTarget[] tents = Object.FindObjectsOfType<FireTarget>();
 			var burnt = new List<(FireTarget tent, DamageInfo damage)>();

@@ -158,7 +158,8 @@ namespace Game.Tests
 			Assert.Equal(new[] { GameEventType.PlayerDead, GameEventType.CleanupPlayer, GameEventType.RespawnPlayer }, states);
 			Assert.Equal(Example.LevelHud.Checkpoint2.z + " 100 1", respawn);
 			Assert.True(urn.GetComponent<Renderer>().enabled);
-			Assert.Equal(new[] { "40 x0 = 40", "80 x1 = 120", "1500 x0 = 0" }, scores);
+			Assert.Equal(new[] { "40 x0 = 40", "80 x1 = 120" }, scores.Take(2)); // the second cut may also catch the other Makhai
+			Assert.Equal("1500 x0 = 0", scores.Last());
 
 			EngineHost.Step(10);
 			Assert.Equal("Death penalty: -1500 points", Object.FindObjectOfType<HUDNotifications>().elementSets[0].text.displayText);

@@ -485,14 +485,17 @@ namespace Example
 				return;
 			}
 			global::LightningRod rod = GetComponent<global::LightningRod>();
+			isRod = true;
 			Debug.Log("[lightning] rod over '" + rod.caster.name + "' at " + T(Time.time) + " s, striking at " + T(Time.time + rod.travelTime + rod.lifeTime) + " s, conductors: " + string.Join(", ", rod.targetConductors.Select(c => "'" + c.transform.parent.name + "' " + F(Vector3.Distance(c.transform.parent.position, rod.caster.position)) + " m")));
 		}
 
 		void OnDestroy()
 		{
-			if (characterEvents == null)
+			if (isRod)
 				Debug.Log("[lightning] rod gone at " + T(Time.time) + " s");
 		}
+
+		bool isRod;
 
 		static string T(float time)
 		{

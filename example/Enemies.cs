@@ -70,7 +70,7 @@ namespace Example
 			((AI_A_SpawnSequence_Makhai)prioritizer.waitForSpawn.spawnSequence).fireballPrefab = Chimeras.Fireball();
 			prioritizer.waitForSpawn.characterEvents = events;
 			prioritizer.waitForSpawn.damageCollider = Level.Find<CombatDamageCollider>(root);
-			prioritizer.waitForSpawn.shadowProjector = root.AddComponent<PlaneShadowProjector>();
+			prioritizer.waitForSpawn.shadowProjector = Level.Child(root, "Shadow").AddComponent<PlaneShadowProjector>();
 			return root;
 		}
 

@@ -17,13 +17,6 @@ namespace Game.Tests
 			return go.GetComponent<Combatant>();
 		}
 
-		static void Press(string name)
-		{
-			EngineHost.Hold(name);
-			EngineHost.Step();
-			EngineHost.Release(name);
-		}
-
 		static void StepUntil(System.Func<bool> done, int frames)
 		{
 			for (int f = 0; f < frames && !done(); f++)

@@ -72,10 +72,7 @@ namespace Game.Tests
 		{
 			Character hero = LoadLevel(CharacterId.Perseus);
 			Assert.True(hero.ground.isGrounded);
-			EngineHost.Hold("Jump");
-			EngineHost.Step();
-			EngineHost.Release("Jump");
-			EngineHost.Step(20);
+			Press("Jump", 20);
 			Assert.True(hero.transform.position.y > 1f);
 			Assert.False(hero.ground.isGrounded);
 			Assert.True(hero.movement.isJumping);

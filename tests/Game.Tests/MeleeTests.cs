@@ -22,14 +22,6 @@ namespace Game.Tests
 			return hero;
 		}
 
-		static void Press(string button, int framesAfter)
-		{
-			EngineHost.Hold(button);
-			EngineHost.Step();
-			EngineHost.Release(button);
-			EngineHost.Step(framesAfter);
-		}
-
 		[Fact]
 		public void EnemiesWalkToSlotsRoundTheHeroAndHurtHim()
 		{

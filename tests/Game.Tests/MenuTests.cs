@@ -23,14 +23,6 @@ namespace Game.Tests
 			EngineHost.Step(35);
 		}
 
-		static void Press(string key)
-		{
-			EngineHost.Hold(key);
-			EngineHost.Step();
-			EngineHost.Release(key);
-			EngineHost.Step(35);
-		}
-
 		static T Named<T>(string name) where T : Component
 		{
 			return Object.FindObjectsOfType<T>().Single(c => c.name == name);
@@ -65,9 +57,9 @@ namespace Game.Tests
 		public void TheArrowKeysSwitchTheHero()
 		{
 			LoadMenu();
-			Press("RightArrow");
+			Press("RightArrow", 35);
 			Assert.StartsWith("Andromeda / Andromeda / 0 XP / 0 / 0.5 / andromeda", Shown());
-			Press("LeftArrow");
+			Press("LeftArrow", 35);
 			Assert.StartsWith("Perseus / Perseus / 0 XP / 0 / 0.8 / perseus", Shown());
 		}
 
@@ -77,7 +69,7 @@ namespace Game.Tests
 			string file = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid() + ".prefs");
 			NewRun(file);
 			LoadMenu();
-			Press("RightArrow");
+			Press("RightArrow", 35);
 
 			NewRun(file);
 			LoadMenu();
@@ -89,7 +81,7 @@ namespace Game.Tests
 		public void PlayStartsTheLevelAndTellsThePageTheHero()
 		{
 			LoadMenu();
-			Press("RightArrow");
+			Press("RightArrow", 35);
 			Click("PLAY_BUTTON");
 			EngineHost.Step(5);
 			Assert.Equal(2, Application.loadedLevel);
@@ -113,7 +105,7 @@ namespace Game.Tests
 			LoadMenu();
 			Click("FULLSCREEN_BUTTON");
 			Assert.True(Screen.fullScreen);
-			Press("F");
+			Press("F", 35);
 			Assert.False(Screen.fullScreen);
 		}
 	
@@ -125,7 +117,7 @@ namespace Game.Tests
 			Example.Host.Start(null, false, null, standalone);
 			LoadMenu();
 			Assert.Equal(standalone, Named<QuitApplicationButton>("Quit Button").allowSelect);
-			Press("Escape");
+			Press("Escape", 35);
 			Assert.Equal(standalone, EngineHost.quitRequested);
 			EngineHost.quitRequested = false;
 			Click("QUIT_BUTTON");

@@ -18,10 +18,7 @@ namespace Game.Tests
 		{
 			LevelTests.LoadLevel(CharacterId.Perseus, true);
 			EngineHost.Step(30);
-			EngineHost.Hold("Escape");
-			EngineHost.Step();
-			EngineHost.Release("Escape");
-			EngineHost.Step(20);
+			Press("Escape", 20);
 			Assert.Equal(0f, Time.timeScale);
 			Vector3[] before = Object.FindObjectsOfType<Combatant>().Select(c => c.position).ToArray();
 			EngineHost.Step(30);
@@ -33,10 +30,7 @@ namespace Game.Tests
 			HUDLayers layers = Object.FindObjectOfType<HUDLayers>();
 			Assert.Equal(new[] { 1f, 0f }, new[] { layers.GetAlpha("level"), layers.GetAlpha(Example.Results.Layer) });
 
-			EngineHost.Hold("Escape");
-			EngineHost.Step();
-			EngineHost.Release("Escape");
-			EngineHost.Step(20);
+			Press("Escape", 20);
 			Click("MENU_BUTTON");
 			EngineHost.Step(40);
 			Assert.Equal(1, Application.loadedLevel);

@@ -22,13 +22,6 @@ namespace Game.Tests
 			return hero;
 		}
 
-		static void Hold(string name, int frames)
-		{
-			EngineHost.Hold(name);
-			EngineHost.Step(frames);
-			EngineHost.Release(name);
-		}
-
 		static float Flat(Vector3 a, Vector3 b)
 		{
 			return (a - b).FlattenY().magnitude;

@@ -25,14 +25,6 @@ namespace Game.Tests
 			return go.GetComponent<Combatant>();
 		}
 
-		static void Press(string name, int framesAfter = 0)
-		{
-			EngineHost.Hold(name);
-			EngineHost.Step();
-			EngineHost.Release(name);
-			EngineHost.Step(framesAfter);
-		}
-
 		/// <summary>The number the HUD's weapon slot shows for its ammo.</summary>
 		static int SlotAmmo(int slot)
 		{

@@ -47,13 +47,6 @@ namespace Game.Tests
 			return enemy;
 		}
 
-		static void Run(string axis, int frames)
-		{
-			EngineHost.Hold(axis);
-			EngineHost.Step(frames);
-			EngineHost.Release(axis);
-		}
-
 		static T Named<T>(string name) where T : Component
 		{
 			return Object.FindObjectsOfType<T>().Single(c => c.name == name);
@@ -133,7 +126,7 @@ namespace Game.Tests
 		{
 			Character hero = Play(CharacterId.Perseus);
 			Fight(hero, 100);
-			Run("Vertical=1", 30);
+			Hold("Vertical=1", 30);
 			Destructable urn = GameObject.Find("Checkpoint 2 Pickups").GetComponentInChildren<Destructable>();
 			urn.Break(); // as the sword does
 			Assert.False(urn.GetComponent<Renderer>().enabled);
@@ -170,7 +163,7 @@ namespace Game.Tests
 		public void GoingBackThroughAnOlderCheckpointKeepsTheLastOne()
 		{
 			Character hero = Play(CharacterId.Perseus);
-			Run("Vertical=1", 30);
+			Hold("Vertical=1", 30);
 			EngineHost.Hold("Vertical=-1", "Horizontal=-0.3"); // back past the urn's left side
 			EngineHost.Step(30);
 			EngineHost.Release("Vertical", "Horizontal");

@@ -41,6 +41,21 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Holds a key, button or axis (Name=value) for one frame, then runs framesAfter more frames.</summary>
+		protected static void Press(string name, int framesAfter = 0)
+		{
+			Hold(name, 1);
+			UnityEngine.EngineHost.Step(framesAfter);
+		}
+
+		/// <summary>Holds a key, button or axis (Name=value) for this many frames.</summary>
+		protected static void Hold(string name, int frames)
+		{
+			UnityEngine.EngineHost.Hold(name);
+			UnityEngine.EngineHost.Step(frames);
+			UnityEngine.EngineHost.Release(name);
+		}
+
 		/// <summary>Runs a type's static initializer again, as a new process would have it.</summary>
 		static void RunStaticInitializer(ConstructorInfo initializer)
 		{

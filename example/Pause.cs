@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using static Example.SceneKit;
 
@@ -14,7 +13,7 @@ namespace Example
 
 		public static void Build(Master2D master, HUDLayers layers, Camera main)
 		{
-			layers.hudlayers = layers.hudlayers.Concat(new[] { new HUDLayers.HUDLayer { id = Layer, startAlpha = 0 } }).ToArray();
+			HiddenLayer(layers, Layer);
 			Element(master, "PAUSE_BUTTON", 900, 20, 40, 40);
 			Element(master, "PAUSE_TITLE", 380, 200, 200, 40);
 			Element(master, "RESUME_BUTTON", 380, 280, 200, 48);

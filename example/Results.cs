@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using static Example.SceneKit;
 
@@ -16,7 +15,7 @@ namespace Example
 
 		public static void Build(Master2D master, HUDLayers layers)
 		{
-			layers.hudlayers = layers.hudlayers.Concat(new[] { new HUDLayers.HUDLayer { id = Layer, startAlpha = 0 } }).ToArray();
+			HiddenLayer(layers, Layer);
 			Element(master, "RS_SCORE", 330, 170, 300, 40);
 			Element(master, "RS_XP", 330, 220, 300, 40);
 			Element(master, "RS_BONUS", 330, 270, 300, 40);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Example
@@ -96,6 +97,12 @@ namespace Example
 			HUDLayers layers = Add<HUDLayers>("HUD", "HUD");
 			layers.hudlayers = new[] { new HUDLayers.HUDLayer { id = layer } };
 			return layers;
+		}
+
+		/// <summary>Adds a HUD layer, hidden until its screen fades it in.</summary>
+		public static void HiddenLayer(HUDLayers layers, string id)
+		{
+			layers.hudlayers = layers.hudlayers.Concat(new[] { new HUDLayers.HUDLayer { id = id, startAlpha = 0 } }).ToArray();
 		}
 
 		/// <summary>A translated text on its element.</summary>

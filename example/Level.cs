@@ -101,16 +101,9 @@ namespace Example
 			controller.height = 2;
 			controller.radius = 0.4f;
 			controller.center = new Vector3(0, 1, 0);
-			root.AddComponent<Character>().debugLevel = Character.DebugLevel.ERRORS;
+			Combatant combatant = PlayerCharacter(root, CombatFaction.goodGuys);
 			root.AddComponent<CharacterGroundedChecker>().keepGroundedFor = 0.1f;
-			root.AddComponent<LimbLookup>();
-			CharacterEvents events = root.AddComponent<CharacterEvents>();
-			root.AddComponent<CharacterStatus>().characterEvents = events;
-			Combatant combatant = root.AddComponent<Combatant>();
-			combatant.faction = CombatFaction.goodGuys;
-			combatant.combatantType = CombatantType.Player;
-			combatant.characterEvents = events;
-			root.AddComponent<NavigationEntity>();
+			CharacterEvents events = combatant.characterEvents;
 			root.AddComponent<PlayableAreaMember>();
 			CharacterInputPlayer input = root.AddComponent<CharacterInputPlayer>();
 			input.characterEvents = events;
@@ -192,6 +185,21 @@ namespace Example
 			slots.faction = CombatFaction.goodGuys;
 			LevelHud.Hero(root, anim, events);
 			return root;
+		}
+
+		/// <summary>A hero's character parts on his root: the character, limbs, events, status, combatant and navigation entity.</summary>
+		public static Combatant PlayerCharacter(GameObject root, CombatFaction faction)
+		{
+			root.AddComponent<Character>().debugLevel = Character.DebugLevel.ERRORS;
+			root.AddComponent<LimbLookup>();
+			CharacterEvents events = root.AddComponent<CharacterEvents>();
+			root.AddComponent<CharacterStatus>().characterEvents = events;
+			Combatant combatant = root.AddComponent<Combatant>();
+			combatant.faction = faction;
+			combatant.combatantType = CombatantType.Player;
+			combatant.characterEvents = events;
+			root.AddComponent<NavigationEntity>();
+			return combatant;
 		}
 
 		public static T Find<T>(GameObject root) where T : Component

@@ -145,16 +145,8 @@ namespace Example
 		{
 			var root = new GameObject(info.id + " Rider") { layer = Level.PlayerLayer };
 			EngineHost.Prefab(root);
-			root.AddComponent<Character>().debugLevel = Character.DebugLevel.ERRORS;
-			root.AddComponent<LimbLookup>();
-			CharacterEvents events = root.AddComponent<CharacterEvents>();
-			root.AddComponent<CharacterStatus>().characterEvents = events;
 			// In the air: the flying foes face him, the ground enemies keep to the hero on foot.
-			Combatant combatant = root.AddComponent<Combatant>();
-			combatant.faction = CombatFaction.goodGuysInAir;
-			combatant.combatantType = CombatantType.Player;
-			combatant.characterEvents = events;
-			root.AddComponent<NavigationEntity>();
+			Combatant combatant = Level.PlayerCharacter(root, CombatFaction.goodGuysInAir);
 			CharacterInput input = root.AddComponent<CharacterInput>();
 			root.AddComponent<PegasusMounter>();
 			root.AddComponent<PegasusRidingAnimations>().dependentAnimations =

@@ -29,7 +29,8 @@ namespace Example
 			box.size = new Vector3(60, 1, 60);
 			box.center = new Vector3(0, -0.5f, 0);
 			Add<ActionAxis>("ActionAxis", "ActionAxis");
-			NavigationMesh();
+			// A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).
+			NavigationGrid(4, 4, -10, -10, 5, i => "Polygon " + i);
 			PlayableAreaManager areas = Add<PlayableAreaManager>("Playable Area", "PlayableArea");
 			areas.gameObject.AddComponent<PlayableArea>().safeRadius = 12;
 			Add<CombatantRegistration>("CombatantRegistration", "CombatantRegistration");
@@ -70,16 +71,19 @@ namespace Example
 			Effects.Build();
 		}
 
-		/// <summary>A 4 x 4 grid of 5 m squares round the origin (x and z from -10 to 10).</summary>
-		static void NavigationMesh()
+		/// <summary>
+		/// A navigation mesh of square polygons, columns along x and rows along z from (x, z), each with its corners as
+		/// children and named by its index.
+		/// </summary>
+		public static NavigationMesh NavigationGrid(int columns, int rows, float x, float z, float size, System.Func<int, string> name)
 		{
 			var mesh = new GameObject("NavigationMesh").AddComponent<NavigationMesh>();
-			for (int i = 0; i < 16; i++)
+			for (int i = 0; i < columns * rows; i++)
 			{
-				float x = -10 + (i % 4) * 5, z = -10 + (i / 4) * 5;
-				var polygon = new GameObject("Polygon " + i);
+				float px = x + (i % columns) * size, pz = z + (i / columns) * size;
+				var polygon = new GameObject(name(i));
 				polygon.transform.parent = mesh.transform;
-				foreach (Vector3 corner in new[] { new Vector3(x, 0, z), new Vector3(x + 5, 0, z), new Vector3(x + 5, 0, z + 5), new Vector3(x, 0, z + 5) })
+				foreach (Vector3 corner in new[] { new Vector3(px, 0, pz), new Vector3(px + size, 0, pz), new Vector3(px + size, 0, pz + size), new Vector3(px, 0, pz + size) })
 				{
 					var c = new GameObject("Corner");
 					c.transform.parent = polygon.transform;
@@ -87,6 +91,7 @@ namespace Example
 				}
 				polygon.AddComponent<NavigationPolygon>();
 			}
+			return mesh;
 		}
 
 		/// <summary>

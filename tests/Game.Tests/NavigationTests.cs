@@ -14,20 +14,7 @@ namespace Game.Tests
 		/// </summary>
 		static void BuildMesh()
 		{
-			var mesh = new GameObject("NavigationMesh").AddComponent<NavigationMesh>();
-			for (int i = 0; i < 6; i++)
-			{
-				float x = (i % 3) * 2f, z = (i / 3) * 2f;
-				var polygon = new GameObject("ABCDEF".Substring(i, 1));
-				polygon.transform.parent = mesh.transform;
-				foreach (Vector3 corner in new[] { new Vector3(x, 0, z), new Vector3(x + 2, 0, z), new Vector3(x + 2, 0, z + 2), new Vector3(x, 0, z + 2) })
-				{
-					var c = new GameObject("Corner");
-					c.transform.parent = polygon.transform;
-					c.transform.position = corner;
-				}
-				polygon.AddComponent<NavigationPolygon>();
-			}
+			Example.Level.NavigationGrid(3, 2, 0, 0, 2, i => "ABCDEF".Substring(i, 1));
 		}
 
 		static BlockNavMeshPolygon Block(Vector3 at)

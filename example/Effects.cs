@@ -135,17 +135,17 @@ namespace Example
 				new CharacterFootstepSoundSet { surfaceTag = Terrain, footstepSounds = { Sound("step on grass", 0.3f), Sound("step on grass 2", 0.3f) } },
 				new CharacterFootstepSoundSet { surfaceTag = Stone, footstepSounds = { Sound("step on stone", 0.3f) } }
 			};
-			Events(anim, distributor, root, "Running", (0.25f, "PlayFootStep"), (0.75f, "PlayFootStep"));
+			Level.Events(anim, distributor, root, "Running", (0.25f, "PlayFootStep"), (0.75f, "PlayFootStep"));
 			GameObject voice = Voice(root, hero, events);
 			CharacterWeaponSounds swoosh = Level.Child(root, "Weapon Sounds").AddComponent<CharacterWeaponSounds>();
 			swoosh.audioPlayer = swoosh.gameObject.AddComponent<AudioPlayer>();
 			swoosh.swooshSounds = new List<AudioAsset> { Sound("sword swoosh", 0.4f) };
 			foreach (string attack in attacks)
 			{
-				Events(anim, distributor, voice, attack, (0.2f, "PlayAttackSound"));
-				Events(anim, distributor, swoosh.gameObject, attack, (0.3f, "PlayWeaponSwoosh"));
+				Level.Events(anim, distributor, voice, attack, (0.2f, "PlayAttackSound"));
+				Level.Events(anim, distributor, swoosh.gameObject, attack, (0.3f, "PlayWeaponSwoosh"));
 			}
-			Events(anim, distributor, voice, "gethit", (0.05f, "PlayHurtSound"));
+			Level.Events(anim, distributor, voice, "gethit", (0.05f, "PlayHurtSound"));
 			root.GetComponent<CharacterCombatInput>().cantSelectSound = Sound("cannot select", 0.3f);
 			foreach (WeaponDescription weapon in combat.weapons)
 				weapon.selectionSound = Sound("select" + weapon.weaponIdentifier.Replace('_', ' '), 0.3f);
@@ -172,8 +172,8 @@ namespace Example
 			trail.fadeTime = 0.3f;
 			foreach (string attack in attacks)
 			{
-				Events(anim, distributor, blade, attack, (0.5f, "SpawnEffect"));
-				Events(anim, distributor, sword.gameObject, attack, (0.3f, "StartAttack"), (0.7f, "StopAttack"));
+				Level.Events(anim, distributor, blade, attack, (0.5f, "SpawnEffect"));
+				Level.Events(anim, distributor, sword.gameObject, attack, (0.3f, "StartAttack"), (0.7f, "StopAttack"));
 			}
 
 			Blood(root, events);
@@ -200,7 +200,7 @@ namespace Example
 			special.specialPrefab = root.name == CharacterId.Perseus.ToString() ? LightningRod() : EarthQuake();
 			special.attacks = new[] { new AttackDescription { button = "Fire2", animations = new[] { "Special-Cast" }, instantSwitch = true } };
 			Level.Clip(anim, "Special-Cast", 1, WrapMode.Once, 2);
-			Events(anim, distributor, special.gameObject, "Special-Cast", (0.5f, "LaunchSpecial"));
+			Level.Events(anim, distributor, special.gameObject, "Special-Cast", (0.5f, "LaunchSpecial"));
 			combat.weapons = combat.weapons.Concat(new WeaponDescription[] { special }).ToArray();
 			AnimationProperties properties = model.GetComponent<AnimationProperties>();
 			properties.propertyList = AnimationEntry.GetList(properties, properties.propertyList);
@@ -246,7 +246,7 @@ namespace Example
 			GameObject voice = Voice(root, root.tag.ToLowerInvariant(), events);
 			Animation anim = Level.Find<Animation>(root);
 			foreach (string attack in new[] { "attack1", "attack2" })
-				Events(anim, model.GetComponent<AnimationEventsDistributor>(), voice, attack, (0.2f, "PlayAttackSound"));
+				Level.Events(anim, model.GetComponent<AnimationEventsDistributor>(), voice, attack, (0.2f, "PlayAttackSound"));
 			if (root.tag == "Cyclops")
 				root.AddComponent<PlayMusic>().asset = Sound("battle theme", 60);
 		}

@@ -236,15 +236,18 @@ namespace Example
 			attack.weapon = damage;
 			attack.characterEvents = events;
 			AnimationEventsDistributor distributor = anim.GetComponent<AnimationEventsDistributor>() ?? anim.gameObject.AddComponent<AnimationEventsDistributor>();
-			distributor.Add("SetLethal", weapon);
-			distributor.Add("SetUnlethal", weapon);
 			foreach (string clip in clips)
+				Events(anim, distributor, weapon, clip, (0.3f, "SetLethal"), (0.7f, "SetUnlethal"));
+		}
+
+		/// <summary>Clip events at normalized times, forwarded by the model's distributor to the receiver.</summary>
+		public static void Events(Animation anim, AnimationEventsDistributor distributor, GameObject receiver, string clip, params (float at, string name)[] events)
+		{
+			AnimationClip c = anim.GetClip(clip);
+			foreach (var (at, name) in events)
 			{
-				AnimationClip c = anim.GetClip(clip);
-				if (c == null)
-					continue;
-				c.AddEvent(new AnimationEvent { time = 0.3f * c.length, functionName = "Forward", stringParameter = "SetLethal" });
-				c.AddEvent(new AnimationEvent { time = 0.7f * c.length, functionName = "Forward", stringParameter = "SetUnlethal" });
+				distributor.Add(name, receiver);
+				c.AddEvent(new AnimationEvent { time = at * c.length, functionName = "Forward", stringParameter = name });
 			}
 		}
 

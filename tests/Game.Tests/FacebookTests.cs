@@ -18,8 +18,7 @@ namespace Game.Tests
 			Character hero = LevelTests.LoadLevel(CharacterId.Andromeda);
 			GameEvents.gameStateEvent.Subscribe(events.Add);
 			GameEvents.damageEvent.Invoke(new DamageInfo(DamageType.melee, 1234, hero.combatant));
-			UnityEngine.Object.FindObjectOfType<TriggeredFinalCutscene>().Trigger();
-			GameObject.Find("Final Pan").GetComponent<TriggeredCameraPanSequence>().Trigger();
+			LevelTests.PlayFinalCutscene();
 			for (int i = 0; i < 600 && !events.Contains(GameEventType.ShowResults); i++)
 				EngineHost.Step();
 			EngineHost.Step(150);

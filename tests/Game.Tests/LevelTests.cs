@@ -27,6 +27,13 @@ namespace Game.Tests
 			return Object.FindObjectOfType<PlayerSpawner>().activePlayer.GetComponent<Character>();
 		}
 
+		/// <summary>Starts the final cutscene and its pan, as the level's last phase does.</summary>
+		internal static void PlayFinalCutscene()
+		{
+			Object.FindObjectOfType<TriggeredFinalCutscene>().Trigger();
+			GameObject.Find("Final Pan").GetComponent<TriggeredCameraPanSequence>().Trigger();
+		}
+
 		static float HoldForward(float value, int frames)
 		{
 			Character hero = Object.FindObjectOfType<PlayerSpawner>().activePlayer.GetComponent<Character>();

@@ -97,9 +97,7 @@ namespace Game.Tests
 			Character hero = LevelTests.LoadLevel(CharacterId.Perseus);
 			var events = new List<GameEventType>();
 			GameEvents.gameStateEvent.Subscribe(events.Add);
-			// As the level's last phase does.
-			Object.FindObjectOfType<TriggeredFinalCutscene>().Trigger();
-			GameObject.Find("Final Pan").GetComponent<TriggeredCameraPanSequence>().Trigger();
+			LevelTests.PlayFinalCutscene();
 			EngineHost.Step(30);
 			Assert.Equal(new[] { GameEventType.CompleteLevel }, events);
 			Assert.False(hero.GetComponent<CharacterInput>().inputEnabled);

@@ -230,8 +230,10 @@ namespace Example
 			body.isKinematic = true;
 			SphereColliderAdder adder = weapon.AddComponent<SphereColliderAdder>();
 			adder.isTrigger = true;
-			adder.center = new Vector3(0, 1, 1);
-			adder.radius = 0.9f;
+			// The blow reaches 3.1 m to a body 0.5 m round: past the sword's aim (3 m) and the melee AI's striking range
+			// (AI_B_Melee_AttackTarget_Makhai.maxRange, 3 m).
+			adder.center = new Vector3(0, 1, 1.5f);
+			adder.radius = 1.1f;
 			CombatAttackCollider attack = weapon.AddComponent<CombatAttackCollider>();
 			attack.weapon = damage;
 			attack.characterEvents = events;

@@ -56,9 +56,17 @@ namespace Game.Tests
 		{
 			Character hero = LoadWithMakhai(1);
 			Combatant makhai = Enemies(CombatantType.Makhai).Single();
-			for (int i = 0; i < 200 && (makhai.position - hero.transform.position).FlattenY().magnitude > 2.6f; i++)
+			for (int i = 0; i < 300 && hero.combatant.health == 100; i++)
 				EngineHost.Step();
-			hero.transform.forward = (makhai.position - hero.transform.position).FlattenY();
+			// The Makhai strikes from anywhere inside its range (in at 2 m, out past 3 m): with the hero stepped back to
+			// 2.8 m after its first blow, its next blows still land, and so do his.
+			Vector3 away = (hero.transform.position - makhai.position).FlattenY();
+			hero.transform.position = makhai.position.FlattenY() + away.normalized * 2.8f;
+			float health = hero.combatant.health;
+			EngineHost.Step(90);
+			Assert.True(hero.combatant.health < health);
+			Assert.InRange((makhai.position - hero.transform.position).FlattenY().magnitude, 2.5f, 3f);
+			hero.transform.forward = -away;
 
 			Press("Fire1", 12);
 			Assert.True(makhai.health < makhai.maxHealth);

@@ -158,8 +158,8 @@ public class EncryptedPrefs {
 	}
 	
 	/// <summary>
-	/// Imports GetData output. Load runs only on the first load of the run, so imported data
-	/// already loaded in memory is not reread until restart.
+	/// Imports GetData output; the store is read again, so the imported data replaces what was
+	/// in memory.
 	/// </summary>
 	public static void SetData(string data) {
 		string[] parts = data.Split(xtSep);
@@ -169,6 +169,7 @@ public class EncryptedPrefs {
 		}
 		PlayerPrefs.SetString(key, parts[0]);
 		PlayerPrefs.SetString(hash, parts[1]);
+		loaded = false;
 		Load();
 	}
 	

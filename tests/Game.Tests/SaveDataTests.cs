@@ -24,6 +24,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ImportedDataReplacesWhatTheRunHadLoaded()
+		{
+			NewRun(file);
+			EncryptedPrefs.Set("_score_Andromeda", 120);
+			string exported = EncryptedPrefs.GetData();
+			EncryptedPrefs.Set("_score_Andromeda", 5);
+			EncryptedPrefs.SetData(exported);
+			EncryptedPrefs.Set("_lastchar_", "Andromeda");
+
+			NewRun(file);
+			Assert.Equal(120, EncryptedPrefs.GetInt("_score_Andromeda"));
+			Assert.Equal("Andromeda", EncryptedPrefs.Get("_lastchar_"));
+			File.Delete(file);
+		}
+
+		[Fact]
 		public void AStoreEditedByHandIsDiscarded()
 		{
 			NewRun(file);

@@ -41,42 +41,41 @@ public class ExternalImages : Initializer {
     /// Initialize this instance.
     /// </summary>
     public override IEnumerator Initialize() {
-		// A second instance that starts while another is loading only waits for that load to end.
-		if( loading ) {
-			yield return WaitUntilReady();
+		// A second instance that starts while another is loading waits for that load to end, then
+		// loads its own images.
+		while( loading ) {
+			yield return null;
 		}
-		else {
-			loading = true;
-            yield return ParameterGetter.WaitForParameters();
-            string newLang = ParameterGetter.GetParameter( "language" , language );
-            if( !string.IsNullOrEmpty( newLang ) ) {
-                language = newLang;
-            }
-            else {
-                Debug.LogError( "Could not retrieve language parameter! Defaulting to '" + language + "'" );
-            }
+		loading = true;
+        yield return ParameterGetter.WaitForParameters();
+        string newLang = ParameterGetter.GetParameter( "language" , language );
+        if( !string.IsNullOrEmpty( newLang ) ) {
+            language = newLang;
+        }
+        else {
+            Debug.LogError( "Could not retrieve language parameter! Defaulting to '" + language + "'" );
+        }
 
-			// Entries are removed as they are handled, so the list is empty once loading is done.
-			while(imagesToLoad.Count > 0)
+		// Entries are removed as they are handled, so the list is empty once loading is done.
+		while(imagesToLoad.Count > 0)
+		{
+			Image img = imagesToLoad[0];
+
+			if(!images.ContainsKey(img.identifier))
 			{
-				Image img = imagesToLoad[0];
-
-				if(!images.ContainsKey(img.identifier))
-				{
-					// A clear 2x2 placeholder; the download writes into this same texture.
-					Texture2D holder = new Texture2D( 2 , 2 , TextureFormat.ARGB32 , false );
-					holder.SetPixels( new Color[]{ Color.clear , Color.clear , Color.clear , Color.clear } );
-					holder.wrapMode = TextureWrapMode.Clamp;
-					holder.Apply();
-					
-					string address = GetAddress( img.fileName );
-					yield return Coroutines.Run( LoadImage( img.identifier , holder , address ) );
-				}
+				// A clear 2x2 placeholder; the download writes into this same texture.
+				Texture2D holder = new Texture2D( 2 , 2 , TextureFormat.ARGB32 , false );
+				holder.SetPixels( new Color[]{ Color.clear , Color.clear , Color.clear , Color.clear } );
+				holder.wrapMode = TextureWrapMode.Clamp;
+				holder.Apply();
 				
-				imagesToLoad.RemoveAt(0);
+				string address = GetAddress( img.fileName );
+				yield return Coroutines.Run( LoadImage( img.identifier , holder , address ) );
 			}
-			loading = false;
+			
+			imagesToLoad.RemoveAt(0);
 		}
+		loading = false;
 		loadingFinished = true;
 	}
 
@@ -135,6 +134,7 @@ public class ExternalImages : Initializer {
         else {
             www.LoadImageIntoTexture( img );
         }
+        www.Dispose();
     }
     
     /// <summary>

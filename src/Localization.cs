@@ -163,6 +163,7 @@ public class Localization : Initializer {
 			loading = false;
 		}
 		loadingFinished = true;
+		_finished = true;
 	}
 
 	public static Coroutine WaitUntilReady(){

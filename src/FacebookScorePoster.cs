@@ -26,6 +26,11 @@ public class FacebookScorePoster : MonoBehaviour
 		GameEvents.gameStateEvent.Subscribe(OnStateChanged);
 	}
 	
+	void OnDestroy()
+	{
+		GameEvents.gameStateEvent.Unsubscribe(OnStateChanged);
+	}
+	
 	void OnStateChanged(GameEventType eventType)
 	{
 		if( eventType == GameEventType.PostToFacebook )

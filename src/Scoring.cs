@@ -128,6 +128,16 @@ public class Scoring : MonoBehaviour
 		yield return Localization.WaitForTranslator();
 	}
 
+	/// <summary>
+	/// Stop listening, so the static events do not call into a destroyed object
+	/// </summary>
+	private void OnDestroy()
+	{
+		GameEvents.damageEvent.Unsubscribe(OnDamage);
+		GameEvents.deathEvent.Unsubscribe(OnDeath);
+		GameEvents.gameStateEvent.Unsubscribe(OnGameStatus);
+	}
+
 	public readonly static float[] levelXPFractions = new float[]{0, .1f, .5f};
 
 	public static int GetXPRequirementForLevel(int level)

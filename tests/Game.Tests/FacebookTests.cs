@@ -82,6 +82,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ADestroyedPosterNoLongerAnswersThePostEvent()
+		{
+			ShowResults();
+			UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<FacebookScorePoster>().gameObject);
+			EngineHost.Step();
+			GameEvents.OnGameStateEvent(GameEventType.PostToFacebook);
+			EngineHost.Step(30);
+			Assert.DoesNotContain(EngineHost.log, l => l.Contains("Coroutine couldn't be started"));
+			Assert.Empty(Example.Host.page.facebook.posts);
+		}
+
+		[Fact]
 		public void AStandaloneBuildHidesThePostButton()
 		{
 			Example.Host.Start(null, false, null, true);

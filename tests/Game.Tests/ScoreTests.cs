@@ -87,6 +87,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ADestroyedScoringNoLongerAwardsXP()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus);
+			Object.Destroy(Object.FindObjectOfType<Scoring>().gameObject);
+			EngineHost.Step();
+			GameEvents.OnGameStateEvent(GameEventType.CompleteLevel);
+			Assert.Equal(0, PlayerSaveData.GetXPFor("Perseus"));
+			Assert.Equal(0, PlayerSaveData.GetTotalPlayThroughsFor("Perseus"));
+		}
+
+		[Fact]
 		public void TheLevelCompletedPaysItsBonusCountsThePlayThroughAndTopsTheXPUpToTheNextWeapon()
 		{
 			// Andromeda chosen in the menu, as a player does.

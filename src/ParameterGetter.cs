@@ -101,10 +101,9 @@ public class ParameterGetter : MonoBehaviour {
 		string[] groups = decoded.Split( '&' );
 		foreach( string group in groups ) {
 			string[] pair = group.Split( '=' );
-			// Pairs without exactly one '=' are dropped. A repeated key throws on Add and the
-			// remaining pairs are not read.
+			// Pairs without exactly one '=' are dropped. A repeated key keeps its last value.
 			if( pair.Length == 2 ) {
-				_parameters.Add( pair[ 0 ].Trim() , pair[ 1 ].Trim() );
+				_parameters[ pair[ 0 ].Trim() ] = pair[ 1 ].Trim();
 			}
 		}
 		ready = true;

@@ -27,7 +27,7 @@ public struct Version
         // convert to regex and process
         Regex rx2 = new Regex("[^0-9]+");
         var stringo = rx2.Replace(versionString, ".");
-        var version = Array.ConvertAll(stringo.Split(separators), int.Parse);
+        var version = Array.ConvertAll(stringo.Split(separators, StringSplitOptions.RemoveEmptyEntries), int.Parse);
         
         return new Version(version);
     }

@@ -104,8 +104,8 @@ public class EncryptedPrefs {
 	}
 
 	/// <summary>
-	/// Loads once per run. A missing or mismatched hash leaves the store empty, discarding all
-	/// edited data.
+	/// Loads once per run, and again after SetData. A missing or mismatched hash leaves the store
+	/// empty, discarding all edited data.
 	/// </summary>
 	private static void Load() {
 		if(!loaded) {

@@ -164,11 +164,12 @@ public class CameraControl : MonoBehaviour
                 break;
         }
         
-        // Any weight short of 1 keeps part of the camera's current pose.
-        pos = Vector3.Lerp(pos, lp, totalWeight);
-        fwd = Vector3.Lerp(fwd, lfwd, totalWeight);
-        up = Vector3.Lerp(up, lup, totalWeight);
-        fov = Mathf.Lerp(fov, lfov, totalWeight);
+        // Any weight short of 1 keeps part of the camera's current pose; the layer sums are already
+        // weighted.
+        pos = pos * (1f - totalWeight) + lp;
+        fwd = fwd * (1f - totalWeight) + lfwd;
+        up = up * (1f - totalWeight) + lup;
+        fov = fov * (1f - totalWeight) + lfov;
         
         Vector3 posOffset = Vector3.zero;
         

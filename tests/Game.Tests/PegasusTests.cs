@@ -92,6 +92,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALayerFadingInBlendsFromTheCameraAsItStands()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus);
+			CameraControl cameras = Object.FindObjectOfType<CameraControl>();
+			Vector3 standing = Camera.main.transform.position;
+			float fov = Camera.main.fieldOfView;
+			cameras.RemoveLayer(0);
+			cameras.CrossFade(cameras.mainScript, 1f); // the game camera fades in on an empty layer 0
+			EngineHost.Step(15);
+			Assert.Equal(fov, Camera.main.fieldOfView, 2);
+			Assert.True((Camera.main.transform.position - standing).magnitude < 0.1f, "at " + Camera.main.transform.position + ", not " + standing);
+		}
+
+		[Fact]
 		public void TheFinalCutsceneFliesOffAndAsksForTheResults()
 		{
 			Character hero = LevelTests.LoadLevel(CharacterId.Perseus);

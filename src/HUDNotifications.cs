@@ -129,8 +129,7 @@ public class HUDNotifications : HUDElement
             return StartCoroutine("DisplayScreens", screens);
         }
 
-        // Wait for turn
-        displayingPriority = priority;
+        // Wait for turn; WaitForDisplay sets the displaying priority once this one shows
         return StartCoroutine(WaitForDisplay(priority, screens));
 
     }

@@ -176,6 +176,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANoticeWaitingItsTurnLetsNoEqualNoticeCutInOnTheOneShown()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus);
+			FacebookFeedback feedback = Object.FindObjectOfType<FacebookFeedback>();
+			HUDText text = Object.FindObjectOfType<HUDNotifications>().elementSets[0].text;
+			Object.FindObjectOfType<Scoring>().triggerOnRespawn.Trigger(); // priority 1
+			EngineHost.Step(2);
+			string shown = text.displayText;
+			feedback.busyNotification.Trigger(); // priority 0: waits
+			EngineHost.Step(2);
+			feedback.failNotification.Trigger(); // priority 1: cuts in only over a lower one
+			EngineHost.Step(2);
+			Assert.StartsWith("Death penalty", shown);
+			Assert.Equal(shown, text.displayText);
+		}
+
+		[Fact]
 		public void TheHudShowsTheLiveHealthScoreAndXP()
 		{
 			Character hero = Play(CharacterId.Perseus, CombatantType.Makhai);

@@ -37,10 +37,10 @@ public class GameCamFromTop : CameraScript
         // Find velocity
         if( Mathf.Approximately( Time.deltaTime , 0f ) )
             return;
-        // On reset the velocity is measured from the camera position, not the target's last
-        // position.
+        // On reset the velocity is measured from the target's current position, so it starts at
+        // zero.
         if( reset ) {
-            lastPos = pos;
+            lastPos = target.position;
         }
         Vector3 velocity = Math.FlattenY(( target.position - lastPos ) / Time.deltaTime);
         velocity = Vector3.Lerp( lastVelocity , velocity , Time.deltaTime * velocitySmoothing );

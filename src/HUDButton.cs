@@ -170,6 +170,9 @@ public abstract class HUDButton : HUDElement {
 	}
 
 	protected virtual void SetState(State state) {
+		// A button without a normal background has no background icon to switch.
+		if(background == null)
+			return;
 		switch(state){
 			case State.Normal:
 				background.texture = normalBackground;

@@ -72,7 +72,11 @@ public abstract class HUDTilingButton : HUDButton
         rightIcon = PositionImage(Side.Right, out rightPlacedPos, rect, rightTexture);
 
         //Place center in left over area
-        if (!useCenter) yield break;
+        if (!useCenter) {
+            CheckState ();
+            Initialize();
+            yield break;
+        }
 
         float xl = (leftPlacedPos.x + leftPlacedPos.width);
         float xr = (rightPlacedPos.x);

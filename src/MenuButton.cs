@@ -52,7 +52,7 @@ public class MenuButton : MonoBehaviour {
         bool selected = manager.IsSelected(backgroundElement2D);
         // The selection is read before the background is drawn, so the text highlight matches the
         // background state.
-        bool wasClicked = RenderButton(manager, backgroundElement2D, string.Empty);
+        bool wasClicked = RenderButton(manager, backgroundElement2D, string.Empty, active);
         
         GUI.DrawTexture(Master2D.Rectangle(iconElement2D), content.image, ScaleMode.ScaleToFit);
         // This is the shared style object, not a copy, so its backgrounds are restored right after

@@ -13,7 +13,7 @@ public class SupportImageEffects : MonoBehaviour {
 	public float supportedUnder = -1;
 	public float supportedOver = -1;
 	
-	List<Type> unsupportedTypes;
+	List<Type> unsupportedTypes = new List<Type>();
 	
 	float unityVersion;
 	
@@ -29,8 +29,8 @@ public class SupportImageEffects : MonoBehaviour {
 		// run.
 		enabled = false;
 		
-		// An early return leaves unsupportedTypes null, so a later IsSupported call can fail
-		// unless fullscreen support returns first.
+		// An early return leaves unsupportedTypes empty, so IsSupported counts every effect as
+		// supported.
 		if (HackSettings.alwaysAllowImageEffects) {
 			return;
 		}

@@ -47,7 +47,7 @@ public class AmmoBasedWeaponDescription : WeaponDescription
             yield return null;
         }
 
-        if (ammoStorage.GetAmmo(ammoType) <= 0 && selectOnEmpty != null && selectOnEmpty.CanSelect())
+        if (!ammoStorage.HasAmmo(ammoType, costPerAttack) && selectOnEmpty != null && selectOnEmpty.CanSelect())
         {
             combat.Select(selectOnEmpty);
         }

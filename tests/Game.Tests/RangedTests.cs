@@ -73,6 +73,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithManaLeftBelowItsCostThePowerArrowGivesWayToTheSword()
+		{
+			Character hero = Level(100);
+			hero.GetComponent<AmmoStorage>().AddAmmo(AmmoType.Mana, -20);
+			Press("Select3", 2);
+			Press("Fire1", 240);
+			Assert.Equal(5, hero.GetComponent<AmmoStorage>().GetAmmo(AmmoType.Mana));
+			Assert.IsType<SwordDescription>(hero.combat.currentWeapon);
+		}
+
+		[Fact]
 		public void TheSwordBreaksTheUrnItsAmmoPickupFillsTheKnivesAndAKnifeHits()
 		{
 			Character hero = Level(500);

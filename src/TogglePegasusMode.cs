@@ -240,6 +240,8 @@ class Rider
 
 	private void SetState(bool state)
 	{
+		// The rider is shown only in pega mode.
+		root.gameObject.active = state;
 		if (state)
 		{
 			input.EnableInput();

@@ -33,19 +33,20 @@ namespace Game.Tests
 			Character hero = EnterPegaZone();
 			TogglePegasusMode toggle = Object.FindObjectOfType<TogglePegasusMode>();
 			Transform pegasus = GameObject.FindWithTag("Pegasus").transform;
-			Character rider = Object.FindObjectsOfType<Character>().Single(c => c != hero);
 			EngineHost.Step(5);
+			Assert.Equal(new[] { hero }, Object.FindObjectsOfType<Character>()); // the rider is hidden on the ground
 			Assert.False(hero.GetComponent<CharacterInput>().inputEnabled);
 			Assert.Equal(TogglePegasusMode.GamePlayMode.groundMode, toggle.GetMode());
 
 			for (int i = 0; i < 150 && toggle.GetMode() == TogglePegasusMode.GamePlayMode.groundMode; i++)
 				EngineHost.Step();
 			Assert.Equal(TogglePegasusMode.GamePlayMode.pegaMode, toggle.GetMode());
+			Character rider = Object.FindObjectsOfType<Character>().Single(c => c != hero);
 			Assert.Equal(Pegasus.Crypt.y, hero.transform.position.y, 0);
 			Assert.True(Flat(pegasus.position, Pegasus.FlightStart) < 0.5f, "the flight starts where the horse ran to, at " + pegasus.position);
-			Assert.Equal(pegasus.GetComponent<LimbLookup>().GetLimb("saddle").position, rider.transform.position);
 			Assert.True(rider.GetComponent<CharacterInput>().inputEnabled);
 			EngineHost.Step();
+			Assert.Equal(pegasus.GetComponent<LimbLookup>().GetLimb("saddle").position, rider.transform.position); // mounted at its first frame
 			float height = pegasus.position.y;
 			EngineHost.Step(30);
 			Assert.True(pegasus.position.y > height + 2, "climbs from " + height + " to " + pegasus.position.y);
@@ -63,6 +64,7 @@ namespace Game.Tests
 			Assert.Equal(Pegasus.Crypt, pegasus.position);
 			Assert.Equal(Pegasus.Landing, hero.transform.position);
 			Assert.False(rider.GetComponent<CharacterInput>().inputEnabled);
+			Assert.False(rider.gameObject.activeSelf);
 			EngineHost.Step(30);
 			Assert.True(hero.ground.isGrounded);
 			Assert.True(Camera.main.transform.position.z < hero.transform.position.z && Flat(Camera.main.transform.position, hero.transform.position) < 8, "the game camera follows the hero again");

@@ -27,12 +27,12 @@ public class AnimationEventsDistributor : MonoBehaviour {
 	private Dictionary<string, List<GameObject>> indexed = new Dictionary<string, List<GameObject>>();
 	
 	/// <summary>
-	/// Entries are indexed only once here; a duplicate identifier in the serialized list makes
-	/// Dictionary.Add throw.
+	/// Entries are indexed only once here; an entry already indexed by Add keeps its targets, and for
+	/// a duplicate identifier in the serialized list the last entry wins.
 	/// </summary>
 	private void Start() {
 		foreach (DistributionDescription desc in entries) {
-			indexed.Add(desc.identifier, desc.forwardTo);
+			indexed[desc.identifier] = desc.forwardTo;
 		}
 	}
 	

@@ -39,6 +39,11 @@ public class BowDescription : ProjectileWeaponDescription
 	/// flies until ReleaseArrow sets the release flag.
 	/// </summary>
 	IEnumerator ShootArrows() {
+		// Arrows of an earlier shot that were never released are destroyed, not left on the hand.
+		foreach(Projectile projectile in projectiles) {
+			if(projectile != null && !projectile.enabled)
+				Destroy(projectile.gameObject);
+		}
 		projectiles.Clear();
 		for(int i = 0; i < numberOfProjectiles; i++) {
 			GameObject go = Instantiate(projectilePrefab, spawnTrans.position, spawnTrans.rotation) as GameObject;
@@ -125,7 +130,7 @@ public class BowDescription : ProjectileWeaponDescription
     {
         base.OnDeselected();
         // Stops an aimed shot from firing after the weapon is put away; arrows already spawned
-        // stay parented and disabled.
+        // stay parented and disabled until the next PrepareArrow destroys them.
         StopCoroutine("WaitForRelease");
     }
 

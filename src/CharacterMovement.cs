@@ -98,6 +98,8 @@ public class CharacterMovement : CharacterScript
 		prejumping = true;
 		
 		AnimationState anim = character.animations[prejumpAnimation];
+		// ClampForever holds normalizedTime at 1 instead of wrapping, so the wait loop below ends.
+		anim.wrapMode = WrapMode.ClampForever;
 		anim.normalizedTime = 0;
 		// The weight is set again every frame, in case other blends change it.
 		while(anim.normalizedTime < 1)

@@ -238,6 +238,8 @@ public class CharacterMovementRMC : CharacterScript
         {
             yield return null;
         }
+        // The jump's momentum ends on landing, so a later fall without a jump is not pushed forward.
+        momentum = 0;
         jumping = false;
     }
 }

@@ -54,6 +54,8 @@ public class CombatAttackColliderDoT : MonoBehaviour
 
 	public void SetUnlethal()
 	{
+		// The removed collider sends no exits, so the targets inside are dropped here to end their hit loops.
+		insiders.Clear();
 		col.RemoveCollider();
 	}
 

@@ -244,10 +244,10 @@ public class AnimationEntry {
 	}
 	
 	/// <summary>
-	/// Apply sets the base speed without the multiplier.
+	/// Apply sets the state speed to the base speed times the multiplier.
 	/// </summary>
 	public void Apply() {
-		props.anim[name].speed = _speed;
+		props.anim[name].speed = _speed * _speedMultiplier;
 		props.anim[name].layer = _layer;
 		
 		ApplyMixingTransforms();
@@ -402,15 +402,15 @@ public class AnimationProperties : MonoBehaviour {
 	}
 	
 	public void CopyFrom(AnimationProperties other) {
-		// Clearing leaves an empty cache that will not rebuild, so HasAnimation below returns
-		// false for every entry.
-		if (_indexByName != null)
-			_indexByName.Clear();
+		// Dropping the cache makes HasAnimation below rebuild it from this object's entries.
+		_indexByName = null;
 		List<AnimationEntry> copy = new List<AnimationEntry>();
 		foreach (AnimationEntry entry in other.propertyList) {
 			if (this.HasAnimation(entry.name))
 				copy.Add(new AnimationEntry(entry, this));
 		}
 		propertyList = copy;
+		// Rebuilt on next use, for the copied entries.
+		_indexByName = null;
 	}
 }

@@ -37,6 +37,9 @@ public class AnimationSpeedMultiplier : MonoBehaviour {
 		globalSpeedMultiplier = Mathf.Clamp(globalSpeedMultiplier, MIN_MULTIPLIER, MAX_MULTIPLIER);
 
 		foreach (AnimationSpeedInfo info in anims) {
+			// Entries that Start skipped for an empty name have no state.
+			if (info.state == null)
+				continue;
 			info.speedMultiplier = Mathf.Clamp(info.speedMultiplier, MIN_MULTIPLIER, MAX_MULTIPLIER);
 			// For example original speed 1, per-clip 2 and global 1.5 give 3.
 			info.state.speed = info.originalSpeed * info.speedMultiplier * globalSpeedMultiplier;

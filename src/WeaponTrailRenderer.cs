@@ -142,7 +142,7 @@ public class WeaponTrailRenderer : MonoBehaviour {
 
         void AddVertex(Vector3 a, Vector3 b) {
             // Drops the oldest pair when full, so the count stays at max pairs' worth of vertices.
-            if (vertices.Count >= max) {
+            if (vertices.Count >= max * 2) {
                 vertices.RemoveFirst();
                 vertices.RemoveFirst();
             }

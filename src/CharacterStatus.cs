@@ -35,6 +35,7 @@ public class CharacterStatus : MonoBehaviour
 
     void ChangeGameStatus(CharacterGameStatus newStatus)
     {
+        gameStatus = newStatus;
         characterEvents.OnStatusChanged(newStatus);        
     }
 

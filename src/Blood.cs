@@ -38,8 +38,9 @@ public class Blood : MonoBehaviour
 		Instantiate(blood, bloodPos.position, bloodPos.rotation);
 		RaycastHit raycastHit;
 		// The ray starts 10 units above bloodPos and reaches 20 units down, so it finds ground up
-		// to 10 units above or below that point.
-		Physics.Raycast(bloodPos.position + 10 * Vector3.up, -Vector3.up, out raycastHit, 20, groundLayer.value);
+		// to 10 units above or below that point; without ground there is no splat.
+		if (!Physics.Raycast(bloodPos.position + 10 * Vector3.up, -Vector3.up, out raycastHit, 20, groundLayer.value))
+			return;
 		
 		Quaternion surfaceRotation = Quaternion.LookRotation(raycastHit.normal);
 		

@@ -269,9 +269,9 @@ public class CharacterCombatController : CharacterScript
 			StartCoroutine(PlayAnimation(weapon.deselectionAnimation));
 		}
 		
-		Transform parent = string.IsNullOrEmpty(currentWeapon.deselectedParentNode) ?
+		Transform parent = string.IsNullOrEmpty(weapon.deselectedParentNode) ?
 			character.rootTransform :
-			character.limbs.GetLimb(currentWeapon.deselectedParentNode);
+			character.limbs.GetLimb(weapon.deselectedParentNode);
 		
 		// Sheathed weapons reset to the local origin of their holder node.
 		ReparentTransform(weapon.root, parent, true);

@@ -42,4 +42,9 @@ public class CharacterInputPlayer : CharacterInput
 		inputEnabled = false;
 		GameEvents.gameStateEvent.Unsubscribe(OnStateChange);
 	}
+	
+	private void OnDestroy()
+	{
+		GameEvents.gameStateEvent.Unsubscribe(OnStateChange);
+	}
 }

@@ -27,6 +27,11 @@ public class PickupManager : MonoBehaviour, IResettable
 		GameEvents.gameStateEvent.Subscribe(OnStateChange);
 	}
 	
+	void OnDestroy()
+	{
+		GameEvents.gameStateEvent.Unsubscribe(OnStateChange);
+	}
+	
 	public void OnStateChange(GameEventType eventType)
 	{
 		if (eventType == GameEventType.RespawnPlayer)

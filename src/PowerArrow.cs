@@ -106,6 +106,8 @@ public class PowerArrow : MonoBehaviour
 			glowTrans.localScale = Vector3.Lerp(Vector3.zero, origGlowScale, t.progress);
 			yield return null;
 		}
+		// Ends at full size, so the blast and the next charge start from it.
+		glowTrans.localScale = origGlowScale;
 	}
 	
 	IEnumerator GlowBlast()

@@ -19,6 +19,8 @@ public class VelocityMonitor : MonoBehaviour
 
     void OnDrawGizmosSelected()
     {
+        // Before Start (in the editor outside play mode) there is nothing tracked yet.
+        if (tracker == null) return;
         // Near-zero velocity has no usable direction, so the grey ray shows the transform's
         // forward instead.
         var v = velocity.sqrMagnitude < 0.0001f ? trackTransform.forward : velocity.normalized;

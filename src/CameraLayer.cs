@@ -132,6 +132,7 @@ public class CameraLayer
 	
 	IEnumerator FadeLayer(float w, float duration, bool useTimeScale)
 	{
+		fading = true;
 		float from = weight;
 		float to = w;
 	
@@ -143,6 +144,7 @@ public class CameraLayer
 		}
 		
 		weight = w;
+		fading = false;
 		// A layer faded fully out drops its script.
 		if (weight == 0f)
 		{

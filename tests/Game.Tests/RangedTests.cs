@@ -73,6 +73,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASecondPowerArrowRightAfterTheFirstFadesItsCameraOutAndBackIn()
+		{
+			Character hero = Level(100);
+			Press("Select3", 2);
+			CameraControl cameras = Object.FindObjectOfType<CameraControl>();
+			float weight = 0, largestStep = 0;
+			for (int f = 0; f < 200; f++)
+			{
+				if (f % 2 == 0)
+					EngineHost.Hold("Fire1"); // the second shot starts as soon as the first one's clip ends
+				EngineHost.Step();
+				EngineHost.Release("Fire1");
+				float w = cameras.layers.Where(l => l.layerNumber == 1).Select(l => l.weight).SingleOrDefault();
+				largestStep = System.Math.Max(largestStep, System.Math.Abs(w - weight));
+				weight = w;
+			}
+			Assert.Equal(0, hero.GetComponent<AmmoStorage>().GetAmmo(AmmoType.Mana)); // both shots fired
+			Assert.Equal(1f, weight);
+			Assert.True(largestStep < 0.1f, "the arrow camera's weight jumped by " + largestStep);
+		}
+
+		[Fact]
 		public void TheSwordBreaksTheUrnItsAmmoPickupFillsTheKnivesAndAKnifeHits()
 		{
 			Character hero = Level(500);

@@ -76,6 +76,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AChainHitWithinASecondOfTheLastShowsTheChainForItsFullSecond()
+		{
+			Character hero = Play(CharacterId.Perseus, CombatantType.Cyclops);
+			var chainHits = new List<float>();
+			GameEvents.scoreEvent.Subscribe(s => { if (s.chainVal > 0) chainHits.Add(Time.time); });
+			while (chainHits.Count < 2)
+				Fight(hero, 1, true);
+			Assert.True(chainHits[1] - chainHits[0] < 1, "hits " + string.Join(", ", chainHits) + " now " + Time.time);
+			StepUntil(() => Time.time >= chainHits[1] + 0.5f, 30);
+			ChainUpdateNumber chain = Named<ChainUpdateNumber>("Chain");
+			Assert.Equal((2, 1f), (chain.number, chain.visualAlpha));
+		}
+
+		[Fact]
 		public void ACleanKillGivesOneXPSavedForTheHero()
 		{
 			Character hero = Play(CharacterId.Perseus, CombatantType.Makhai);

@@ -36,10 +36,10 @@ public class GameCamHigher : CameraScript
         // Find velocity
         if( Mathf.Approximately( Time.deltaTime , 0f ) )
             return;
-        // On reset the velocity is measured from the camera position, not the target's last
-        // position.
+        // On reset the velocity is measured from the target's current position, so the camera's
+        // offset from the target is not taken for movement.
         if( reset ) {
-            lastPos = pos;
+            lastPos = target.position;
         }
         Vector3 velocity = Math.FlattenY(( target.position - lastPos ) / Time.deltaTime);
         velocity = Vector3.Lerp( lastVelocity , velocity , Time.deltaTime * velocitySmoothing );

@@ -59,7 +59,8 @@ public abstract class TargetedCameraScript : CameraScript
 	
 	public override void OnStartMoving()
 	{
-		// Started by name so it can be stopped by name.
+		// Started by name so it can be stopped by name: a restarted shot drops the earlier timer.
+		StopCoroutine("WaitAndFinish");
 		StartCoroutine("WaitAndFinish");
 		completed = false;
 		SendMessageUpwards("ShotStarted", this, SendMessageOptions.DontRequireReceiver);

@@ -32,7 +32,7 @@ public class CameraPanToTarget : TargetedCameraScript
             origin.rotation = overrideStartPos.rotation;
         }
 
-        if (overrideEndPos != null)
+        if (overrideEndPos != null && destination != null)
         {
             destination.position = overrideEndPos.position;
             destination.rotation = overrideEndPos.rotation;

@@ -109,6 +109,8 @@ public class HUDIcon : MonoBehaviour {
 	float _scale = 1;
 	float _alpha = -1;
 	int currentFrame = -1;
+	// True while the UVs show a cut part of the frame, so a return to the full range rebuilds them.
+	bool uvCut;
 	
 	Renderer _ren;
 	Mesh mesh;
@@ -481,8 +483,8 @@ public class HUDIcon : MonoBehaviour {
 		Camera cam = layer.HUDCamera;
 		// Screen Y is flipped because layout rects count from the top; depth 0..1 places the icon
 		// between 1.1 and 0.1 units beyond the near plane.
-		Vector3 lT = cam.ScreenToWorldPoint(new Vector3(rect.x + rect.width * cutoffSettings.left,    Screen.height - (Screen.height * cutoffSettings.bottom + rect.y), cam.nearClipPlane + 1.1f - depth));
-		Vector3 rB = cam.ScreenToWorldPoint(new Vector3(rect.x + rect.width * cutoffSettings.right,   Screen.height - (Screen.height * cutoffSettings.bottom + rect.y + rect.height * cutoffSettings.top), cam.nearClipPlane + 1.1f - depth));
+		Vector3 lT = cam.ScreenToWorldPoint(new Vector3(rect.x + rect.width * cutoffSettings.left,    Screen.height - (rect.height * cutoffSettings.bottom + rect.y), cam.nearClipPlane + 1.1f - depth));
+		Vector3 rB = cam.ScreenToWorldPoint(new Vector3(rect.x + rect.width * cutoffSettings.right,   Screen.height - (rect.height * cutoffSettings.bottom + rect.y + rect.height * cutoffSettings.top), cam.nearClipPlane + 1.1f - depth));
 		
 		Vector3 size = rB - lT;
 		transform.position = (lT + rB) * .5f;
@@ -495,7 +497,7 @@ public class HUDIcon : MonoBehaviour {
 		RotateScaleMesh(Vector3.Project(size, layer.HUDTransform.right).magnitude * .5f * scale, Vector3.Project(size, layer.HUDTransform.up).magnitude * .5f * scale);
 		
 		
-		if(cutoffSettings.isAbnormal)
+		if(cutoffSettings.isAbnormal || uvCut)
 			SetUV(cutoffSettings, currentFrame);
 		
 		lastRect = rect;
@@ -524,6 +526,7 @@ public class HUDIcon : MonoBehaviour {
 		};
 		
 		currentFrame = frame;
+		uvCut = cutoffSettings.isAbnormal;
 	}
 
 	public void SetFrame(int frame) {

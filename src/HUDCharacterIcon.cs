@@ -30,10 +30,10 @@ public class HUDCharacterIcon : HUDElement, IResettable {
 	
 	protected override void Start ()
 	{
-		base.Start ();
-		
-		// The texture is read once here; Reset does not rebuild the icon.
+		// The texture is read once here; Reset does not rebuild the icon. The icon exists before
+		// base.Start, which applies the start alpha through UpdateAlpha.
 		icon_CharacterForeground = HUDUtils.CreateHUDIcon(gameObject, element_CharacterForeground, depth, characterInfo.characterTexture);
+		base.Start ();
 	}
 	
 	protected override void UpdateAlpha (float alpha)

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Shows the value briefly on each XP event; starts fully transparent once initialization
-/// completes.
+/// Label shown briefly on each XP event beside XPNumber, which shows the value; starts fully
+/// transparent once initialization completes.
 /// </summary>
 public class XPText : HUDText {
 	protected override void StartAfterInit() {

@@ -37,7 +37,10 @@ public class AI_A_SpawnSequence : AI_Action
 
     protected virtual IEnumerator WaitForReady()
     {
-        yield return null;
+        while (!_ready)
+        {
+            yield return null;
+        }
     }
 
     public void StartSequence()
@@ -46,6 +49,8 @@ public class AI_A_SpawnSequence : AI_Action
         {
             return;
         }
+
+        playing = true;
 
         // Started by name so the subclass override runs.
         StartCoroutine("DoSequence");

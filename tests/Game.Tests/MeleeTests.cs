@@ -80,6 +80,39 @@ namespace Game.Tests
 			Assert.True(makhai == null);
 		}
 
+		static System.Collections.IEnumerator WaitUntilIn(AI_A_SpawnSequence sequence, System.Action resumed)
+		{
+			yield return sequence.WaitUntilReady();
+			resumed();
+		}
+
+		/// <summary>
+		/// A Makhai waiting for Kronos' fireball whose wait is broken off and taken up again (the level completing, then
+		/// another game event) runs its spawn sequence once; a caller yielding on it resumes only once it is in.
+		/// </summary>
+		[Fact]
+		public void ASpawnSequenceStartedAgainRunsOnceAndItsWaitLastsUntilReady()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus);
+			Example.Chimeras.PlaceKronos();
+			var makhai = ((GameObject)Object.Instantiate(Example.Enemies.Makhai(), new Vector3(-5, 0, 4), Quaternion.identity)).GetComponent<Combatant>();
+			EngineHost.Step(3);
+			AI_A_SpawnSequence sequence = ((AI_Prioritizer_Makhai)makhai.brain).waitForSpawn.spawnSequence;
+			bool resumed = false;
+			makhai.StartCoroutine(WaitUntilIn(sequence, () => resumed = true));
+			GameEvents.OnGameStateEvent(GameEventType.CompleteLevel);
+			EngineHost.Step();
+			GameEvents.OnGameStateEvent(GameEventType.StartCutScene);
+			for (int frame = 0; frame < 300 && !sequence.ready; frame++)
+			{
+				Assert.False(resumed);
+				EngineHost.Step();
+			}
+			EngineHost.Step();
+			Assert.True(sequence.ready && resumed);
+			Assert.DoesNotContain(EngineHost.log, l => l.Contains("registered with kronos"));
+		}
+
 		[Fact]
 		public void BlockStopsAHitFromTheFrontButNotFromBehind()
 		{

@@ -20,13 +20,8 @@ public class AttackerMeleePosition : MonoBehaviour
         get { return _available; }
         set
         {
-            // Making a slot unavailable also evicts its occupant.
+            // Making a slot unavailable keeps its occupant; only new requests are refused.
             _available = value;
-
-            if (!value)
-            {
-                occupant = null;
-            }
         }
     }
 

@@ -51,6 +51,22 @@ namespace Game.Tests
 			Assert.True(hadTurn[0] && hadTurn[1]);
 		}
 
+		/// <summary>Closing the slots round the hero and opening them again leaves each Makhai holding its slot.</summary>
+		[Fact]
+		public void ClosingAndReopeningTheSlotsKeepsTheirOccupants()
+		{
+			Character hero = LoadWithMakhai(2);
+			AttackerMeleePositioning slots = hero.GetComponentInChildren<AttackerMeleePositioning>();
+			AI_I_MeleeTargeting[] makhai = Enemies(CombatantType.Makhai).Select(m => m.GetComponentInChildren<AI_I_MeleeTargeting>()).ToArray();
+			for (int frame = 0; frame < 300 && makhai.Any(m => m.meleePosition == null); frame++)
+				EngineHost.Step();
+			slots.SetAllUnavailable();
+			EngineHost.Step();
+			slots.SetAllAvailable();
+			Assert.All(makhai, m => Assert.Equal(m.navigationEntity, m.meleePosition.occupant));
+			Assert.Equal(3, slots.allPositions.Count(p => p.isFree));
+		}
+
 		[Fact]
 		public void ASecondPressInTheComboWindowChainsAndTwoCutsKillAMakhai()
 		{

@@ -59,8 +59,11 @@ public class NewSpawnGroup : MonoBehaviour
 			}
 			
 			// Picks an off-screen point if there is one; otherwise any free point is used.
-			if (outsideCamPoints.Count>0)
-				return new SpawnPoint(Arrays.PickRandomAndRemove(outsideCamPoints));
+			if (outsideCamPoints.Count>0) {
+				Transform outside = Arrays.PickRandom(outsideCamPoints);
+				_freePoints.Remove(outside);
+				return new SpawnPoint(outside);
+			}
 		}
 		
 		// An empty group leaves _freePoints empty.

@@ -95,6 +95,27 @@ namespace Game.Tests
 			Assert.Equal(2, quota.killsRemaining);
 		}
 
+		/// <summary>Phase 1's extras come off screen from the flanks, one at each flank point, batch after batch.</summary>
+		[Fact]
+		public void EachBatchOfExtrasUsesBothFlankPoints()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus, true);
+			AttackWave wave1 = Named<AttackWave>("Makhai 1");
+			System.Func<Combatant[]> alive = () => wave1.combatants.Where(c => c.gameStatus != CharacterGameStatus.dead).ToArray();
+			EngineHost.Step(10);
+			for (int batch = 0; batch < 8; batch++)
+			{
+				// Killed by each other, so the kills do not count towards the phase's quota.
+				Combatant[] pair = alive();
+				Hit(pair[0], pair[0].health, pair[1]);
+				Hit(pair[1], pair[1].health, pair[0]);
+				EngineHost.Step(10);
+				Combatant[] extras = alive();
+				Assert.Equal(2, extras.Length);
+				Assert.True(extras[0].position.x * extras[1].position.x < 0, "one from each side");
+			}
+		}
+
 		[Fact]
 		public void KeyZeroShowsTheQuotaOverlay()
 		{

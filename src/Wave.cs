@@ -12,6 +12,7 @@ public class Wave : ScriptableObject {
 	public List<WaveManager.WaveSpawnData> spawnData;
 	
 	State _state = State.WaitingToStart;
+	bool starting;
 	public bool resetOnCompletion = false;
 	public SpawnGroup spawnGroup;
 
@@ -150,9 +151,11 @@ public class Wave : ScriptableObject {
 	
 	/// <summary>
 	/// State stays unchanged until the coroutine runs a frame later. Until then, further checks may
-	/// call BeginRunning again.
+	/// call BeginRunning again; starting keeps them from starting a second run.
 	/// </summary>
 	protected void BeginRunning(WaveManager wm) {
+		if (starting) return;
+		starting = true;
 		wm.StartCoroutine(RunImpl(wm));
 	}
 	
@@ -165,6 +168,7 @@ public class Wave : ScriptableObject {
 		}
 		Reset();
 		state = State.Running;
+		starting = false;
 		
 		// A wave without its own group uses the manager's default group. With neither, nothing
 		// spawns, yet the wave still counts as Running.

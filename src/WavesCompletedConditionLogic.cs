@@ -22,9 +22,8 @@ public class WavesCompletedConditionLogic : ConditionLogic {
    	}
 	
 	/// <summary>
-	/// Counts down from the list size for each completed wave, skipping null slots. With [A, null],
-	/// it is met only once A completes. That means any null slot stops the count from ever reaching
-	/// 0.
+	/// Counts down from the list size for each completed wave and each null slot. With [A, null],
+	/// it is met once A completes.
 	/// </summary>
 	public override bool conditionMet {
 		get {
@@ -32,7 +31,7 @@ public class WavesCompletedConditionLogic : ConditionLogic {
 			for (int i = waves.Count - 1; i >= 0; --i) {
 				if (waves[i] != null) {
 					if (wavesComplete[i]) { numConditionsMet --; }
-				}
+				} else { numConditionsMet --; }
 			}
 			return numConditionsMet == 0;
 		}

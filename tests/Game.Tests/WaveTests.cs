@@ -128,22 +128,32 @@ namespace Game.Tests
 			Assert.Contains(EngineHost.DescribeScreen(), l => l.Contains("[0] Phase 1 Events"));
 		}
 
-		/// <summary>The older WaveManager (GAME_WAVES=older): a timer, a trigger and a waves-completed start; percent-killed completions.</summary>
-		[Fact]
-		public void EachConditionKindStartsItsWaveAndKillsCompleteThem()
+		/// <summary>The level with the older WaveManager (GAME_WAVES=older), run until its Timer Wave is in.</summary>
+		static Character LoadOlder()
 		{
 			System.Environment.SetEnvironmentVariable("GAME_WAVES", "older");
-			Character hero;
 			try
 			{
-				hero = LevelTests.LoadLevel(CharacterId.Perseus, true);
+				return LevelTests.LoadLevel(CharacterId.Perseus, true);
 			}
 			finally
 			{
 				System.Environment.SetEnvironmentVariable("GAME_WAVES", null);
 			}
+		}
+
+		static Combatant[] LiveMakhai()
+		{
+			return Object.FindObjectsOfType<Combatant>().Where(c => c.combatantType == CombatantType.Makhai && c.gameStatus != CharacterGameStatus.dead).ToArray();
+		}
+
+		/// <summary>The older WaveManager (GAME_WAVES=older): a timer, a trigger and a waves-completed start; percent-killed completions.</summary>
+		[Fact]
+		public void EachConditionKindStartsItsWaveAndKillsCompleteThem()
+		{
+			Character hero = LoadOlder();
 			List<Wave> waves = Object.FindObjectOfType<WaveManager>().waves;
-			System.Func<Combatant[]> makhai = () => Object.FindObjectsOfType<Combatant>().Where(c => c.combatantType == CombatantType.Makhai && c.gameStatus != CharacterGameStatus.dead).ToArray();
+			System.Func<Combatant[]> makhai = LiveMakhai;
 			Assert.InRange(Time.timeSinceLevelLoad, 3f, 3.2f);
 			Assert.Equal(new[] { Wave.State.Running, Wave.State.WaitingToStart, Wave.State.WaitingToStart }, waves.Select(w => w.state));
 			Assert.Equal(2, makhai().Length);
@@ -173,6 +183,48 @@ namespace Game.Tests
 			Hit(makhai()[1], 80, hero.combatant);
 			Assert.Equal(Wave.State.WaitingToRestart, waves[2].state);
 			Assert.Contains("[flow] wave 3 of 3 completed", EngineHost.log);
+		}
+
+		/// <summary>An empty slot in a waves-completed start is passed over: the Last Wave, set to wait for the Timer Wave and an empty slot, starts once the Timer Wave completes.</summary>
+		[Fact]
+		public void AnEmptySlotInAWavesCompletedStartIsPassedOver()
+		{
+			Character hero = LoadOlder();
+			List<Wave> waves = Object.FindObjectOfType<WaveManager>().waves;
+			waves[2].startConditions[0].wavesCompleted.waves[1] = null;
+			EngineHost.Step(10);
+			Hit(LiveMakhai()[0], 80, hero.combatant);
+			EngineHost.Step(2);
+			Assert.Equal(Wave.State.Running, waves[2].state);
+		}
+
+		static System.Collections.IEnumerator ResumeNextFrame(WaveManager manager)
+		{
+			yield return null;
+			manager.suspend = false;
+		}
+
+		/// <summary>
+		/// A wave that restarts while the manager is suspended, and met its restart condition again on the frame the
+		/// manager resumed, runs once: one started message, one batch.
+		/// </summary>
+		[Fact]
+		public void AWaveStartingWhileSuspendedRunsOnce()
+		{
+			Character hero = LoadOlder();
+			WaveManager manager = Object.FindObjectOfType<WaveManager>();
+			Wave timed = manager.waves[0];
+			timed.restartConditions.Add(new WaveCondition(WaveConditionType.Always, timed));
+			EngineHost.Step(10);
+			Hit(LiveMakhai()[0], 80, hero.combatant);
+			EngineHost.Step();
+			Assert.Equal(Wave.State.WaitingToRestart, timed.state);
+			manager.suspend = true;
+			manager.StartCoroutine(ResumeNextFrame(manager));
+			EngineHost.Step(3);
+			Assert.Equal(Wave.State.Running, timed.state);
+			Assert.Equal(2, EngineHost.log.Count(l => l == "[flow] wave 1 of 3 started"));
+			Assert.Equal(3, LiveMakhai().Length);
 		}
 	}
 }

@@ -51,6 +51,22 @@ namespace Game.Tests
 			Assert.True(hadTurn[0] && hadTurn[1]);
 		}
 
+		/// <summary>Closing the slots round the hero and opening them again leaves each Makhai holding its slot.</summary>
+		[Fact]
+		public void ClosingAndReopeningTheSlotsKeepsTheirOccupants()
+		{
+			Character hero = LoadWithMakhai(2);
+			AttackerMeleePositioning slots = hero.GetComponentInChildren<AttackerMeleePositioning>();
+			AI_I_MeleeTargeting[] makhai = Enemies(CombatantType.Makhai).Select(m => m.GetComponentInChildren<AI_I_MeleeTargeting>()).ToArray();
+			for (int frame = 0; frame < 300 && makhai.Any(m => m.meleePosition == null); frame++)
+				EngineHost.Step();
+			slots.SetAllUnavailable();
+			EngineHost.Step();
+			slots.SetAllAvailable();
+			Assert.All(makhai, m => Assert.Equal(m.navigationEntity, m.meleePosition.occupant));
+			Assert.Equal(3, slots.allPositions.Count(p => p.isFree));
+		}
+
 		[Fact]
 		public void ASecondPressInTheComboWindowChainsAndTwoCutsKillAMakhai()
 		{
@@ -78,6 +94,39 @@ namespace Game.Tests
 
 			EngineHost.Step(300);
 			Assert.True(makhai == null);
+		}
+
+		static System.Collections.IEnumerator WaitUntilIn(AI_A_SpawnSequence sequence, System.Action resumed)
+		{
+			yield return sequence.WaitUntilReady();
+			resumed();
+		}
+
+		/// <summary>
+		/// A Makhai waiting for Kronos' fireball whose wait is broken off and taken up again (the level completing, then
+		/// another game event) runs its spawn sequence once; a caller yielding on it resumes only once it is in.
+		/// </summary>
+		[Fact]
+		public void ASpawnSequenceStartedAgainRunsOnceAndItsWaitLastsUntilReady()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus);
+			Example.Chimeras.PlaceKronos();
+			var makhai = ((GameObject)Object.Instantiate(Example.Enemies.Makhai(), new Vector3(-5, 0, 4), Quaternion.identity)).GetComponent<Combatant>();
+			EngineHost.Step(3);
+			AI_A_SpawnSequence sequence = ((AI_Prioritizer_Makhai)makhai.brain).waitForSpawn.spawnSequence;
+			bool resumed = false;
+			makhai.StartCoroutine(WaitUntilIn(sequence, () => resumed = true));
+			GameEvents.OnGameStateEvent(GameEventType.CompleteLevel);
+			EngineHost.Step();
+			GameEvents.OnGameStateEvent(GameEventType.StartCutScene);
+			for (int frame = 0; frame < 300 && !sequence.ready; frame++)
+			{
+				Assert.False(resumed);
+				EngineHost.Step();
+			}
+			EngineHost.Step();
+			Assert.True(sequence.ready && resumed);
+			Assert.DoesNotContain(EngineHost.log, l => l.Contains("registered with kronos"));
 		}
 
 		[Fact]

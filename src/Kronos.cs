@@ -75,12 +75,12 @@ public class Kronos : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Idle is played straight after the appear clip is started. Unity's Play stops other clips on
-	/// the same layer, which may cut the appear clip short.
+	/// Idle is played before the appear clip is started, so Play, which stops other clips on the
+	/// same layer, does not cut the appear clip short.
 	/// </summary>
 	public void Appear () {
-		StartCoroutine(DoAppear());
 		animation.Play(anim_idle);
+		StartCoroutine(DoAppear());
 	}
 	
 	private IEnumerator DoAppear () {

@@ -124,5 +124,15 @@ namespace Game.Tests
 			Assert.True(body.enabled);
 			Assert.Equal(hero.combatant, makhai.brain.attackTarget);
 		}
+
+		[Fact]
+		public void KronosWithIdleAndAppearOnOneLayerStillAppearsAndBringsSpawnsIn()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus);
+			Chimeras.PlaceKronos().GetComponent<Animation>()["appear"].layer = 0;
+			var makhai = ((GameObject)Object.Instantiate(Example.Enemies.Makhai(), new Vector3(-5, 0, 4), Quaternion.identity)).GetComponent<Combatant>();
+			StepUntil(() => In(makhai), 300);
+			Assert.True(In(makhai));
+		}
 	}
 }

@@ -41,6 +41,7 @@ public class WaveEventDebugger : MonoBehaviour
 	public void Unregister(AttackWaveEventPercentKilled waveEvent)
 	{
 		events.Remove(waveEvent);
+		eventColors.Remove(waveEvent);
 	}
 
 	private void OnGUI()

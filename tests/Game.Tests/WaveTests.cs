@@ -105,6 +105,14 @@ namespace Game.Tests
 			EngineHost.Release("Alpha0");
 			EngineHost.Step();
 			Assert.Contains(EngineHost.DescribeScreen(), l => l.Contains("[0] Phase 1 Events"));
+
+			// A quota that leaves the overlay and comes back (its phase run again) shows once more.
+			WaveEventDebugger overlay = Object.FindObjectOfType<WaveEventDebugger>();
+			AWE_CompletePhaseWhenKilled quota = Object.FindObjectsOfType<AWE_CompletePhaseWhenKilled>().First();
+			overlay.Unregister(quota);
+			overlay.Register(quota);
+			EngineHost.Step();
+			Assert.Contains(EngineHost.DescribeScreen(), l => l.Contains("Phase 1 Events"));
 		}
 
 		/// <summary>The older WaveManager (GAME_WAVES=older): a timer, a trigger and a waves-completed start; percent-killed completions.</summary>

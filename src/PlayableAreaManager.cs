@@ -33,6 +33,11 @@ public class PlayableAreaManager : MonoBehaviour
 				// AddMember.
 				var pa = memberLocations[m];
 
+				// A member stored without an area (none existed when it joined, or the last one was
+				// removed) gets one once an area exists, and is left alone until then.
+				if (pa == null) pa = GetBestPlayableArea(m);
+				if (pa == null) continue;
+
 				if (!pa.Contains(m.trans.position))
 				{
 					var newPa = GetContainingPlayableArea(m);
@@ -73,7 +78,7 @@ public class PlayableAreaManager : MonoBehaviour
 		if (memberAdded)
 		{
 			// If there are no playable areas, the closest search returns null and that null is
-			// stored.
+			// stored until Manage finds an area for the member.
 			var na = GetBestPlayableArea(member);
 			memberLocations.Add(member, na);
 		}

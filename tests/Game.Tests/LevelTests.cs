@@ -64,6 +64,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnAreaPlacedAfterTheLastWasRemovedHoldsTheHero()
+		{
+			LoadLevel(CharacterId.Perseus);
+			GameObject manager = GameObject.FindWithTag("PlayableArea");
+			Object.Destroy(manager.GetComponent<PlayableArea>());
+			EngineHost.Step(2);
+			manager.AddComponent<PlayableArea>().safeRadius = 12;
+			HoldForward(1f, 200);
+			Assert.InRange(Object.FindObjectOfType<PlayerSpawner>().activePlayer.transform.position.FlattenY().magnitude, 13f, 14.01f);
+		}
+
+		[Fact]
 		public void EachHeroSpawnsFromHisOwnPrefabWithHisSpeed()
 		{
 			LoadLevel(CharacterId.Perseus);

@@ -112,7 +112,7 @@ public abstract class AI_A_Travel : AI_Action
 
         if (this.targetNode != previousTarget)
         {
-            return pathing.GetPath(navigationEntity, travelTarget);
+            return currentPath = pathing.GetPath(navigationEntity, travelTarget);
         }
 
         return currentPath;

@@ -46,6 +46,8 @@ public class AI_B_Melee_MoveToClosestEdge : AI_Behaviour {
 	
 	public override bool IsValid() {
 		
+		if (brain.attackTarget == null) return false;
+		
 		// The reverse of direct approach: this applies only when the target's polygon cannot be
 		// reached.
 		if (pathing.IsReachable(brain.attackTarget.navigationEntity.currentPolygon)) {

@@ -25,6 +25,11 @@ public class TriggeredEventOnGameEvent : TriggeredEvent
 		if (triggerOnce) GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
 	}
 	
+	void OnDestroy ()
+	{
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+	}
+	
 	public override void Trigger()
 	{
 		foreach (var eventToTrigger in eventsToTrigger)

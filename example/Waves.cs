@@ -48,6 +48,7 @@ namespace Example
 			AttackPhase attack2 = Phase<AttackPhase>(root, "Attack 2");
 			WaitForFinalCutscenePhase complete = Phase<WaitForFinalCutscenePhase>(root, "Level Complete");
 			complete.eventsOnActivate = finalCutscene;
+			complete.eventsOnComplete = new TriggeredEvent[0];
 			intro.unlocks.Add(attack1);
 			attack2.unlocks.Add(complete);
 			Zone(root, "Start Zone", new Vector3(0, 1.5f, Level.SpawnPoint.z), new Vector3(3, 1, 3)).AddComponent<TriggerLevelPhase>().phasesToStart.Add(intro);

@@ -19,5 +19,8 @@ public class WaitForFinalCutscenePhase : LevelPhase
     public override void OnCompleted()
     {
         cutsceneManager.RemoveCutscene(this);
+
+        foreach (var evt in eventsOnComplete)
+            evt.Trigger();
     }
 }

@@ -80,6 +80,20 @@ namespace Game.Tests
 			Assert.Contains(Example.Host.page.tracked, t => t.Contains("'Wave finished', 'Wave 2'"));
 		}
 		[Fact]
+		public void TheLevelCompletePhaseTriggersItsEventsOnComplete()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus, true);
+			WaitForFinalCutscenePhase complete = Named<WaitForFinalCutscenePhase>("Level Complete");
+			var report = complete.gameObject.AddComponent<AnalyticsWaveEndedEvent>();
+			report.waveLabel = "Level";
+			complete.eventsOnComplete = new TriggeredEvent[] { report };
+			var done = complete.gameObject.AddComponent<TriggerCompleteLevelPhase>();
+			done.phaseToComplete = complete;
+			done.Trigger();
+			Assert.Contains(Example.Host.page.tracked, t => t.Contains("'Wave finished', 'Level'"));
+		}
+
+		[Fact]
 		public void OnlyThePlayersKillsCountTowardsAKillQuota()
 		{
 			Character hero = LevelTests.LoadLevel(CharacterId.Perseus, true);

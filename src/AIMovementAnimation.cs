@@ -73,6 +73,7 @@ public class AIMovementAnimation : MonoBehaviour {
 	void Start() {
 		animations = GetComponentInChildren<Animation>();
 		velocityTracker = new VelocityTracker( trans, true );
+		prevForward = trans.forward;
 		animations.CrossFade( idleAnimation );
 		
 		StartCoroutine( "CheckState" );

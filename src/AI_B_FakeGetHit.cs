@@ -17,19 +17,19 @@ public class AI_B_FakeGetHit : AI_Behaviour {
 	/// <summary>
 	/// The hurt animation replays on every damage taken while active, stunning damage included.
 	/// Only damage without stun time marks a new hit, and the copy of that damage is what gets
-	/// played.
+	/// played, the new one when it is stored first.
 	/// </summary>
 	public void DoDamage( DamageInfo damageInfo )
 	{
-		if( isActive )
-		{
-			PlayHurt();
-		}
-		
 		if( damageInfo.stunTime <= 0.0f )
 		{
 			isHit = true;
 			lastDamageInfo = damageInfo.Copy();
+		}
+		
+		if( isActive )
+		{
+			PlayHurt();
 		}
 	}
 

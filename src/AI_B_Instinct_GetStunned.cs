@@ -18,15 +18,15 @@ public class AI_B_Instinct_GetStunned : AI_Behaviour {
 	/// </summary>
 	public void DoDamage( DamageInfo damageInfo )
 	{
-		if( isActive )
-		{
-			PlayStunned();
-		}
-		
 		if( damageInfo.stunTime > 0.0f )
 		{
 			isStunned = true;
 			this.damageInfo = damageInfo;
+		}
+		
+		if( isActive )
+		{
+			PlayStunned();
 		}
 	}
 	

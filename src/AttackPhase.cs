@@ -36,11 +36,12 @@ public class AttackPhase : LevelPhase
 
         foreach (var waveEvent in waveEventsToStart)
         {
-            // A null entry pauses the editor; in a build the following call still throws.
+            // A null entry pauses the editor and is skipped, so the remaining events still activate.
             if (waveEvent == null)
             {
                 UnityEngine.Debug.Log("Wtf?? " + this + " is naar de klote...", this.gameObject);
                 UnityEngine.Debug.Break();
+                continue;
             }
 
 

@@ -109,7 +109,6 @@ public class ChimeraFireMouth : Weapon
 		referenceEmitter.minEnergy = referenceEmitter.maxEnergy * 0.5f;
 
 		referenceEmitter2.maxEnergy = (mag / emitterVelocity2) * 2.8f;
-		// Takes its minimum from the first emitter's maximum, not the second's.
-		referenceEmitter2.minEnergy = referenceEmitter.maxEnergy * 0.7f;
+		referenceEmitter2.minEnergy = referenceEmitter2.maxEnergy * 0.7f;
 	}
 }

@@ -49,7 +49,7 @@ public class EarthQuakeDamager : MonoBehaviour
 		{
 			// A new instance is created on each read so the repulse force set per target does not
 			// leak to others.
-			return new DamageInfo(DamageType.environmental, damage, caster) {stunTime = 2.5f};
+			return new DamageInfo(damageType, damage, caster) {stunTime = 2.5f};
 		}
 	}
 

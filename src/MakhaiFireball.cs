@@ -88,9 +88,11 @@ public class MakhaiFireball : MonoBehaviour
 		landed = true;
 		
 		RaycastHit hit;
-		Physics.Raycast(trans.position + 10 * Vector3.up, -Vector3.up, out hit, 20, groundLayer.value);
-		Quaternion normalRot = Quaternion.LookRotation(hit.normal);
-		Instantiate(crack, hit.point + new Vector3(0, 0.05f, 0), normalRot);
+		if (Physics.Raycast(trans.position + 10 * Vector3.up, -Vector3.up, out hit, 20, groundLayer.value))
+		{
+			Quaternion normalRot = Quaternion.LookRotation(hit.normal);
+			Instantiate(crack, hit.point + new Vector3(0, 0.05f, 0), normalRot);
+		}
 		
 		// The emitter is unparented so its particles outlive the fireball that is destroyed below;
 		// emission is only switched off, not cleared.

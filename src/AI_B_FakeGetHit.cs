@@ -16,8 +16,8 @@ public class AI_B_FakeGetHit : AI_Behaviour {
 	
 	/// <summary>
 	/// The hurt animation replays on every damage taken while active, stunning damage included.
-	/// Only damage without stun time marks a new hit, and the copy of that damage is what gets
-	/// played, the new one when it is stored first.
+	/// Only damage without stun time marks a new hit; its copy is recorded before playing, so that
+	/// damage is what gets played.
 	/// </summary>
 	public void DoDamage( DamageInfo damageInfo )
 	{

@@ -80,6 +80,20 @@ namespace Game.Tests
 			Assert.Contains(Example.Host.page.tracked, t => t.Contains("'Wave finished', 'Wave 2'"));
 		}
 		[Fact]
+		public void TheLevelCompletePhaseTriggersItsEventsOnComplete()
+		{
+			LevelTests.LoadLevel(CharacterId.Perseus, true);
+			WaitForFinalCutscenePhase complete = Named<WaitForFinalCutscenePhase>("Level Complete");
+			var report = complete.gameObject.AddComponent<AnalyticsWaveEndedEvent>();
+			report.waveLabel = "Level";
+			complete.eventsOnComplete = new TriggeredEvent[] { report };
+			var done = complete.gameObject.AddComponent<TriggerCompleteLevelPhase>();
+			done.phaseToComplete = complete;
+			done.Trigger();
+			Assert.Contains(Example.Host.page.tracked, t => t.Contains("'Wave finished', 'Level'"));
+		}
+
+		[Fact]
 		public void OnlyThePlayersKillsCountTowardsAKillQuota()
 		{
 			Character hero = LevelTests.LoadLevel(CharacterId.Perseus, true);
@@ -126,6 +140,14 @@ namespace Game.Tests
 			EngineHost.Release("Alpha0");
 			EngineHost.Step();
 			Assert.Contains(EngineHost.DescribeScreen(), l => l.Contains("[0] Phase 1 Events"));
+
+			// A quota that leaves the overlay and comes back (its phase run again) shows once more.
+			WaveEventDebugger overlay = Object.FindObjectOfType<WaveEventDebugger>();
+			AWE_CompletePhaseWhenKilled quota = Object.FindObjectsOfType<AWE_CompletePhaseWhenKilled>().First();
+			overlay.Unregister(quota);
+			overlay.Register(quota);
+			EngineHost.Step();
+			Assert.Contains(EngineHost.DescribeScreen(), l => l.Contains("Phase 1 Events"));
 		}
 
 		/// <summary>The level with the older WaveManager (GAME_WAVES=older), run until its Timer Wave is in.</summary>

@@ -79,6 +79,7 @@ namespace Game.Tests
 			Assert.Equal(1, events.Count(e => e == GameEventType.CompleteLevel));
 			Assert.Contains(Example.Host.page.tracked, t => t.Contains("'Wave finished', 'Wave 2'"));
 		}
+
 		[Fact]
 		public void TheLevelCompletePhaseTriggersItsEventsOnComplete()
 		{

@@ -43,7 +43,7 @@ public class AI_A_AttackMelee : AI_Action {
 	}
 
 	IEnumerator DoAttack() {
-		currentAnimation = (string)Arrays.PickRandom(attackAnimations);
+		currentAnimation = Arrays.PickRandom(attackAnimations);
 		AnimationState anis = animation[currentAnimation];
 		anis.normalizedTime = 0f;
 		

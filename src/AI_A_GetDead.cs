@@ -19,7 +19,7 @@ public class AI_A_GetDead : AI_Action
     private void Die()
     {
         // Array must be non-empty and every name must exist on the Animation.
-        currentAnimation = (string) Arrays.PickRandom(deathAnimations);
+        currentAnimation = Arrays.PickRandom(deathAnimations);
 
         AnimationState anis = animation[currentAnimation];
 

@@ -31,7 +31,7 @@ public class AI_A_GetHitDirectional : AI_A_GetHit
     {
         string[] hurtAnimations = GetDirectionalAnimations(damageInfo);
 
-        currentAnimation = (string) Arrays.PickRandom(hurtAnimations);
+        currentAnimation = Arrays.PickRandom(hurtAnimations);
 
         AnimationState anis = animation[currentAnimation];
 

@@ -12,7 +12,7 @@ public class AI_A_GetHit_Simple : AI_A_GetHit
 
     protected override IEnumerator DoGetHit(DamageInfo damageInfo)
     {
-        currentAnimation = (string) Arrays.PickRandom(hurtAnimations);
+        currentAnimation = Arrays.PickRandom(hurtAnimations);
 
         AnimationState anis = animation[currentAnimation];
 

@@ -28,7 +28,7 @@ public class MakhaiFireball : MonoBehaviour
 		{
 			// The impact sound is picked once per launch so its length can be used to time
 			// playback against the arrival.
-			impactClip = (AudioAsset)Arrays.PickRandom(audioClips);
+			impactClip = Arrays.PickRandom(audioClips);
 			clipLength = impactClip.clip.length;
 		}
 		

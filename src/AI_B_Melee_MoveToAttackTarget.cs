@@ -45,9 +45,8 @@ public class AI_B_Melee_MoveToAttackTarget : AI_Behaviour {
 			return false;
 		}
 		
-		bool c = CloseEnoughToPosition(brain.attackTarget.position);
 		// Applies while not yet close enough; the latch keeps it from flickering near the edge.
-		return !c;
+		return !CloseEnoughToPosition(brain.attackTarget.position);
 	}
 	
 	protected override void OnActivate() {

@@ -17,8 +17,7 @@ public class AI_B_Melee_MoveToAttackTarget_Formation : AI_B_Melee_MoveToAttackTa
 			return false;
 		}
 		
-		bool c = CloseEnoughToPosition(brain.attackTarget.position);
-		return !c;
+		return !CloseEnoughToPosition(brain.attackTarget.position);
 	}
 	
 	protected override void OnActivate() {

@@ -66,8 +66,7 @@ public class AI_B_Melee_MoveToClosestEdge : AI_Behaviour {
 			walkTargetPosition = GetSecondBest(brain.attackTarget.position);
 		}
 		
-		bool isCloseEnough = CloseEnoughToPosition(walkTargetPosition);
-		return !isCloseEnough;
+		return !CloseEnoughToPosition(walkTargetPosition);
 	}
 	
 	public override void Behave() {

@@ -158,8 +158,7 @@ public class AI_B_Ranged_FireAtTarget : AI_Behaviour
     {
         if (brain.attackTarget != null)
         {
-            Color c = Color.red;
-            Gizmos.color = c;
+            Gizmos.color = Color.red;
             GizmosUtils.DrawArrowXZ(navigationEntity.position, brain.attackTarget.position - navigationEntity.position);
             Gizmos.DrawLine(navigationEntity.position, brain.attackTarget.position);
         }

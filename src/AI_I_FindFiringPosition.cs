@@ -71,8 +71,7 @@ public class AI_I_FindFiringPosition : AI_Info
         if (!pathing.IsReachable(firingPos))
         {
             NavigationPolygon testPoly = null;
-            Vector3 possiblePos = travel.GetSecondBest(firingPos, out testPoly);
-            firingPos = possiblePos;
+            firingPos = travel.GetSecondBest(firingPos, out testPoly);
         }
 
         firingPosition = firingPos;

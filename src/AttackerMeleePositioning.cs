@@ -323,9 +323,7 @@ public class AttackerMeleePositioning : MonoBehaviour {
 
 		if( availableEntities.Count == 0 ) return null;
 
-		NavigationEntity result = Arrays.PickRandom( availableEntities );
-
-		return result;
+		return Arrays.PickRandom( availableEntities );
 	}
 
 

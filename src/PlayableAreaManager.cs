@@ -79,8 +79,7 @@ public class PlayableAreaManager : MonoBehaviour
 		{
 			// If there are no playable areas, the closest search returns null and that null is
 			// stored until Manage finds an area for the member.
-			var na = GetBestPlayableArea(member);
-			memberLocations.Add(member, na);
+			memberLocations.Add(member, GetBestPlayableArea(member));
 		}
 
 		return memberAdded;

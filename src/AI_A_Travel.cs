@@ -86,7 +86,7 @@ public abstract class AI_A_Travel : AI_Action
         }
 
         float dist = Mathf.Infinity;
-        NavigationPolygon closestPoint = null;
+        NavigationPolygon closestPolygon = null;
         foreach (NavigationPolygon poly in reachablePoly)
         {
             float distance = (poly.playerPosition - target).sqrMagnitude;
@@ -94,13 +94,13 @@ public abstract class AI_A_Travel : AI_Action
             if (distance < dist)
             {
                 dist = distance;
-                closestPoint = poly;
+                closestPolygon = poly;
             }
         }
 
-        closestPoly = closestPoint;
+        closestPoly = closestPolygon;
 
-        return closestPoint.GetClosestPointOnEdges(target);
+        return closestPolygon.GetClosestPointOnEdges(target);
     }
 
     protected List<IAStarNode> GetPath(INavigationEntity travelTarget)

@@ -15,9 +15,9 @@ public class AI_B_Melee_AdvanceToHangBackRange : AI_Behaviour {
 		Vector3 targetPos = Math.FlattenY( targetPosition );
 		
 		float distance = Vector3.SqrMagnitude( myPosition - targetPos );
-		float enemyDetectionRange = ranger.meleeRange.maxSweetRange * ranger.meleeRange.maxSweetRange;
+		float maxSweetRangeSqr = ranger.meleeRange.maxSweetRange * ranger.meleeRange.maxSweetRange;
 
-		return distance > enemyDetectionRange;
+		return distance > maxSweetRangeSqr;
 	}
 
 	public override bool IsValid ()

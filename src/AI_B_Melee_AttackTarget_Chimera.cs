@@ -162,7 +162,7 @@ public class AI_B_Melee_AttackTarget_Chimera : AI_Behaviour {
 		StopAllCoroutines();
 	}
 
-	void Hit( NavigationEntity attacker )
+	void Hit( NavigationEntity target )
 	{
 		attackMelee.StartAttack();
 	}

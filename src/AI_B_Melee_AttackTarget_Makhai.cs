@@ -168,7 +168,7 @@ public class AI_B_Melee_AttackTarget_Makhai : AI_Behaviour {
 		StopAllCoroutines();
 	}
 	
-	void Hit( NavigationEntity attacker )
+	void Hit( NavigationEntity target )
 	{
 		attackMelee.StartAttack();
 	}

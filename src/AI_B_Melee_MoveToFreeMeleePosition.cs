@@ -82,8 +82,7 @@ public class AI_B_Melee_MoveToFreeMeleePosition : AI_Behaviour {
 			}
 		}
 		
-		bool c = CloseEnoughToPosition(rangedPosition.position);
-		return !c;
+		return !CloseEnoughToPosition(rangedPosition.position);
 		
 	}
 	
@@ -130,8 +129,8 @@ public class AI_B_Melee_MoveToFreeMeleePosition : AI_Behaviour {
 	public override void DrawGizmos() {
 		if (rangedPosition != null) {
 			
-			Color c2 = Color.cyan;
-			Gizmos.color = new Color(c2.r, c2.g, c2.b, 0.3f);
+			Color cyan = Color.cyan;
+			Gizmos.color = new Color(cyan.r, cyan.g, cyan.b, 0.3f);
 			Gizmos.DrawLine(navigationEntity.position, rangedPosition.position);
 			
 			Gizmos.color = Color.green;

@@ -73,8 +73,7 @@ public class AI_B_Melee_MoveToRangedPosition : AI_Behaviour {
 			return false;
 		}
 		
-		bool c = CloseEnoughToPosition(rangedPosition.navigator.position);
-		return !c;
+		return !CloseEnoughToPosition(rangedPosition.navigator.position);
 	}
 	
 	private bool WithinRangedPosition(Vector3 targetPosition) {
@@ -82,9 +81,9 @@ public class AI_B_Melee_MoveToRangedPosition : AI_Behaviour {
 		
 		// The value is waitForAttackRange plus 0.5 and is squared below. Example: 2 gives 2.5,
 		// compared against 6.25.
-		float minSqDist = combatControl.waitForAttackRange + 0.5f;
+		float waitDist = combatControl.waitForAttackRange + 0.5f;
 		
-		if (difference < minSqDist * minSqDist) {
+		if (difference < waitDist * waitDist) {
 			return true;
 		}
 		
@@ -127,8 +126,8 @@ public class AI_B_Melee_MoveToRangedPosition : AI_Behaviour {
 	public override void DrawGizmos() {
 		if (rangedPosition != null) {
 			
-			Color c2 = Color.cyan;
-			Gizmos.color = new Color(c2.r, c2.g, c2.b, 0.3f);
+			Color cyan = Color.cyan;
+			Gizmos.color = new Color(cyan.r, cyan.g, cyan.b, 0.3f);
 			Gizmos.DrawLine(navigationEntity.position, rangedPosition.navigator.position);
 			
 			Gizmos.color = Color.green;

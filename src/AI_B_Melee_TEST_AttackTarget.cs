@@ -143,7 +143,7 @@ public class AI_B_Melee_TEST_AttackTarget : AI_Behaviour {
 		attackAnimation.normalizedTime = 0.0f;
 	}
 	
-	private void Hit(NavigationEntity attacker) {
+	private void Hit(NavigationEntity target) {
 	}
 	
 	private IEnumerator AnimateAttack() {

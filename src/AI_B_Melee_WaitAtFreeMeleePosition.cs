@@ -59,11 +59,11 @@ public class AI_B_Melee_WaitAtFreeMeleePosition : AI_Behaviour {
 		if (!meleeTargeting.meleePositioning) return false;
 		if (meleeTargeting.meleePosition == null) return false;
 		
-		bool c = CloseEnoughToPosition(brain.travelTarget.position);
+		bool closeEnough = CloseEnoughToPosition(brain.travelTarget.position);
 		
 		// Leaving the ring only unregisters the fighter if it is also farther from the target than
 		// defaultAttackRange.
-		if (!c) {
+		if (!closeEnough) {
 			float minRangeError = meleeTargeting.meleePositioning.defaultAttackRange;
 			float minSqDist = minRangeError * minRangeError;
 			
@@ -77,7 +77,7 @@ public class AI_B_Melee_WaitAtFreeMeleePosition : AI_Behaviour {
 			}
 		}
 		
-		return c;
+		return closeEnough;
 	}
 	
 	protected override void OnActivate() {
@@ -105,8 +105,8 @@ public class AI_B_Melee_WaitAtFreeMeleePosition : AI_Behaviour {
 	
 	public override void DrawGizmos() {
 		if (brain.travelTarget != null) {
-			Color c2 = Color.cyan;
-			Gizmos.color = new Color(c2.r, c2.g, c2.b, 0.3f);
+			Color cyan = Color.cyan;
+			Gizmos.color = new Color(cyan.r, cyan.g, cyan.b, 0.3f);
 			if (brain.attackTarget != null) {
 				Gizmos.DrawLine(navigationEntity.position, brain.attackTarget.position);
 			}

@@ -45,9 +45,7 @@ public class AI_B_Melee_WaitAtHangBackRange : AI_Behaviour {
 	public override bool IsValid() {
 		if (brain.attackTarget == null) return false;
 
-		bool c = WithinRangeOf(brain.attackTarget.position);
-		
-		return c;
+		return WithinRangeOf(brain.attackTarget.position);
 	}
 	
 	public override void Behave() {
@@ -59,8 +57,8 @@ public class AI_B_Melee_WaitAtHangBackRange : AI_Behaviour {
 	public override void DrawGizmos() {
 		if (brain.attackTarget != null) {
 			
-			Color c2 = Color.cyan;
-			Gizmos.color = new Color(c2.r, c2.g, c2.b, 0.3f);
+			Color cyan = Color.cyan;
+			Gizmos.color = new Color(cyan.r, cyan.g, cyan.b, 0.3f);
 			Gizmos.DrawLine(navigationEntity.position, brain.attackTarget.position);
 			
 			Gizmos.color = Color.red;

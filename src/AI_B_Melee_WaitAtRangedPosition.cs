@@ -58,9 +58,9 @@ public class AI_B_Melee_WaitAtRangedPosition : AI_Behaviour {
 			return false;
 		}
 		
-		bool c = CloseEnoughToPosition(brain.travelTarget.position);
+		bool closeEnough = CloseEnoughToPosition(brain.travelTarget.position);
 		
-		if (!c) {
+		if (!closeEnough) {
 			float minRangeError = combatControl.waitForAttackRange;
 			float minSqDist = minRangeError * minRangeError;
 			
@@ -76,7 +76,7 @@ public class AI_B_Melee_WaitAtRangedPosition : AI_Behaviour {
 			}
 		}
 		
-		return c;
+		return closeEnough;
 	}
 	
 	protected override void OnActivate() {

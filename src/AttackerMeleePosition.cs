@@ -61,13 +61,13 @@ public class AttackerMeleePosition : MonoBehaviour
                                                        Vector3 position,
                                                        Transform parent)
     {
-        GameObject obj = new GameObject(ownerEntity.connectedGameObject.name + "_MeleePosition");
-        AttackerMeleePosition meleePos = obj.AddComponent<AttackerMeleePosition>();
+        GameObject positionObject = new GameObject(ownerEntity.connectedGameObject.name + "_MeleePosition");
+        AttackerMeleePosition meleePos = positionObject.AddComponent<AttackerMeleePosition>();
 
         meleePos.Initialize(attackerMeleePositioning, ownerEntity, position);
 
         // Parent set after placing, so the given position is kept as a world position.
-        obj.transform.parent = parent;
+        positionObject.transform.parent = parent;
 
         return meleePos;
     }

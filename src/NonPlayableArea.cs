@@ -61,16 +61,16 @@ public class NonPlayableArea : MonoBehaviour
 	/// </summary>
 	public void Relocate(IPlayableAreaMember member, PlayableArea pa)
 	{
-		var interSect = (pa.trans.position - trans.position).sqrMagnitude;
+		var centreDistanceSquared = (pa.trans.position - trans.position).sqrMagnitude;
 		var safetyDiff = unsafeRadius - pa.unsafeRadius;
 		var safetyDiffSquared = safetyDiff * safetyDiff;
 		var safetySum = pa.unsafeRadius + unsafeRadius;
 		var safetySumSquared = safetySum * safetySum;
 		// Compares squared distances between the two zone centres to avoid square roots.
-		var paUnsafeContainsMe = interSect <= pa.unsafeRadius * pa.unsafeRadius; // <= uZone ^ 2
+		var paUnsafeContainsMe = centreDistanceSquared <= pa.unsafeRadius * pa.unsafeRadius; // <= uZone ^ 2
 		// The zones' circles overlap when the centre distance is between the difference and the
 		// sum of the radii.
-		var iBleedIntoZone = (interSect <= safetySumSquared && interSect >= safetyDiffSquared); // x <= (s + d) ^ 2 && x >= (s - d) ^ 2
+		var iBleedIntoZone = (centreDistanceSquared <= safetySumSquared && centreDistanceSquared >= safetyDiffSquared); // x <= (s + d) ^ 2 && x >= (s - d) ^ 2
 		
 		// transform properties of the target
 		var tContainer = member.trans;

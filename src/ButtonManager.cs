@@ -200,11 +200,11 @@ public class ButtonManager : MonoBehaviour {
 				butnUp = true;
 			}
 		}
-		bool flag = (IsSelected(s) && (Input.GetMouseButtonUp(0) || butnUp));
-		if (flag) 	{
+		bool clicked = (IsSelected(s) && (Input.GetMouseButtonUp(0) || butnUp));
+		if (clicked) 	{
 			PlayClickSound(activeButton);
 		}	
-		return flag;
+		return clicked;
 	}
 	
 	private float Sign(float num) {
@@ -418,8 +418,8 @@ public class ButtonManager : MonoBehaviour {
 	protected void OnResolutionChanged() {
 		foreach (ButtonInfo b in buttons) {
 			if (!b.useElement2D) {
-				float multiplierX = (float)Screen.width / (float)screenWidth;
-				float multiplierY = (float)Screen.height / (float)screenHeight;
+				float multiplierX = (float)Screen.width / screenWidth;
+				float multiplierY = (float)Screen.height / screenHeight;
 				float x = b.rect.x * multiplierX;
 				float y = b.rect.y * multiplierY;
 				float width = b.rect.width * multiplierX;

@@ -25,8 +25,7 @@ public class ChainUpdateNumber : HUDNumber{
 	
 	IEnumerator ShowVal(ScoreInfo scoreInfo){
 		Fade(1,.1f);
-		// The chain value is cast to int, so any fractional part is dropped.
-		UpdateNumber((int)scoreInfo.chainVal);
+		UpdateNumber(scoreInfo.chainVal);
 		yield return new WaitForSeconds(1);
 		Fade(0,.1f);
 	}

@@ -9,13 +9,13 @@ public class AmmoNumber : HUDNumber{
 	protected override void StartAfterInit ()
 	{
 		base.StartAfterInit ();
-		StartCoroutine(Test());
+		StartCoroutine(PollAmmo());
 	}
 	
 	/// <summary>
 	/// Polls every frame and sums ammo of the given type across all player storages.
 	/// </summary>
-	IEnumerator Test(){
+	IEnumerator PollAmmo(){
 		// The storage list is built once, so storages added later are not counted; a storage
 		// holding this ammo type counts even while it is empty.
 		IEnumerable<AmmoStorage> storages = GetStorages(ammoType);

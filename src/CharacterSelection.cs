@@ -35,8 +35,7 @@ public class CharacterSelection : MonoBehaviour
 		get
 		{
 			var str = PlayerSaveData.lastSelectedCharacter;
-			var defChar = System.Enum.IsDefined(typeof(CharacterId),str) ? (CharacterId)(System.Enum.Parse(typeof(CharacterId), str, true)) : default(CharacterId);
-			return defChar;
+			return System.Enum.IsDefined(typeof(CharacterId),str) ? (CharacterId)(System.Enum.Parse(typeof(CharacterId), str, true)) : default(CharacterId);
 		}
 	}
 	

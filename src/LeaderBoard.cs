@@ -73,9 +73,9 @@ public class LeaderBoard : HUDElement {
 		rect.x += 5;
 		rect.y += 5;
 		
-		Rect rank = Master2D.Rectangle("LEADERBOARD_ROW");
+		Rect row = Master2D.Rectangle("LEADERBOARD_ROW");
 		
-		float height = rank.height;
+		float height = row.height;
 		
 		Color original = GUI.color;		
 		

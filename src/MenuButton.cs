@@ -44,8 +44,7 @@ public class MenuButton : MonoBehaviour {
         // the normal texture.
         GUI.DrawTexture(rect, clicked && active ? instance.click : (selected && active ? instance.hover : instance.normal));
         RenderButtonText(element2D, content.text, instance.textStyle, selected);
-        bool wasClicked = manager.WasClicked(element2D) && active;
-        return wasClicked;
+        return manager.WasClicked(element2D) && active;
     }
     
     public static bool RenderButtonWithIcon (ButtonManager manager, string backgroundElement2D, string iconElement2D, string textElement2D, GUIContent content, bool active) {

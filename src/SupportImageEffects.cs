@@ -145,8 +145,8 @@ public class SupportImageEffects : MonoBehaviour {
 	
 	/// <returns> true if supported </returns>
 	static bool IsSupportedPlatform() {
-		foreach (var k in instance.unsupportedPlatforms) {
-			if (k == Application.platform) {
+		foreach (var platform in instance.unsupportedPlatforms) {
+			if (platform == Application.platform) {
 				return false;
 			}
 		}

@@ -31,7 +31,7 @@ public class CharacterProgressBar : HUDBar {
 		int xp = PlayerSaveData.GetXPForCurrentCharacter();
 		int levelStartXP = Scoring.GetXPRequirementForLevel(level);
 		// At maximum level 1000 XP is used as the end point, so fraction reaches 1 at 1000 XP.
-		int levelEndXP = maxLevel ? 1000 : Scoring.GetXPRequirementForLevel(level + 1);
+		int levelEndXP = maxLevel ? Scoring.MAXIMUM_XP : Scoring.GetXPRequirementForLevel(level + 1);
 		float fraction = (float)(xp - levelStartXP) / (float)(levelEndXP - levelStartXP);
 		// level must be at least 1, otherwise Levels[level - 1] is out of range.
 		return Mathf.Lerp(Levels[level - 1], maxLevel ? 1f : Levels[level], fraction);

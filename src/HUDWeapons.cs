@@ -91,8 +91,6 @@ public class HUDWeaponIcon : HUDElement, IResettable {
 				bar_Ammo = gameObject.AddComponent<HUDBar>();
 				bar_Ammo.foreground = weapon.ammoTexture;
 				bar_Ammo.mask = weapon.maskTexture;
-				// The requirement bar has no blend, so its edge is sharp, unlike the soft edge of
-				// the level bar.
 				bar_Ammo.blendSize = .1f;
 				bar_Ammo.depth = .95f;
 				bar_Ammo.element2D = hudIcon.element_Ammo;
@@ -102,6 +100,8 @@ public class HUDWeaponIcon : HUDElement, IResettable {
 				bar_AmmoRq = gameObject.AddComponent<HUDBar>();
 				bar_AmmoRq.foreground = weapon.ammoUsageTexture;
 				bar_AmmoRq.mask = weapon.maskTexture;
+				// The requirement bar has no blend, so its edge is sharp, unlike the soft edge of
+				// the level bar.
 				bar_AmmoRq.blendSize = 0f;
 				bar_AmmoRq.depth = .94f;
 				bar_AmmoRq.element2D = hudIcon.element_AmmoRequirement;

@@ -34,7 +34,7 @@ public class CharacterHitResponse : CharacterScript
 	private IEnumerator _GetHit(DamageInfo info)
 	{
 		// hitAnimations must not be empty.
-		string anim = (string)Arrays.PickRandom(hitAnimations);
+		string anim = Arrays.PickRandom(hitAnimations);
 		AnimationState aState = character.animations[anim];
 		aState.normalizedTime = 0;
 		// Set to Once so IsPlaying turns false when the clip ends and isHit is cleared.

@@ -54,7 +54,7 @@ public class CharacterPlayerDead : CharacterScript
 		TimeManager.AddTimeModifier(this, 0.5f);
 		
 		// deathAnimations must be non-empty and name clips present in character.animations.
-		string death = (string)Arrays.PickRandom(deathAnimations);
+		string death = Arrays.PickRandom(deathAnimations);
 		AnimationState anis = character.animations[death];
 		anis.normalizedTime = 0;
 		character.animations.Blend(death, 1, 0.5f);

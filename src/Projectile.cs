@@ -23,7 +23,7 @@ public class Projectile : Weapon
 	{
 		if (throwSounds.Length > 0)
 		{
-			AudioAsset sound = (AudioAsset)Arrays.PickRandom(throwSounds);
+			AudioAsset sound = Arrays.PickRandom(throwSounds);
 			AudioPlayer.Blast(sound, trans.position);
 		}
 	}

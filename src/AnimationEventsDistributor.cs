@@ -40,8 +40,7 @@ public class AnimationEventsDistributor : MonoBehaviour {
 	/// Wraps the targets in a new entry and merges it like the other overload.
 	/// </summary>
 	public bool Add(string identifier, params GameObject[] forwardTo) {
-		DistributionDescription desc = new DistributionDescription(identifier, forwardTo);
-		return Add(desc);
+		return Add(new DistributionDescription(identifier, forwardTo));
 	}
 	
 	/// <summary>

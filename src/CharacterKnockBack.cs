@@ -45,8 +45,8 @@ public class CharacterKnockBack : CharacterScript
 		
 		// Pushes away from the attacker. The vector is not flattened, so height differences tilt
 		// the push.
-		Vector3 flatForward = (character.rootTransform.position - info.damager.transform.position).normalized;
-		KnockBack(knockBackStrength * flatForward);
+		Vector3 pushDirection = (character.rootTransform.position - info.damager.transform.position).normalized;
+		KnockBack(knockBackStrength * pushDirection);
 	}
 	
 	public void KnockBack(Vector3 direction)

@@ -356,9 +356,9 @@ public class AnimationProperties : MonoBehaviour {
 	
 	void Awake() {
 		if (propertyList != null) {
-			foreach (AnimationEntry anim in propertyList) {
-				anim.props = this;
-				anim.Apply();
+			foreach (AnimationEntry entry in propertyList) {
+				entry.props = this;
+				entry.Apply();
 			}
 		}
 	}

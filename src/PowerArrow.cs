@@ -88,7 +88,7 @@ public class PowerArrow : MonoBehaviour
 		yield return new WaitForSeconds(0.4f);
 		
 		CameraShaker camShake = cameraSys.GetComponent("CameraShaker") as CameraShaker;
-		camShake.Shake(0.2f, 20, 0.4f);
+		camShake.Shake(0.2f, 20, CameraShaker.shakeDuration);
 		
 		StartCoroutine(FadeGlow());
 		StartCoroutine(GlowBlast());

@@ -74,13 +74,13 @@ public class Music : MonoBehaviour
 		Coroutine longestFade = null;
 		float mostDuration = float.NegativeInfinity;
 		
-		foreach (var obj in cleanupList)
+		foreach (var pair in cleanupList)
 		{
-			Coroutine cu = StartCoroutine(FadeOutAndStop(obj.Key, obj.Value));
-			if (obj.Value > mostDuration)
+			Coroutine fade = StartCoroutine(FadeOutAndStop(pair.Key, pair.Value));
+			if (pair.Value > mostDuration)
 			{
-				longestFade = cu;
-				mostDuration = obj.Value;
+				longestFade = fade;
+				mostDuration = pair.Value;
 			}
 		}
 		
@@ -95,8 +95,7 @@ public class Music : MonoBehaviour
 		if (asset == null)
 		{
 			//wait dammit.
-			Timer t = new Timer(duration, true);
-			return t.Wait();
+			return new Timer(duration, true).Wait();
 		}
 
 		AudioPlayer player = null;

@@ -66,8 +66,8 @@ public class ParameterGetter : MonoBehaviour {
 	 * @key - the parameter's identifier
 	 * @returns the value of the parameter requested
 	 */
-	public static string GetParameter( string s ) {
-		return GetParameter( s , string.Empty );
+	public static string GetParameter( string key ) {
+		return GetParameter( key , string.Empty );
 	}
 	
 	/**
@@ -79,9 +79,9 @@ public class ParameterGetter : MonoBehaviour {
 	 * 
 	 * @returns the value of the parameter requested
 	 */
-	public static string GetParameter( string s , string defaultValue ) {
+	public static string GetParameter( string key , string defaultValue ) {
 		string value;
-		if( parameters.TryGetValue( s , out value ) ) {
+		if( parameters.TryGetValue( key , out value ) ) {
 			return value;
 		}
 		return defaultValue;

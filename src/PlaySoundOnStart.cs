@@ -25,7 +25,7 @@ public class PlaySoundOnStart : MonoBehaviour
 			yield return null;	
 		}
 		
-		AudioAsset ass = (AudioAsset)Arrays.PickRandom(sounds);
+		AudioAsset ass = Arrays.PickRandom(sounds);
 		audioPlayer.PlayAsset(ass);
 	}
 }

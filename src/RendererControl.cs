@@ -11,11 +11,11 @@ public class RendererControl : EffectController
 	{
 		base.SetState(state);
 
-		foreach(var emitter in renderers)
+		foreach(var rend in renderers)
 		{
-			if( emitter != null )
+			if( rend != null )
 			{
-				emitter.enabled = state;
+				rend.enabled = state;
 			}
 		}
 	}

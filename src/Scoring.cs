@@ -203,8 +203,7 @@ public class Scoring : MonoBehaviour
 	{
 		totalXP += xpToAdd;
 
-		XPInfo info = new XPInfo(xpToAdd, totalXP);
-		GameEvents.xpEvent.Invoke(info);
+		GameEvents.xpEvent.Invoke(new XPInfo(xpToAdd, totalXP));
 	}
 
 	/// <summary>

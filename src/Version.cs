@@ -25,8 +25,8 @@ public struct Version
     public static Version FromString(string versionString)
     {
         // convert to regex and process
-        Regex rx2 = new Regex("[^0-9]+");
-        var stringo = rx2.Replace(versionString, ".");
+        Regex nonDigits = new Regex("[^0-9]+");
+        var stringo = nonDigits.Replace(versionString, ".");
         var version = Array.ConvertAll(stringo.Split(separators, StringSplitOptions.RemoveEmptyEntries), int.Parse);
         
         return new Version(version);

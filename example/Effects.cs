@@ -7,7 +7,7 @@ using static Example.SceneKit;
 namespace Example
 {
 	/// <summary>
-	/// The level's feedback and dressing (J21, J22, J26, J27): blood, hit flashes, the sword's impact effect and trail,
+	/// The level's feedback and dressing: blood, hit flashes, the sword's impact effect and trail,
 	/// burning, the barrier's debris and the flying chimera's ragdoll; the heroes' specials (Perseus' lightning rod,
 	/// Andromeda's earthquake); music, ambience, character and button sounds; the main camera's image effects behind the
 	/// support check; managed lights and the burning tent; the animation debugger and the debug enabler.
@@ -387,17 +387,6 @@ namespace Example
 			go.AddComponent<ParticleEmitter>();
 			go.AddComponent<WaitAndStopEmit>().autoStop = true;
 			return go;
-		}
-
-		/// <summary>Clip events at normalized times, forwarded by the model's distributor to the receiver.</summary>
-		static void Events(Animation anim, AnimationEventsDistributor distributor, GameObject receiver, string clip, params (float at, string name)[] events)
-		{
-			AnimationClip c = anim.GetClip(clip);
-			foreach (var (at, name) in events)
-			{
-				distributor.Add(name, receiver);
-				c.AddEvent(new AnimationEvent { time = at * c.length, functionName = "Forward", stringParameter = name });
-			}
 		}
 
 		static void Music(string theme)

@@ -4,7 +4,7 @@ using static Example.SceneKit;
 namespace Example
 {
 	/// <summary>
-	/// The leaderboard (J3), on the right of a 960×600 screen (x 620 to 940): a table of five rows (rank, picture in its
+	/// The leaderboard, on the right of a 960×600 screen (x 620 to 940): a table of five rows (rank, picture in its
 	/// frame, name, score) fetched from the game server a page at a time, with previous and next buttons below it.
 	/// </summary>
 	public static class Leaderboard

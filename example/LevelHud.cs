@@ -7,7 +7,7 @@ using static Example.SceneKit;
 namespace Example
 {
 	/// <summary>
-	/// Score, XP, death and respawn, and the level HUD (J14, J15, J16): the scoring with its penalty notice and the XP
+	/// Score, XP, death and respawn, and the level HUD: the scoring with its penalty notice and the XP
 	/// top-up after a completed level, the notifications, the HUD readouts (portrait, health and mana bars, score,
 	/// points, chain and XP), two checkpoints across the level with a breakable urn each that drops a health pickup,
 	/// and on the hero his portrait, mana, death clip, death camera and death sequence.

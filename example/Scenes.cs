@@ -4,7 +4,7 @@ using static Example.SceneKit;
 
 namespace Example
 {
-	/// <summary>The build list: each scene is built in code with the objects, components and fields its jobs read.</summary>
+	/// <summary>The build list: each scene is built in code with the objects, components and fields its scripts read.</summary>
 	public static class Scenes
 	{
 		public static void Register()
@@ -57,7 +57,7 @@ namespace Example
 		/// Scene 1, the menu, faded in from the loader's black: the hero choice (Perseus or Andromeda, the saved one first)
 		/// with its name, attribute bars, XP and XP-level bar and weapon icons, the switch buttons (or Left/Right arrow),
 		/// Play, the settings buttons (fullscreen, sound, link, quit in standalone builds only), and the leaderboard on
-		/// the right (x 580 to 940; the menu keeps left of x 570).
+		/// the right (x 620 to 940; the menu keeps left of x 570).
 		/// </summary>
 		static void BuildMenu()
 		{

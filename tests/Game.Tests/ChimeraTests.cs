@@ -6,7 +6,7 @@ using Chimeras = Example.Chimeras;
 
 namespace Game.Tests
 {
-	/// <summary>J10 and J13: the chimeras breathe fire at the hero and the tents, take turns to swoop, and Kronos' fireballs bring spawns in.</summary>
+	/// <summary>The chimeras breathe fire at the hero and the tents, take turns to swoop, and Kronos' fireballs bring spawns in.</summary>
 	public class ChimeraTests : GameTest
 	{
 		/// <summary>The fire damage a character takes from now on.</summary>

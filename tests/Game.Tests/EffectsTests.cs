@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J21 hit feedback and hazards, J22 audio, J26 image effects, J27 the animation debugger.</summary>
+	/// <summary>Hit feedback and hazards, audio, image effects and the animation debugger.</summary>
 	public class EffectsTests : GameTest
 	{
 		/// <summary>A Makhai standing still at a point, facing the hero: its brain is switched off once it has appeared.</summary>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J18: the level's results after the final cutscene; Post stores the score on the game server and posts the story through the page's Facebook SDK.</summary>
+	/// <summary>The level's results after the final cutscene; Post stores the score on the game server and posts the story through the page's Facebook SDK.</summary>
 	public class FacebookTests : GameTest
 	{
 		readonly List<GameEventType> events = new List<GameEventType>();

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J3: the leaderboard pages through the game server's stored scores, best first; a dead server leaves it empty.</summary>
+	/// <summary>The leaderboard pages through the game server's stored scores, best first; a dead server leaves it empty.</summary>
 	public class LeaderboardTests : GameTest
 	{
 		LeaderBoard board;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J5: the chosen hero spawns in the level, moves by input along the ActionAxis, jumps and lands; the camera follows; the area holds him.</summary>
+	/// <summary>The chosen hero spawns in the level, moves by input along the ActionAxis, jumps and lands; the camera follows; the area holds him.</summary>
 	public class LevelTests : GameTest
 	{
 		/// <summary>

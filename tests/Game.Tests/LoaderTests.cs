@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J1: the loader's bar fills as the menu streams in, then the Play button, chosen by mouse or keys, loads it.</summary>
+	/// <summary>The loader's bar fills as the menu streams in, then the Play button, chosen by mouse or keys, loads it.</summary>
 	public class LoaderTests : GameTest
 	{
 		LoadingBar bar;

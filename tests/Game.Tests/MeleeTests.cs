@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J9 and J6: melee enemies take turns at the slots round the hero and hurt him; his sword kills them; his block.</summary>
+	/// <summary>Melee enemies take turns at the slots round the hero and hurt him; his sword kills them; his block.</summary>
 	public class MeleeTests : GameTest
 	{
 		static Combatant[] Enemies(CombatantType type)

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J2, J4, J23: the menu's hero choice, saved for the next run; its settings buttons; Play tells the page the hero.</summary>
+	/// <summary>The menu's hero choice, saved for the next run; its settings buttons; Play tells the page the hero.</summary>
 	public class MenuTests : GameTest
 	{
 		/// <summary>Scene 1 loaded straight after scene 0 and run until its texts show.</summary>

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J17: Escape pauses the level (time and enemies stop), Resume restores time, Menu goes back with time running.</summary>
+	/// <summary>Escape pauses the level (time and enemies stop), Resume restores time, Menu goes back with time running.</summary>
 	public class PauseTests : GameTest
 	{
 		static void Click(string element)

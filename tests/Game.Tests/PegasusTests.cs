@@ -7,8 +7,8 @@ using Pegasus = Example.Pegasus;
 namespace Game.Tests
 {
 	/// <summary>
-	/// J19: the Pega cutscene mounts the hero on the Pegasus, he steers, climbs and shoots a tent from the air, and the
-	/// ground zone brings him back on foot. J20: the cutscene's pan takes the camera and gives it back; the final
+	/// The Pega cutscene mounts the hero on the Pegasus, he steers, climbs and shoots a tent from the air, and the
+	/// ground zone brings him back on foot. The cutscene's pan takes the camera and gives it back; the final
 	/// cutscene flies off and asks for the results.
 	/// </summary>
 	public class PegasusTests : GameTest

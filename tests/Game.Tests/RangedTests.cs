@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-	/// <summary>J7 ranged weapons and resources, J8 targeting, J25 cheats; weapons stay locked above the hero's XP level.</summary>
+	/// <summary>Ranged weapons and resources, targeting and cheats; weapons stay locked above the hero's XP level.</summary>
 	public class RangedTests : GameTest
 	{
 		/// <summary>The level with Perseus at this saved XP (0: level 1, 100: level 2, 500: level 3) and no enemies.</summary>

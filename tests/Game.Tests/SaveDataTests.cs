@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J24: save data kept in the hashed store.</summary>
+	/// <summary>Save data kept in the hashed store.</summary>
 	public class SaveDataTests : GameTest
 	{
 		readonly string file = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid() + ".prefs");

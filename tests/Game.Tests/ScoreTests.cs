@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J14, J15, J16: score, chain and XP from the level's fights; death, penalty and respawn at the checkpoint; the HUD.</summary>
+	/// <summary>Score, chain and XP from the level's fights; death, penalty and respawn at the checkpoint; the HUD.</summary>
 	public class ScoreTests : GameTest
 	{
 		readonly List<string> scores = new List<string>(), xp = new List<string>();

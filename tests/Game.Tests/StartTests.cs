@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J1: scene 0 reads the page parameters, then texts come from the game server's translation file.</summary>
+	/// <summary>Scene 0 reads the page parameters, then texts come from the game server's translation file.</summary>
 	public class StartTests : GameTest
 	{
 		static Translator TranslatorAfterStart()

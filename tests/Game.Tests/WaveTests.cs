@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J11 and J12: the level's phases, waves and wave events to CompleteLevel; the older WaveManager's conditions.</summary>
+	/// <summary>The level's phases, waves and wave events to CompleteLevel; the older WaveManager's conditions.</summary>
 	public class WaveTests : GameTest
 	{
 		static T Named<T>(string name) where T : Component

@@ -34,7 +34,7 @@ namespace UnityEngine
 		internal static int suspendAwake;
 		internal static int? pendingLevel;
 
-		/// <summary>Phases that later parts of the stand-in hook into (physics, animation, rendering, GUI).</summary>
+		/// <summary>Phases that the rest of the stand-in hooks into (physics, animation, rendering, GUI).</summary>
 		internal static Action afterFixedUpdate, afterCoroutines, beforeGUI, afterGUI, onReset;
 
 		/// <summary>Around each behaviour's OnGUI, so the GUI knows whose drawing it records.</summary>
@@ -490,7 +490,6 @@ namespace UnityEngine
 			Application.loadedLevel = index;
 			Application.loadedLevelName = scene.name;
 			Time.LevelLoaded();
-			int before = objects.Count;
 			var existing = new HashSet<GameObject>(objects);
 			suspendAwake++;
 			try

@@ -83,7 +83,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The legacy property: reads and sets this object's own active flag.</summary>
+		/// <summary>The legacy property: reads whether this object is active in the hierarchy, and sets its own active flag.</summary>
 		public bool active
 		{
 			get { return activeInHierarchy; }
